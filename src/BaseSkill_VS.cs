@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// How a skill is triggered.
+/// </summary>
+public enum SkillMode {
+	Active,
+	TriggerCast,
+	SustainedCast,
+	Passive,
+	Special,
+}
+
+public enum SkillState {
+	Casting,
+	Cooldown,
+	Ready,
+}
+
+public delegate void VSBaseSkillCastNotifyDelegate(BaseSkill skill);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IStartStopEffect{
+	void StopEffect();
+	void StartEffect();
+}

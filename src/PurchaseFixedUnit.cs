@@ -1,0 +1,10 @@
+public class PurchaseFixedUnit : ShopPurchaseController {
+    public override void OnPurchaseSucc()
+    {
+
+    }
+
+    public override void OnPurchaseFail()
+    {
+    }
+}

@@ -1,0 +1,16 @@
+public abstract class ShopPurchaseController {
+    protected InfoControllerParam param;
+    protected InfoShop infoShop;
+    protected DataShopRecord dataShop;
+
+    public void Init(InfoControllerParam p, InfoShop infoShop, DataShopRecord dataShop)
+    {
+        this.param = p;
+    }
+
+    public abstract void OnPurchaseSucc();
+
+    public virtual void OnPurchaseFail()
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the base info panel when the base type is selected, and refreshes the base slot after a
+/// level-up.
+/// </summary>
+public class VS2FleetBaseInfoPanel : MonoBehaviour
+{
+    public VS2FleetInUseSlot slotBase;
+
+    public VS2GenericOperButtonInfo[] buttonInfo;
+
+    void Awake()
+    {
+        // Subscribed in Awake with no matching removal, so the handler stays registered after the
+        // panel is destroyed.
+        VS2FleetUIEvent.onItemTypeChange += OnItemTypeChange;
+        buttonInfo = new VS2GenericOperButtonInfo[1] {
+            new VS2GenericOperButtonInfoLevelUp(OperButton_OnClickLevelUp_Post)
+        };
+    }
+
+    public void OnItemTypeChange(GenericType type)
+    {
+        if (type == GenericType.Base)
+        {
+            GetComponent<VS2GenericInfoMainPanel>().Show(VS2GenericSourceList.GetBase(), buttonInfo);
+        }
+    }
+
+    void OperButton_OnClickLevelUp_Post(VS2GenericOperButton button)
+    {
+        slotBase.Refresh();
+    }
+}

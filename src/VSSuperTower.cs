@@ -1,0 +1,8 @@
+using UnityEngine;
+
+#region declare
+/// <summary>
+/// Raised on merchant events.
+/// </summary>
+public delegate void OnMerchantEvent();
+#endregion
