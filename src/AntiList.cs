@@ -153,13 +153,13 @@ public class AntiList
 	/// </summary>
 	public void LoadChar(Part part)
 	{
-        antiListChar[(int)VSDefine.DefenceType.Mini] = part.charList.GetCharGainFloat2(CharType.WeaponAntiMini, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Light] = part.charList.GetCharGainFloat2(CharType.WeaponAntiLight, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Middle] = part.charList.GetCharGainFloat2(CharType.WeaponAntiMiddle, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Heavy] = part.charList.GetCharGainFloat2(CharType.WeaponAntiHeavy, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Super] = part.charList.GetCharGainFloat2(CharType.WeaponAntiSuper, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Building] = part.charList.GetCharGainFloat2(CharType.WeaponAntiBuilding, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Shield] = part.charList.GetCharGainFloat2(CharType.WeaponAntiShield, CharType.WeaponAntiAllHull);
-        antiListChar[(int)VSDefine.DefenceType.Armor] = part.charList.GetCharGainFloat2(CharType.WeaponAntiArmor, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Mini] = part.charList.GetCharGainFloat2(CharType.WeaponAntiMini, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Light] = part.charList.GetCharGainFloat2(CharType.WeaponAntiLight, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Middle] = part.charList.GetCharGainFloat2(CharType.WeaponAntiMiddle, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Heavy] = part.charList.GetCharGainFloat2(CharType.WeaponAntiHeavy, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Super] = part.charList.GetCharGainFloat2(CharType.WeaponAntiSuper, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Building] = part.charList.GetCharGainFloat2(CharType.WeaponAntiBuilding, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Shield] = part.charList.GetCharGainFloat2(CharType.WeaponAntiShield, CharType.WeaponAntiAllHull);
+        antiListChar[(int)DefenceType.Armor] = part.charList.GetCharGainFloat2(CharType.WeaponAntiArmor, CharType.WeaponAntiAllHull);
     }
 }

@@ -18,4 +18,3 @@ public enum SkillState {
 	Ready,
 }
 
-public delegate void VSBaseSkillCastNotifyDelegate(BaseSkill skill);

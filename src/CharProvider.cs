@@ -28,6 +28,7 @@ public enum CharType {
 	ResistanceQuantum = 12,
 	Dodge = 13,
 
+	WeaponGainStart = 1000,
 	WeaponAttackAdd = 1001,
 	WeaponAttackAddPerent = 1002,
 	WeaponArmorPenetrate = 1003,
@@ -59,6 +60,7 @@ public enum CharType {
 	WeaponCooldownReducePercent = 1902,
 	WeaponDurationAdd = 1903,
 	WeaponDurationAddPercent = 1904,
+	WeaponGainEnd = 2000,
 
 	ShieldHpAdd = 2001,
 	ShieldHpAddPercent = 2002,
@@ -71,6 +73,7 @@ public enum CharType {
 	ShieldResistanceParticle = 2009,
 	ShieldResistanceQuantum = 2010,
 
+	ArmorGainStart = 3000,
 	ArmorAdd = 3001,
 	ArmorAddPercent = 3002,
 	ArmorHpAdd = 3003,
@@ -81,9 +84,12 @@ public enum CharType {
 	ArmorResistanceExplosive = 3008,
 	ArmorResistanceParticle = 3009,
 	ArmorResistanceQuantum = 3010,
+	ArmorGainEnd = 4000,
 
+	_SkillGeneral = 10000,
 	SkillLevelAdd = 10001,
 	SkillCooldownReducePercent = 10002,
+	Untouchable = 10100,
 	SkillSpecifiedLevelAdd = 10101,
 	SkillSpecifiedCooldownReducePercent = 10102,
 	SkillSpecifiedAttributeAdd = 10103,

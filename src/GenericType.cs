@@ -4,6 +4,7 @@ using UnityEngine;
 /// Kind of object a generic source creates.
 /// </summary>
 public enum GenericType {
+	None = -1,
 	Unit,
 	BaseSkill,
 	Turret,

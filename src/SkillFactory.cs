@@ -11,7 +11,7 @@ public class SkillFactory
     /// <param name="level"></param>
     /// <param name="u"></param>
     /// <returns></returns>
-    public static Skill Create(string name, int level, int star, Unit u, Part p, float cdReducePercent, SkillAttrCharGain attrCharGain)
+    public static Skill Create(string name, int level, int star, Unit u, Part p, float cdReducePercent = 0f, SkillAttrCharGain attrCharGain = null)
     {
         string fullTypeName;
         XmlElement skillModel;

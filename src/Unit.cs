@@ -221,7 +221,7 @@ public abstract class Unit : MonoBehaviour
         if (component == null) {
             component = this.gameObject.AddComponent<TextDraw>();
         }
-        component.Show(text, 0.8f, this.transform.position, 0f, 1f);
+        component.Show(text, 0.8f, this.transform.position, 0f, 1f, 0f);
     }
     public abstract void Recalc();
 

@@ -4,6 +4,7 @@ public enum AttackMode {
 	Normal,
 	DPC,
 	Cooldown,
+	TargetClosest,
 }
 
 public enum DamageMode {
@@ -71,6 +72,7 @@ public enum MoveType {
 public enum UnitClass {
 	Simple,
 	Custom,
+	Normal = Simple,
 }
 
 public enum UnitSize {
@@ -98,6 +100,7 @@ public enum UnitType {
 	SuperShip = 4,
 	Building = 8,
 	Base = 16,
+	GROUND_FORT = Building | Base,
 }
 
 public delegate void UnitAimTargetDelegate(Unit target);
@@ -112,7 +115,6 @@ public delegate void UnitMoveToDelegate(Vector3 destPos);
 /// way selects the lane the unit is spawned on.
 /// </summary>
 internal delegate void CreateUnitDelegate(VSPlayerUnitInfo info, int way);
-internal delegate void PlayerFleetRebuild();
 
 /// <summary>
 /// Hooks called when this source's attack picks a target and when damage lands, with the amount

@@ -891,7 +891,7 @@ internal class VS2BattleMain : MonoBehaviour
 				CibaAppTool.AnalyticsLevelFail(_levelName, _levelId);
 				
 				VSAudioPlayer.ResetBGM();
-				VSLoadingPanel.Load("VSWorldMap");
+				VSLoadingPanel.Load(VSSetting.isEndlessMode ? "VSEndless" : "VSWorldMap");
 				
 				if(VSSetting.tutorialBattle == true)
 				{
@@ -1127,7 +1127,7 @@ internal class VS2BattleMain : MonoBehaviour
 
 	// 遊戲勝利
 	// playerId 贏的玩家Id
-	public void GameWin(int playerId)
+	public void GameWin(int playerId = 0)
 	{
 		// GameWin, BaseDestroy and the timeout all check winner < 0, so only the first result
 		// counts.
@@ -1416,7 +1416,7 @@ internal class VS2BattleMain : MonoBehaviour
 		}
 	}
 	
-	public void CreateItemDrop(Vector3 pos, VSItemType itemType, int value)
+	public void CreateItemDrop(Vector3 pos, VSItemType itemType = VSItemType.None, int value = 0)
 	{
 		StartCoroutine(_CreateItemDrop(pos, itemType, value));
 	}

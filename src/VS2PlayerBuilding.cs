@@ -164,7 +164,7 @@ class VS2PlayerBuilding {
         customUnitCount = customUnitList.Count;
     }
 
-    public void Init(int playerId, int initPoint, float recoverSpeed, int initSkillPoint, float skillRecoverSpeed, BaseSkill baseSkill, float rocoverScaleOnBoss) {
+    public void Init(int playerId, int initPoint, float recoverSpeed, int initSkillPoint, float skillRecoverSpeed, BaseSkill baseSkill, float rocoverScaleOnBoss = 1) {
         this.recoverSpeed = recoverSpeed;
         this.skillRecoverSpeed = skillRecoverSpeed;
         point = initPoint;

@@ -216,6 +216,8 @@ class VSConst
     public const int driverOtherMaxLevel = 5; //炮塔、技能、基地驱动器等级上限
     public const int driverUnitSlotCount = 5; //战舰驱动器槽数量
     public const int driverOtherSlotCount = 5; //炮塔、技能、基地驱动器槽数量
+    public const int maxDriverSlotCountUnit = driverUnitSlotCount;
+    public const int maxDriverSlotCountBaseSkicll = driverOtherSlotCount;
     public static int[] driverSlotUnlockMoneyCost = { 1000, 2000, 3000, 4000, 5000 };
     public static int[] driverSlotOtherUnlockMoneyCost = { 1000, 3000, 5000, 10000, 20000 };
     public const int driverUnitInstallMoneyCost = 1200; //战舰驱动器安装

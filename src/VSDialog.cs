@@ -77,7 +77,7 @@ public class VSDialog
     /// Returns the first stage whose condition and parameter both match. A one-time stage that has
     /// already played returns null, the same as no match.
     /// </summary>
-    public static VSDialogStage Find(VSDialogCondition condition,int param)
+    public static VSDialogStage Find(VSDialogCondition condition,int param = -1)
     {
         VSDialogStage rst = System.Array.Find<VSDialogStage>(instance.stages, s => s.condition == condition && s.conditionParam == param);
         //这一段对白要只播放一次但是已经播放过了

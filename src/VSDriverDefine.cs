@@ -107,7 +107,7 @@ public class VSDriverDefine
 	{
 		var name = source.genericName;
 		
-		if(source.type == GenericType.Ship || source.type == GenericType.Turret)
+		if(source.type == GenericType.Unit || source.type == GenericType.Turret)
 		{
 			var allows = GetAllowList(name);
 			if(allows.Count == 0)

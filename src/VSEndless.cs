@@ -29,7 +29,7 @@ public class VSEndless : MonoBehaviour
     void Start()
     {
         loadingShow.SetActive(false);        
-        VSAudioPlayer.PlayBGM((int)VSAudio.MenuBGM, true);
+        VSAudioPlayer.PlayBGM(5, true);
         // The skip-ahead is greyed out once the current level is within 20 of the best level, e.g.
         // level 81 with best 100 sets isJump.
         if (VSWorldData.endless.levelId >= VSWorldData.endless.bestLevel - 20)

@@ -43,7 +43,7 @@ public class VSFirstLoading : MonoBehaviour
         }
         else
         {
-            VSAudioPlayer.PlayBGM((int)VSAudio.MenuBGM, true);
+            VSAudioPlayer.PlayBGM(5, true);
             StartCoroutine(LoadSceneMenu());            
         }
     }

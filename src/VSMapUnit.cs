@@ -35,7 +35,7 @@ public class VSMapUnit : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         // Only a LOCAL unit checks for contact, so two non-local units touching never start a
         // battle.
-        if (data.type == VSMapUnitsData.TypeMask.LOCAL)
+        if (data.type == VSMapUnitsData.Type.Player)
         {
             int i;
             for (i = 0; i < unitsNode.transform.childCount; i++)

@@ -337,7 +337,7 @@ public class VSResearch
 
             if (type == GenericType.Unit)
             {
-                string doc = SimpleUnitDefine.GetUnitDoc(name);
+                System.Xml.XmlDocument doc = SimpleUnitDefine.GetUnitDoc(name);
                 string typeStr = SimpleUnitDefine.GetDefenceType(doc).ToString();
                 string iconUrl = "GUI/BlueprintIcon/" + typeStr;
                 this.image = Resources.Load<Sprite>(iconUrl);

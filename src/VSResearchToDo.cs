@@ -9,7 +9,7 @@ public class VSResearchToDo : MonoBehaviour {
 	public Text text;
 	public bool useType = false;
 	public GenericType type = GenericType.None;
-	public DefenceType unitType = DefenceType.None;
+	public DefenceType unitType = (DefenceType)(-1);
 
 	private Color _colorOldLight;
 	private Color _colorOldText;

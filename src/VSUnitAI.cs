@@ -65,7 +65,7 @@ public class VSUnitAI : MonoBehaviour
     /// moveEndPosY is left unset. Otherwise moveEndPosY is the enemy base's y, and its sign gives
     /// the direction of travel used by every front/back test.
     /// </summary>
-    public virtual void Init(SimpleUnitBase enemyBase, int player, int chl)
+    public virtual void Init(SimpleUnitBase enemyBase, int player, int chl = -1)
     {
         this.enemyBase = enemyBase;
         this.player = player;
@@ -115,7 +115,7 @@ public class VSUnitAI : MonoBehaviour
     /// m_CmdChange is set so the next command runs with firstIn true. _detectTimer is zeroed so the
     /// first detection rescans at once.
     /// </summary>
-    public virtual void Reinit(SimpleUnitBase enemyBase, int player, int chl)
+    public virtual void Reinit(SimpleUnitBase enemyBase, int player, int chl = -1)
     {
         this.enemyBase = enemyBase;
         this.player = player;

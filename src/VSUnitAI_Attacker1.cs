@@ -27,6 +27,7 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
     public override void Init(SimpleUnitBase enemyBase, int player, int chl, VSUnitAI_Summoner summoner)
     {
         base.Init(enemyBase, player, chl, summoner);
+        SuperSummoner = summoner as VSUnitAI_Super;
         // The y part is the gap to keep; lane movement later compares against the summoner's
         // position plus this offset.
         initOffset = this.unit.position - summoner.unit.position;
@@ -48,6 +49,7 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
     public override void Reinit(SimpleUnitBase enemyBase, int player, int chl, VSUnitAI_Summoner summoner)
     {
         base.Reinit(enemyBase, player, chl, summoner);
+        SuperSummoner = summoner as VSUnitAI_Super;
         initOffset = this.unit.position - summoner.unit.position;
         unit.defenceBuffAdd += 999999;
         sprite = this.GetComponent<tk2dSprite>();
@@ -69,7 +71,7 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
         {
             return base.CmdUpdate_VSMove(cmd, firstIn);
         }
-        if (this.SuperSummoner.summonEnable)
+        if (this.SuperSummoner != null && this.SuperSummoner.summonEnable)
         {
             return base.CmdUpdate_VSMove(cmd, firstIn);
         }

@@ -1,0 +1,24 @@
+/// <summary>
+/// How a modal dialog was left. The dialogs' confirming buttons all leave with the same value, whichever of its
+/// names the caller registers (Ok, OK, Okay, Yes, YES, Good, Close, Confirm). Esc is the back key.
+/// No shares the value of the Yes/No message box's Yes button: VSMsgBoxDriverRandom registers its give-up under
+/// No for the box whose Yes button reads "ButtonGiveup".
+/// </summary>
+public enum ModalDialogExitCode
+{
+    Ok = 0,
+    OK = Ok,
+    Okay = Ok,
+    Yes = Ok,
+    YES = Ok,
+    Good = Ok,
+    Close = Ok,
+    Confirm = Ok,
+
+    Cancel = 1,
+    Esc = 2,
+
+    MsgBoxYesNo_Yes = 3,
+    MsgBoxYesNo_No = 4,
+    No = MsgBoxYesNo_Yes,
+}

@@ -1,0 +1,71 @@
+// Stand-in for UnityEngine.UI.ScrollRect: content/viewport references and the scroll position as state
+// (no drag physics headless); setting the position invokes onValueChanged.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        [SerializeField] private RectTransform m_Content;
+        [SerializeField] private RectTransform m_Viewport;
+        [SerializeField] private bool m_Horizontal = true;
+        [SerializeField] private bool m_Vertical = true;
+        [SerializeField] private bool m_Inertia = true;
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+
+        private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
+        private Vector2 m_Velocity;
+
+        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
+        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
+        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+
+        public ScrollRectEvent onValueChanged
+        {
+            get { return m_OnValueChanged ?? (m_OnValueChanged = new ScrollRectEvent()); }
+            set { m_OnValueChanged = value; }
+        }
+
+        public Vector2 normalizedPosition
+        {
+            get { return m_NormalizedPosition; }
+            set
+            {
+                if (m_NormalizedPosition == value) return;
+                m_NormalizedPosition = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get { return m_NormalizedPosition.x; }
+            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get { return m_NormalizedPosition.y; }
+            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
+        }
+
+        public void StopMovement()
+        {
+            m_Velocity = Vector2.zero;
+        }
+
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { m_Velocity = Vector2.zero; }
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public virtual void OnScroll(PointerEventData data) { }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine's script attributes: SerializeField and HideInInspector (read by the stand-in's
+// serializer rules), RequireComponent (honoured by AddComponent), DisallowMultipleComponent, and the
+// editor-only ones that change nothing at run time.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		internal Type m_Type0, m_Type1, m_Type2;
+
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+		{
+			m_Type0 = requiredComponent;
+			m_Type1 = requiredComponent2;
+			m_Type2 = requiredComponent3;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DisallowMultipleComponent : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteAlways : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+		public AddComponentMenu(string menuName, int order) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public class PropertyAttribute : Attribute { }
+
+	public sealed class TooltipAttribute : PropertyAttribute
+	{
+		public readonly string tooltip;
+		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public sealed class HeaderAttribute : PropertyAttribute
+	{
+		public readonly string header;
+		public HeaderAttribute(string header) { this.header = header; }
+	}
+
+	public sealed class RangeAttribute : PropertyAttribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	public sealed class MultilineAttribute : PropertyAttribute
+	{
+		public MultilineAttribute() { }
+		public MultilineAttribute(int lines) { }
+	}
+
+	public sealed class TextAreaAttribute : PropertyAttribute
+	{
+		public TextAreaAttribute() { }
+		public TextAreaAttribute(int minLines, int maxLines) { }
+	}
+}

@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine's small enums used with the core API: SendMessageOptions, Space, HideFlags.
+using System;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1
+	}
+
+	public enum Space
+	{
+		World = 0,
+		Self = 1
+	}
+
+	[Flags]
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
+		HideAndDontSave = 61
+	}
+}

@@ -1,0 +1,295 @@
+// Stand-in for UnityEngine.GameObject: components, activation (Awake/OnEnable/OnDisable on changes),
+// polymorphic GetComponent, messages by name, Find by name or path, tags and layers.
+// Placeholder objects (see EngineLoop) hand out the concrete components and children asked of them.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_Components = new List<Component>();
+		internal Transform m_Transform;
+		internal bool m_ActiveSelf = true;
+		internal bool m_IsPlaceholder;
+		internal bool m_IsAsset;
+		internal bool m_DontDestroyOnLoad;
+		internal bool m_Registered;
+		string m_Tag = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+
+		public GameObject(string name) : this(name, false) { }
+
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (Type t in components)
+				AddComponent(t);
+		}
+
+		internal GameObject(string name, bool asset)
+		{
+			m_Name = name;
+			m_IsAsset = asset;
+			m_Transform = new Transform();
+			m_Transform.m_GameObject = this;
+			m_Components.Add(m_Transform);
+			if (!asset)
+				EngineLoop.Register(this);
+		}
+
+		public Transform transform { get { return m_Transform; } }
+		public GameObject gameObject { get { return this; } }
+		public Scene scene { get { return SceneManager.GetActiveScene(); } }
+
+		public int layer { get; set; }
+
+		public string tag
+		{
+			get { return m_Tag; }
+			set { m_Tag = value; }
+		}
+
+		public bool CompareTag(string tag) { return m_Tag == tag; }
+
+		public bool activeSelf { get { return m_ActiveSelf; } }
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_Destroyed)
+					return false;
+				for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				{
+					GameObject g = t.m_GameObject;
+					if (!g.m_ActiveSelf || g.m_IsAsset)
+						return false;
+				}
+				return true;
+			}
+		}
+
+		[Obsolete("use activeSelf or activeInHierarchy")]
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+		public void SetActive(bool value)
+		{
+			if (m_ActiveSelf == value || m_Destroyed)
+				return;
+			EngineLoop.SetActive(this, value);
+		}
+
+		// ---- components ----
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			return EngineLoop.AddComponent(this, componentType);
+		}
+
+		internal Component FindComponent(Type type)
+		{
+			foreach (Component c in m_Components)
+				if (!c.m_Destroyed && type.IsInstanceOfType(c))
+					return c;
+			return null;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)GetComponent(typeof(T));
+		}
+
+		public Component GetComponent(Type type)
+		{
+			Component c = FindComponent(type);
+			if (c == null && m_IsPlaceholder && EngineLoop.CanCreate(type))
+				c = AddComponent(type);
+			return c;
+		}
+
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in m_Components)
+				if (!c.m_Destroyed && c.GetType().Name == type)
+					return c;
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in m_Components.ToArray())
+				if (!c.m_Destroyed && c is T)
+					list.Add((T)(object)c);
+			return list.ToArray();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			List<Component> list = new List<Component>();
+			foreach (Component c in m_Components.ToArray())
+				if (!c.m_Destroyed && type.IsInstanceOfType(c))
+					list.Add(c);
+			return list.ToArray();
+		}
+
+		public void GetComponents<T>(List<T> results)
+		{
+			results.Clear();
+			results.AddRange(GetComponents<T>());
+		}
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+		}
+
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			if (includeInactive || activeInHierarchy)
+			{
+				Component c = FindComponent(type);
+				if (c != null)
+					return c;
+			}
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+			{
+				Component c = child.m_GameObject.GetComponentInChildren(type, includeInactive);
+				if (c != null)
+					return c;
+			}
+			if (m_IsPlaceholder && EngineLoop.CanCreate(type) && (includeInactive || activeInHierarchy))
+				return AddComponent(type);
+			return null;
+		}
+
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			CollectInChildren(typeof(T), includeInactive, list);
+			return list.ToArray();
+		}
+
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+		{
+			results.Clear();
+			CollectInChildren(typeof(T), includeInactive, results);
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			List<Component> list = new List<Component>();
+			CollectInChildren(type, includeInactive, list);
+			return list.ToArray();
+		}
+
+		internal void CollectInChildren<T>(Type type, bool includeInactive, List<T> list)
+		{
+			if (!includeInactive && !activeInHierarchy)
+				return;
+			foreach (Component c in m_Components.ToArray())
+				if (!c.m_Destroyed && type.IsInstanceOfType(c))
+					list.Add((T)(object)c);
+			foreach (Transform child in m_Transform.m_Children.ToArray())
+				child.m_GameObject.CollectInChildren(type, includeInactive, list);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return (T)(object)GetComponentInParent(typeof(T));
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+			{
+				Component c = t.m_GameObject.FindComponent(type);
+				if (c != null)
+					return c;
+			}
+			return null;
+		}
+
+		public T[] GetComponentsInParent<T>(bool includeInactive = false)
+		{
+			List<T> list = new List<T>();
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				if (includeInactive || t.m_GameObject.activeInHierarchy)
+					foreach (Component c in t.m_GameObject.m_Components)
+						if (!c.m_Destroyed && c is T)
+							list.Add((T)(object)c);
+			return list.ToArray();
+		}
+
+		// ---- messages ----
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			if (!Messages.SendToObject(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool any = false;
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				if (t.m_GameObject.activeInHierarchy)
+					any |= Messages.SendToObject(t.m_GameObject, methodName, value);
+			if (!any && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			if (!Messages.Broadcast(this, methodName, parameter) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		// ---- finding ----
+		public static GameObject Find(string name)
+		{
+			return EngineLoop.FindGameObject(name);
+		}
+
+		public static GameObject FindWithTag(string tag)
+		{
+			return FindGameObjectWithTag(tag);
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject g in EngineLoop.LiveObjects())
+				if (g.activeInHierarchy && g.m_Tag == tag)
+					return g;
+			return null;
+		}
+
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject g in EngineLoop.LiveObjects())
+				if (g.activeInHierarchy && g.m_Tag == tag)
+					list.Add(g);
+			return list.ToArray();
+		}
+	}
+}
