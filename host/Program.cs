@@ -12,6 +12,9 @@ public static class Program
 	{
 		// The game's CibaAppTool finds the ad/store stand-ins in this assembly by reflection.
 		System.Reflection.Assembly.Load("Services");
+		// Network time comes from the local time server unless CIBA_TIME_SERVER already names one ("off": none).
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(CibaNetworkTime.SERVER_SETTING)))
+			Environment.SetEnvironmentVariable(CibaNetworkTime.SERVER_SETTING, LocalTimeServer.Start());
 		SceneManager.sceneBuilder = SceneTable.Build;
 		SceneManager.buildScenes.AddRange(SceneTable.Names);
 		SceneManager.LoadSceneNow(args.Length > 0 ? args[0] : SceneTable.Names[0]);

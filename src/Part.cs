@@ -345,7 +345,7 @@ public class Part : MonoBehaviour, IPartLevel, ICharProvider
         _ApplyList(g.commonChars, false);
         if (unit != null)
         {
-            _ApplyList(g.GetDefenceTypeChars(unit.defenceType), false);
+            _ApplyList(g.GetDefenceTypeChars(unit.mainInfo.defenceType), false);
             _ApplyList(_UnitNameChars(g, unit.unitName), false);
         }
     }
@@ -362,7 +362,7 @@ public class Part : MonoBehaviour, IPartLevel, ICharProvider
             return;
         }
         _ApplyList(g.commonChars, true);
-        _ApplyList(g.GetDefenceTypeChars(unit.defenceType), true);
+        _ApplyList(g.GetDefenceTypeChars(unit.mainInfo.defenceType), true);
         _ApplyList(_UnitNameChars(g, unit.unitName), true);
         if (summoner != null)
         {

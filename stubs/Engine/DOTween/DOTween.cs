@@ -33,6 +33,8 @@ namespace DG.Tweening
         {
             if (s_Instance == null)
             {
+                // The updater lives for the whole run; gone (an engine reset), its tweens went with it.
+                s_Tweens.Clear();
                 var go = new GameObject("[DOTween]");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 s_Instance = go.AddComponent<DOTweenComponent>();

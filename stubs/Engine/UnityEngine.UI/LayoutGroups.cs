@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
@@ -62,6 +63,7 @@ namespace UnityEngine.UI
         public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); } }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
         [SerializeField] private bool m_IgnoreLayout = false;
@@ -81,6 +83,7 @@ namespace UnityEngine.UI
         public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour
     {
         [SerializeField] private bool m_ShowMaskGraphic = true;

@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
     {
         [Serializable]
@@ -21,7 +22,17 @@ namespace UnityEngine.UI
         private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
         private Vector2 m_Velocity;
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        // A placeholder scroll view (its prefab is not written) hands out a placeholder "Content" child.
+        public RectTransform content
+        {
+            get
+            {
+                if (m_Content == null && gameObject.m_IsPlaceholder)
+                    m_Content = EngineLoop.ReplaceTransform(EngineLoop.CreatePlaceholder("Content", transform));
+                return m_Content;
+            }
+            set { m_Content = value; }
+        }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
         [Serializable]

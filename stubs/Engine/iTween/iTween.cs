@@ -53,7 +53,7 @@ public class iTween : MonoBehaviour
     private Vector3[] vector3s;
     private float[] floats;
     private float runningTime, percentage, delayLeft;
-    private bool reverse, loop, started, useRealTime, isLocal, disposed;
+    private bool reverse, loop, useRealTime, isLocal, disposed;
     private Space space;
 
     // ---- Static API ----
@@ -311,7 +311,9 @@ public class iTween : MonoBehaviour
 
     private void Update()
     {
-        if (disposed || tweenArguments == null || isPaused) return;
+        if (disposed || isPaused) return;
+        // A copy made by Instantiate has no arguments: it ends, as iTween's own does.
+        if (tweenArguments == null) { Dispose(); return; }
         if (!isRunning)
         {
             // Waiting for the (re)start after the delay.

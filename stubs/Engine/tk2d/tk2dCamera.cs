@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit's tk2dCamera and tk2dCameraSettings: settings as state; Instance is the first live
-// tk2dCamera (one, with its Camera, is made on request when the scene holds none, as every scene has one).
+// tk2dCamera (a placeholder one, with its Camera, is made on request when the scene holds none, as every scene
+// has one).
 using UnityEngine;
 
 public class tk2dCameraSettings
@@ -14,6 +15,7 @@ public class tk2dCameraSettings
     public Rect rect = new Rect(0, 0, 1, 1);
 }
 
+[RequireComponent(typeof(Camera))]
 public class tk2dCamera : MonoBehaviour
 {
     private static tk2dCamera inst;
@@ -31,8 +33,8 @@ public class tk2dCamera : MonoBehaviour
             }
             if (inst == null)
             {
-                var go = new GameObject("tk2dCamera");
-                go.AddComponent<Camera>();
+                // A placeholder: it hands out the components asked of the scene's camera.
+                var go = EngineLoop.CreatePlaceholder("tk2dCamera");
                 inst = go.AddComponent<tk2dCamera>();
             }
             return inst;
