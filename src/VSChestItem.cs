@@ -197,10 +197,6 @@ public class VSChestItem : MonoBehaviour
 		
 		int level = VSWorldData.fleet.baseInfo.level;
 		
-		this.count = count;
-
-		// this.count is set to the argument before this branch. In the lower tiers, only the local
-		// count is re-rolled, so the label can show a different number from this.count.
 		if(count >= 3000)
 		{
 			string path = "GUI/MoneyIcon/Money3";
@@ -225,6 +221,7 @@ public class VSChestItem : MonoBehaviour
 			this.GetComponent<Image>().color = this.itemColor = this.itemColor1;
 		}
 		
+		this.count = count;
 		this.text.text = count.ToString() + " " + CibaLocalization.Get("Money");
 		this.text.color = Color.yellow;
 	}

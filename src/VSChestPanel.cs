@@ -1007,7 +1007,7 @@ public class VSChestPanel : MonoBehaviour
                 }
             }
         }
-        else if (genericType == GenericType.Turret && !VSWorldData.fleet.HasSkill(name))
+        else if (genericType == GenericType.Turret && !VSWorldData.fleet.HasTurret(name))
         {
             VSWorldData.fleet.UnlockTurret(name);
             VSWorldData.reserach.Complete(name);

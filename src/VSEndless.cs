@@ -109,9 +109,8 @@ public class VSEndless : MonoBehaviour
             {
                 DestroyObject(_units[i].gameObject);
             }
-            // _unitsDest is never cleared, so new ships take indexes past the old destinations and
-            // are paired with stale entries.
             _units.Clear();
+            _unitsDest.Clear();
             BuildUnit();
         }
     }

@@ -280,6 +280,7 @@ public class VSMainMenu : MonoBehaviour
                 DestroyObject(this._units[i].gameObject);
             }
             this._units.Clear();
+            this._unitsDest.Clear();
             this.BuildUnit();
         }
 
@@ -295,7 +296,7 @@ public class VSMainMenu : MonoBehaviour
         panelState.SetActive(true);
 
         VSWorldData.account.money += 100000;
-        VSWorldData.info.Save();
+        VSWorldData.account.Save();
     }
 
 }

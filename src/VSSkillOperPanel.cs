@@ -75,7 +75,7 @@ public class VSSkillOperPanel : MonoBehaviour
             else
             {
                 VSAudioPlayer.PlayOneShot(VSAudio.UIError, 1f);
-                CibaPopupTextWindow.ShowMsgWithKey("NoEnoughTech");
+                CibaPopupTextWindow.ShowMsgWithKey("NoEnoughMoney");
             }
         }
     }

@@ -2,7 +2,7 @@
 // (AppContext.BaseDirectory/Resources, or the UNITY_RESOURCES_PATH environment variable):
 // - a TextAsset is the file at that path with any extension (.xml, .bytes, .txt...);
 // - a GameObject is the prefab file <path>.prefab (plain text, one component type name a line) when there is
-//   one, else a blank placeholder prefab; prefabs are inactive templates, copied by Instantiate;
+//   one (a line may add "field=N": that asset array field holds N blank assets), else a blank placeholder prefab; prefabs are inactive templates, copied by Instantiate;
 // - a Sprite, Texture, AudioClip or other asset is a blank placeholder named after its path (art and sound are missing).
 // The same path gives the same asset object.
 using System;
@@ -85,11 +85,24 @@ namespace UnityEngine
 					string line = raw.Trim();
 					if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//"))
 						continue;
-					Type t = FindType(line);
+					string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+					Type t = FindType(words[0]);
 					if (t == null)
-						Debug.LogError("Prefab " + path + ": no component type " + line);
-					else
-						g.AddComponent(t);
+					{
+						Debug.LogError("Prefab " + path + ": no component type " + words[0]);
+						continue;
+					}
+					Component c = g.AddComponent(t);
+					// "field=N" after the type: an asset array field holding N blank assets (missing art).
+					for (int i = 1; i < words.Length; i++)
+					{
+						string[] kv = words[i].Split('=');
+						FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+						Array items = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(kv[1]));
+						for (int n = 0; n < items.Length; n++)
+							items.SetValue(Assets.CreateBlank(f.FieldType.GetElementType(), path + "/" + kv[0] + "/" + n), n);
+						f.SetValue(c, items);
+					}
 				}
 			}
 			s_Cache[key] = g;
