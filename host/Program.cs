@@ -10,7 +10,9 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		// The game's CibaAppTool finds the ad/store stand-ins in this assembly by reflection.
+		// The game's scripts, as Unity loads them; the game's CibaAppTool finds the ad/store stand-ins in Services
+		// by reflection.
+		System.Reflection.Assembly.Load("Game");
 		System.Reflection.Assembly.Load("Services");
 		// Network time comes from the local time server unless CIBA_TIME_SERVER already names one ("off": none).
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(CibaNetworkTime.SERVER_SETTING)))

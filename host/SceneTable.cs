@@ -1,7 +1,6 @@
 // The host's scene table: each scene that src/ loads, with its controller component (the one whose Awake
 // calls Common.Init for it) and the root objects src/ finds by name without a null check. The scenes'
-// other contents are placeholders (see the engine stand-in's placeholder rules). Game types are named,
-// not referenced, so that the host builds while game files are still out of the build.
+// other contents are placeholders (see the engine stand-in's placeholder rules).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,40 +9,32 @@ public static class SceneTable
 {
 	public static readonly string[] Names = { "VSFirstLoading", "VSMainMenu", "VSWorldMap", "VSFleet", "VSBattle", "VSEndless" };
 
-	static readonly Dictionary<string, string> s_Controllers = new Dictionary<string, string>
-	{
-		{ "VSFirstLoading", "VSFirstLoading" },
-		{ "VSMainMenu", "VSMainMenu" },
-		{ "VSWorldMap", "VSWorldMapMain" },
-		{ "VSFleet", "VSFleetMain" },
-		{ "VSBattle", "VS2BattleMain" },
-		{ "VSEndless", "VSEndless" },
-	};
-
+	// Each scene's roots, as lines of a prefab file ("Root: Type [field=N ...]", see Resources.AddComponentLine):
+	// first the controller, then what src/ reaches without a null check.
 	static readonly Dictionary<string, string[]> s_Roots = new Dictionary<string, string[]>
 	{
-		{ "VSBattle", new[] { "MessageBoxVSQuest", "BattleWinUI", "PanelTutorial" } },
+		{ "VSFirstLoading", new[] { "VSFirstLoading: VSFirstLoading" } },
+		{ "VSMainMenu", new[] { "VSMainMenu: VSMainMenu" } },
+		{ "VSWorldMap", new[] { "VSWorldMapMain: VSWorldMapMain", "VSWorldMapMenuPanel: VSWorldMapMenuPanel" } },
+		{ "VSFleet", new[] { "VSFleetMain: VSFleetMain" } },
+		{ "VSBattle", new[] { "VS2BattleMain: VS2BattleMain channelCaptures=3 channelIndictor=3", "MessageBoxVSQuest:", "BattleWinUI:", "PanelTutorial:" } },
+		{ "VSEndless", new[] { "VSEndless: VSEndless" } },
 	};
 
 	public static void Build(string scene)
 	{
 		string[] roots;
-		if (s_Roots.TryGetValue(scene, out roots))
-			foreach (string r in roots)
-				EngineLoop.CreatePlaceholder(r);
-		string controller;
-		if (!s_Controllers.TryGetValue(scene, out controller))
+		if (!s_Roots.TryGetValue(scene, out roots))
 		{
 			Debug.LogError("Scene '" + scene + "' is not in the scene table.");
 			return;
 		}
-		Type type = Type.GetType(controller + ", Game");
-		if (type == null)
-		{
-			Debug.LogWarning("Scene " + scene + ": controller type " + controller + " is not in the build; skipped.");
-			return;
-		}
-		GameObject root = EngineLoop.CreatePlaceholder(controller);
-		root.AddComponent(type);
+		// Every root exists before the first Awake, as in a loaded scene.
+		List<GameObject> made = new List<GameObject>();
+		foreach (string line in roots)
+			made.Add(EngineLoop.CreatePlaceholder(line.Split(':')[0]));
+		for (int i = 0; i < roots.Length; i++)
+			if (roots[i].Split(':')[1].Trim().Length > 0)
+				Resources.AddComponentLine(made[i], roots[i].Split(new[] { ':' }, 2)[1], scene);
 	}
 }

@@ -40,6 +40,12 @@ namespace UnityEngine
 
 		static object MakeReference(MonoBehaviour mb, string name, Type ft)
 		{
+			// A child of that name that a prefab file or the scene table laid out is the one meant.
+			Transform laid = mb.transform.m_Children.Find(c => c.m_GameObject.name == name && !c.m_Destroyed);
+			if (laid != null && ft == typeof(GameObject))
+				return laid.gameObject;
+			if (laid != null && (ft == typeof(Transform) || (typeof(Component).IsAssignableFrom(ft) && EngineLoop.CanCreate(ft))))
+				return laid.GetComponent(ft);
 			if (ft == typeof(GameObject))
 				return EngineLoop.CreatePlaceholder(name, mb.transform);
 			if (ft == typeof(Transform) || ft == typeof(RectTransform))

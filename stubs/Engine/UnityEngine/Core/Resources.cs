@@ -2,7 +2,7 @@
 // (AppContext.BaseDirectory/Resources, or the UNITY_RESOURCES_PATH environment variable):
 // - a TextAsset is the file at that path with any extension (.xml, .bytes, .txt...);
 // - a GameObject is the prefab file <path>.prefab (plain text, one component type name a line) when there is
-//   one (a line may add "field=N": that asset array field holds N blank assets), else a blank placeholder prefab; prefabs are inactive templates, copied by Instantiate;
+//   one (see AddComponentLine), else a blank placeholder prefab; prefabs are inactive templates, copied by Instantiate;
 // - a Sprite, Texture, AudioClip or other asset is a blank placeholder named after its path (art and sound are missing).
 // The same path gives the same asset object.
 using System;
@@ -85,28 +85,43 @@ namespace UnityEngine
 					string line = raw.Trim();
 					if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//"))
 						continue;
-					string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-					Type t = FindType(words[0]);
-					if (t == null)
-					{
-						Debug.LogError("Prefab " + path + ": no component type " + words[0]);
-						continue;
-					}
-					Component c = g.AddComponent(t);
-					// "field=N" after the type: an asset array field holding N blank assets (missing art).
-					for (int i = 1; i < words.Length; i++)
-					{
-						string[] kv = words[i].Split('=');
-						FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-						Array items = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(kv[1]));
-						for (int n = 0; n < items.Length; n++)
-							items.SetValue(Assets.CreateBlank(f.FieldType.GetElementType(), path + "/" + kv[0] + "/" + n), n);
-						f.SetValue(c, items);
-					}
+					AddComponentLine(g, line, path);
 				}
 			}
 			s_Cache[key] = g;
 			return g;
+		}
+
+		/// <summary>Applies one line of a prefab file (or of the host's scene table) to a placeholder object:
+		/// "[child/path:] Type [field=N ...]" adds the component Type to the object, or to the placeholder child at
+		/// that path; each field=N makes that array field hold N blank assets (missing art) or, for components,
+		/// N placeholder children named field0.. carrying one each, as the prefab or scene held them.</summary>
+		public static Component AddComponentLine(GameObject g, string line, string path)
+		{
+			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			int w = 0;
+			if (words[0].EndsWith(":"))
+				g = g.transform.Find(words[w++].TrimEnd(':')).gameObject;
+			Type t = FindType(words[w]);
+			if (t == null)
+			{
+				Debug.LogError(path + ": no component type " + words[w]);
+				return null;
+			}
+			Component c = g.GetComponent(t) ?? g.AddComponent(t);
+			for (w++; w < words.Length; w++)
+			{
+				string[] kv = words[w].Split('=');
+				FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				Type e = f.FieldType.GetElementType();
+				Array items = Array.CreateInstance(e, int.Parse(kv[1]));
+				for (int n = 0; n < items.Length; n++)
+					items.SetValue(typeof(Component).IsAssignableFrom(e)
+						? EngineLoop.CreatePlaceholder(kv[0] + n, g.transform).GetComponent(e)
+						: (object)Assets.CreateBlank(e, path + "/" + kv[0] + "/" + n), n);
+				f.SetValue(c, items);
+			}
+			return c;
 		}
 
 		/// <summary>A component type by name (or full name) in the loaded assemblies.</summary>
