@@ -144,7 +144,7 @@ public class VSChestPanel : MonoBehaviour
 				// Any mission id listed in _specialMission but not handled below falls through to
 				// the final else and gets a single random part.
 				if (missionId == 1) {
-					string[] missions = new string[] { "Human_Firgate" };
+					string[] missions = new string[] { "Human_Frigate" };
 					string mission = missions [UnityEngine.Random.Range (0, missions.Length)];
 					VSSetting.tutorialRewardM1 = mission;
 					child.GetComponent<VSChestItem> ().SetSpecialBlueprint (mission);

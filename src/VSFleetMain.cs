@@ -149,10 +149,12 @@ public class VSFleetMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Empty body.
+    /// Opens the driver box of the source.
     /// </summary>
     public void OpenDriverUp(VSGenericSource source)
     {
+        var s2 = new VS2GenericSource { type = source.type, name = source.genericName, genericName = source.genericName };
+        CibaModalDialogManager.ShowOld("MessageBoxDriverUp").GetComponent<VSMsgBoxDriverUp>().Init(s2);
     }
 
     public void OnClickResearch()

@@ -58,6 +58,7 @@ public class VSMsgBoxSign : MonoBehaviour
             {
                 CibaModalDialogManager.Exit(ModalDialogExitCode.Close);
             }
+            return;
         }
 
         // button listener

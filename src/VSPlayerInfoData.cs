@@ -54,11 +54,14 @@ public class VSPlayerInfoData
     public void AddMoney(int n)
     {
         VSWorldData.account.AddMoney(n);
+        VSWorldData.account.Save();
     }
 
     public bool CostMoney(int cost)
     {
-        return VSWorldData.account.CostMoney(cost);
+        bool paid = VSWorldData.account.CostMoney(cost);
+        VSWorldData.account.Save();
+        return paid;
     }
     /// <summary>
     /// Shows minutes:seconds, without zero padding, until the next fuel tick, e.g. 125 s gives

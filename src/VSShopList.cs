@@ -20,6 +20,18 @@ public class VSShopList : MonoBehaviour
         Renew();
     }
 
+    // Redrawn once a second, so that the timers and recovered counts show as they change.
+    float _timer = 0f;
+    void Update()
+    {
+        _timer += Time.unscaledDeltaTime;
+        if (_timer > 1f)
+        {
+            _timer = 0f;
+            Renew();
+        }
+    }
+
     public void OnClickTab(string tab)
     {
         _tab = tab;

@@ -84,13 +84,6 @@ public class VSWorldMapMain : MonoBehaviour
     /// </summary>
     static List<T> _FindAll<T>(Transform node) where T : Component
     {
-        List<T> list = new List<T>();
-        T c = node.GetComponent<T>();
-        if (c != null) list.Add(c);
-        for (int i = 0; i < node.childCount; ++i)
-        {
-            list.AddRange(_FindAll<T>(node.GetChild(i)));
-        }
-        return list;
+        return new List<T>(node.GetComponentsInChildren<T>(true));
     }
 }

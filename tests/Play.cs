@@ -20,6 +20,11 @@ public sealed class Play : IDisposable
 	{
 		EngineLoop.Reset();
 		typeof(Common).GetField("Loaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		// A new process starts without the tables whose Init throws when run twice.
+		typeof(DefineModelStyle).GetField("m_Dict", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		// Nor the effect style table (StyleDefine.Init keeps it, holding the last run's prefabs).
+		typeof(StyleDefine).GetField("m_Dict", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(VSTechFunc).GetField("func", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<VSTechType, VSTechFuncDefine>());
 		this.saveDir = saveDir ?? Directory.CreateTempSubdirectory("vsplay").FullName;
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", this.saveDir);
 		Environment.SetEnvironmentVariable(CibaNetworkTime.SERVER_SETTING, timeServer ? LocalTimeServer.Start(timeAheadSeconds) : "off");

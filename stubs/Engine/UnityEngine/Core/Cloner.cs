@@ -70,6 +70,7 @@ namespace UnityEngine
 			map[src] = dst;
 			dst.m_ActiveSelf = src.m_ActiveSelf;
 			dst.m_IsPlaceholder = src.m_IsPlaceholder;
+			dst.m_ComponentsListed = src.m_ComponentsListed;
 			dst.layer = src.layer;
 			dst.tag = src.tag;
 			dst.hideFlags = src.hideFlags;

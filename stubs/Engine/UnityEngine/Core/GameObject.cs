@@ -13,6 +13,24 @@ namespace UnityEngine
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsPlaceholder;
+		// A prefab file lists the game's components it held: copies of it hand out only the engine's parts.
+		internal bool m_ComponentsListed;
+
+		internal bool HandsOut(Type type)
+		{
+			return m_IsPlaceholder && EngineLoop.CanCreate(type) && (!m_ComponentsListed || type.Assembly == typeof(GameObject).Assembly);
+		}
+
+		// A handed-out part; a sprite renderer of the missing scene or prefab showed its art: here a blank sprite
+		// named after the object (missing art).
+		Component HandOut(Type type)
+		{
+			Component c = AddComponent(type);
+			SpriteRenderer sr = c as SpriteRenderer;
+			if (sr != null)
+				sr.sprite = (Sprite)Assets.CreateBlank(typeof(Sprite), name);
+			return c;
+		}
 		internal bool m_IsAsset;
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_Registered;
@@ -108,8 +126,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && m_IsPlaceholder && EngineLoop.CanCreate(type))
-				c = AddComponent(type);
+			if (c == null && HandsOut(type))
+				c = HandOut(type);
 			return c;
 		}
 
@@ -168,8 +186,8 @@ namespace UnityEngine
 				if (c != null)
 					return c;
 			}
-			if (m_IsPlaceholder && EngineLoop.CanCreate(type) && (includeInactive || activeInHierarchy))
-				return AddComponent(type);
+			if (HandsOut(type) && (includeInactive || activeInHierarchy))
+				return HandOut(type);
 			return null;
 		}
 

@@ -7,6 +7,7 @@
 // The same path gives the same asset object.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 
@@ -80,6 +81,7 @@ namespace UnityEngine
 			string file = Path.Combine(rootPath, path.Replace('/', Path.DirectorySeparatorChar)) + ".prefab";
 			if (File.Exists(file))
 			{
+				g.m_ComponentsListed = true;
 				foreach (string raw in File.ReadAllLines(file))
 				{
 					string line = raw.Trim();
@@ -93,35 +95,56 @@ namespace UnityEngine
 		}
 
 		/// <summary>Applies one line of a prefab file (or of the host's scene table) to a placeholder object:
-		/// "[child/path:] Type [field=N ...]" adds the component Type to the object, or to the placeholder child at
-		/// that path; each field=N makes that array field hold N blank assets (missing art) or, for components,
-		/// N placeholder children named field0.. carrying one each, as the prefab or scene held them.</summary>
+		/// "[child/path:] Type [name=value ...]" adds the component Type to the object, or to the placeholder child at
+		/// that path, and sets its fields or properties: a number, a bool, a string, a vector "x,y"; for an array
+		/// field, N blank assets (missing art) or N placeholder children named field0.. carrying one each, as the
+		/// prefab or scene held them. "GameObject tag=.. layer=.." sets the object's own tag and layer.</summary>
 		public static Component AddComponentLine(GameObject g, string line, string path)
 		{
 			string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			int w = 0;
 			if (words[0].EndsWith(":"))
 				g = g.transform.Find(words[w++].TrimEnd(':')).gameObject;
-			Type t = FindType(words[w]);
+			if (w == words.Length)
+				return null;
+			Type t = words[w] == "GameObject" ? typeof(GameObject) : FindType(words[w]);
 			if (t == null)
 			{
 				Debug.LogError(path + ": no component type " + words[w]);
 				return null;
 			}
-			Component c = g.GetComponent(t) ?? g.AddComponent(t);
+			object target = t == typeof(GameObject) ? (object)g : (g.GetComponent(t) ?? g.AddComponent(t));
 			for (w++; w < words.Length; w++)
 			{
 				string[] kv = words[w].Split('=');
 				FieldInfo f = t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				Type e = f.FieldType.GetElementType();
-				Array items = Array.CreateInstance(e, int.Parse(kv[1]));
-				for (int n = 0; n < items.Length; n++)
-					items.SetValue(typeof(Component).IsAssignableFrom(e)
-						? EngineLoop.CreatePlaceholder(kv[0] + n, g.transform).GetComponent(e)
-						: (object)Assets.CreateBlank(e, path + "/" + kv[0] + "/" + n), n);
-				f.SetValue(c, items);
+				PropertyInfo p = f == null ? t.GetProperty(kv[0]) : null;
+				Type ft = f != null ? f.FieldType : p.PropertyType;
+				object v;
+				if (ft.IsArray)
+				{
+					Type e = ft.GetElementType();
+					Array items = Array.CreateInstance(e, int.Parse(kv[1]));
+					for (int n = 0; n < items.Length; n++)
+						items.SetValue(typeof(Component).IsAssignableFrom(e)
+							? EngineLoop.CreatePlaceholder(kv[0] + n, g.transform).GetComponent(e)
+							: e.IsValueType ? Activator.CreateInstance(e) : (object)Assets.CreateBlank(e, path + "/" + kv[0] + "/" + n), n);
+					v = items;
+				}
+				else if (ft == typeof(Vector2) || ft == typeof(Vector3))
+				{
+					string[] xy = kv[1].Split(',');
+					Vector3 vec = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+					v = ft == typeof(Vector2) ? (object)(Vector2)vec : vec;
+				}
+				else
+					v = ft.IsEnum ? Enum.Parse(ft, kv[1]) : Convert.ChangeType(kv[1], ft, CultureInfo.InvariantCulture);
+				if (f != null)
+					f.SetValue(target, v);
+				else
+					p.SetValue(target, v);
 			}
-			return c;
+			return target as Component;
 		}
 
 		/// <summary>A component type by name (or full name) in the loaded assemblies.</summary>
