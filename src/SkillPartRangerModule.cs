@@ -1,28 +1,13 @@
 using UnityEngine;
-using System.Xml;
 
 /// <summary>
-/// Sprint module of a part: on cast the unit gets a BuffRangerModule that adds speedAdd to its move
-/// speed until its first attack lands.
+/// Sprint module of a part: reads speedAdd as SkillRanger does; on cast the unit gets a
+/// BuffRangerModule that adds it to its move speed until its first attack lands.
 /// </summary>
-public class SkillPartRangerModule : Skill
+public class SkillPartRangerModule : SkillRanger
 {
-	public float speedAdd;
-
 	protected override void OnStartCast()
 	{
 		Buff.CreateAndAdd<BuffRangerModule>(unit, this, string.Empty);
-	}
-
-	protected override void OnInit(XmlElement skillNode, XmlElement skillBaseAttrNode, XmlElement skillLevelUpAddNode, XmlElement skillStarUpAddNode, SkillAttrCharGain attrCharGain)
-	{
-		autoCast = true;
-		speedAdd = VSUtils.ReadAttrFloat(skillBaseAttrNode, "speedAdd", 0)
-			+ VSUtils.ReadAttrFloat(skillLevelUpAddNode, "speedAdd", 0) * (level - 1)
-			+ VSUtils.ReadAttrFloat(skillStarUpAddNode, "speedAdd", 0) * star;
-		if (attrCharGain != null)
-		{
-			speedAdd += attrCharGain.GetAttrGain("speedAdd", speedAdd);
-		}
 	}
 }

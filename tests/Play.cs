@@ -25,6 +25,9 @@ public sealed class Play : IDisposable
 		// Nor the effect style table (StyleDefine.Init keeps it, holding the last run's prefabs).
 		typeof(StyleDefine).GetField("m_Dict", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		typeof(VSTechFunc).GetField("func", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Dictionary<VSTechType, VSTechFuncDefine>());
+		// The settings a new process starts with (they are not saved).
+		VSSetting.tutorialBattle = VSSetting.isEndlessMode = VSSetting.missionPrepareViewOnly = false;
+		VSSetting.loadingDirectToMainMenu = true;
 		this.saveDir = saveDir ?? Directory.CreateTempSubdirectory("vsplay").FullName;
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", this.saveDir);
 		Environment.SetEnvironmentVariable(CibaNetworkTime.SERVER_SETTING, timeServer ? LocalTimeServer.Start(timeAheadSeconds) : "off");
