@@ -1,5 +1,6 @@
 // The input lines that stand in for the touch screen:
-//   Type.Method [args]  calls that method (a button's handler) on the first live active component of that type
+//   Type.Method [args]  calls that method (a button's handler) on the first live active component of that type;
+//                       a component argument is the path of the object that carries it, a pointer event "touch"
 //   wait SECONDS        plays on that many game seconds (unscaled)
 //   texts               prints the active UI texts (the screen)
 //   quit                stops
@@ -145,6 +146,12 @@ public static class Commands
 			return bool.Parse(s);
 		if (t.IsEnum)
 			return Enum.Parse(t, s);
+		// A pointer event argument (written "touch"): a touch on the object, as the event system hands one over.
+		if (t.IsAssignableFrom(typeof(UnityEngine.EventSystems.PointerEventData)))
+			return new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+		// A component argument, as a button's inspector binds one: the one on the object at that path.
+		if (typeof(Component).IsAssignableFrom(t))
+			return GameObject.Find(s).GetComponent(t);
 		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 }

@@ -142,12 +142,11 @@ public class ProgressionTests
 		{
 			save = p.saveDir;
 			p.Wait(1);
-			VSGenericSource source = EngineLoop.CreatePlaceholder("Source").AddComponent<VSGenericSource>();
-			source.type = GenericType.Unit;
-			source.unitName = "Human_Fighter";
 			VSWorldData.account.money = 100000;
 			VSWorldData.reserach.Add("Human_Fighter", 300);
-			VSFleetMain.instance.OpenDriverUp(source);
+			// Pick the first unit for the carousel, then its driver box as the panel's button opens it.
+			p.Do("VSFleetItemPanel.OnClickCallUnitPick", "VSUnitPickButton.OnClick", "VSFleetMain.OpenDriverUp VSFleetMain/panelItem");
+			Assert.Equal("Human_Fighter", VSFleetMain.instance.panelItem.source.genericName);
 			VSDriverItem slot = Play.Find<VSMsgBoxDriverUp>().GetComponentsInChildren<VSDriverItem>()[0];
 			PointerEventData tap = new PointerEventData(EventSystem.current);
 			// Locked until the unit is level 10.

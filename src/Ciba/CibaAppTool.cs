@@ -6,7 +6,7 @@ using UnityEngine;
 /// The game's door to the platform services: ads, store, analytics and system messages. Each service is the
 /// first non-abstract class with a parameterless constructor, among the loaded assemblies, that implements its
 /// interface (ICibaAds, ICibaIAP, ICibaAnalytics, ICibaSystemUtils). Without one, a log line says so and the
-/// service's calls do nothing (system messages are only logged).
+/// service's calls do nothing.
 /// </summary>
 public static class CibaAppTool
 {
@@ -52,7 +52,7 @@ public static class CibaAppTool
             }
             foreach (Type t in types)
             {
-                if (t == null || t.IsAbstract || t.IsInterface || t == typeof(LogSystemUtils) || !typeof(T).IsAssignableFrom(t))
+                if (t == null || t.IsAbstract || t.IsInterface || !typeof(T).IsAssignableFrom(t))
                     continue;
                 if (t.GetConstructor(Type.EmptyTypes) == null)
                     continue;
@@ -267,9 +267,8 @@ public static class CibaAppTool
         if (_systemUtils != null)
             return;
         _systemUtils = _Find<ICibaSystemUtils>();
-        if (_systemUtils == null)
-            _systemUtils = new LogSystemUtils();
-        _systemUtils.Init(_cfg);
+        if (_systemUtils != null)
+            _systemUtils.Init(_cfg);
     }
 
     public static ICibaSystemUtils systemUtils
@@ -282,13 +281,5 @@ public static class CibaAppTool
         }
     }
 
-    // Without a platform, system messages go to the log.
-    class LogSystemUtils : ICibaSystemUtils
-    {
-        public void Init(CibaChlCfg cfg) { }
-        public void Free() { }
-        public void ShowMessage(string msg) { Debug.Log("System message: " + msg); }
-        public void CallExitUI() { Debug.Log("System exit prompt"); }
-    }
     #endregion
 }
