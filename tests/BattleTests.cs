@@ -28,6 +28,8 @@ public class BattleTests
 		VSSetting.tutorialBattle = false;
 		VSSetting.isEndlessMode = false;
 		Play p = new Play("VSFleet");
+		// The battle's waves and fights draw on Random: a fixed seed plays the same battle every run.
+		Random.InitState(1);
 		p.Wait(1);
 		VSSetting.missionSelect = missionId;
 		p.Do("VSFleetMain.OnClickStart").Wait(3);
@@ -52,6 +54,7 @@ public class BattleTests
 	{
 		using (Play p = new Play())
 		{
+			Random.InitState(1);
 			p.Wait(2).Do("VSMsgBoxStory.OnClickSkip").Wait(3);
 			Assert.Equal("VSBattle", p.Scene);
 			Assert.True(VSSetting.tutorialBattle);
@@ -61,7 +64,9 @@ public class BattleTests
 					p.Do("VSMsgBoxDialog.OnClickNext");
 				switch (TutorialStep())
 				{
-					case 0: p.Do("VS2BattlePlayUI.OnClickUnit 0", "VS2BattlePlayUI.OnClickChannel " + (i % 3)); break;
+					case 0:
+					// The item step waits for an enemy to die and drop an item: ships are sent to kill one.
+					case 9: p.Do("VS2BattlePlayUI.OnClickUnit 0", "VS2BattlePlayUI.OnClickChannel " + (i % 3)); break;
 					case 3: p.Do("VS2BattlePlayUI.OnClickUnit 2", "VS2BattlePlayUI.OnClickChannel 1"); break;
 					case 6: p.Do("VS2BattlePlayUI.OnClickSkill", "VS2BattlePlayUI.OnClickChannel 1"); break;
 					case 10: foreach (VSItem item in Object.FindObjectsOfType<VSItem>()) item.OnPointerDown(new PointerEventData(EventSystem.current)); break;

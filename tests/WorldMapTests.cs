@@ -39,7 +39,7 @@ public class WorldMapTests
 			p.Wait(0.5f);
 			Assert.NotNull(Play.Find<VSMsgBoxBattleInfo>());
 			p.Do("VSMsgBoxBattleInfo.OnClickStart").Wait(0.5f);
-			while (Play.Find<VSMsgBoxDialog>() != null)
+			for (int i = 0; i < 10 && Play.Find<VSMsgBoxDialog>() != null; i++)
 				p.Do("VSMsgBoxDialog.OnClickSkip").Wait(0.5f);
 			p.Wait(3);
 			Assert.Equal("VSFleet", p.Scene);
@@ -132,12 +132,12 @@ public class WorldMapTests
 
 			Tap(Marker("1"));
 			p.Wait(0.5f).Do("VSMsgBoxBattleInfo.OnClickStart").Wait(0.5f);
-			while (Play.Find<VSMsgBoxDialog>() != null)
+			for (int i = 0; i < 10 && Play.Find<VSMsgBoxDialog>() != null; i++)
 				p.Do("VSMsgBoxDialog.OnClickSkip").Wait(0.5f);
 			p.Wait(3);
 			Assert.Equal("VSFleet", p.Scene);
 			Assert.True(VSFleetMain.instance.panelPlay.activeSelf);
-			while (Play.Find<VSMsgBoxDialog>() != null)
+			for (int i = 0; i < 10 && Play.Find<VSMsgBoxDialog>() != null; i++)
 				p.Do("VSMsgBoxDialog.OnClickSkip").Wait(0.5f);
 
 			// Drag the carousel's unit onto the first slot.
