@@ -465,19 +465,6 @@ public class Part : MonoBehaviour, IPartLevel, ICharProvider
         }
     }
 
-    /// <summary>
-    /// Shows the slots of this part for the workshop: each gets a pick collider and is told which
-    /// part it belongs to.
-    /// </summary>
-    public void ShowSlots()
-    {
-        foreach (Slot s in _GetSlots())
-        {
-            s.MC_SlotCreateCollider();
-            s.MC_SlotShow(this);
-        }
-    }
-
     #region Save
 
     /// <summary>

@@ -45,19 +45,6 @@ public class PartInfoText : MonoBehaviour
 		_Refresh();
 	}
 
-	/// <summary>
-	/// Rebuilds the text from a part: every PartImp under it writes its lines through
-	/// MC_WriteInfoText.
-	/// </summary>
-	public void Show(Part part)
-	{
-		Clear();
-		if (part != null)
-		{
-			part.BroadcastMessage("MC_WriteInfoText", this, SendMessageOptions.DontRequireReceiver);
-		}
-	}
-
 	void _Refresh()
 	{
 		Text t = GetComponent<Text>();
