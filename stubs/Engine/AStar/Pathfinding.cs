@@ -39,5 +39,4 @@ namespace Pathfinding.Serialization.JsonFx
 
 public class AstarPath : MonoBehaviour
 {
-    public static AstarPath active;
 }

@@ -8,30 +8,21 @@ namespace Pathfinding.RVO
 {
     public class ObstacleVertex
     {
-        public Vector3 position;
-        public ObstacleVertex next;
-        public ObstacleVertex prev;
     }
 
     public interface IAgent
     {
-        Vector3 Position { get; }
-        Vector3 Velocity { get; }
         List<ObstacleVertex> NeighbourObstacles { get; }
     }
 
     internal sealed class StraightAgent : IAgent
     {
-        private readonly RVOController controller;
         private readonly List<ObstacleVertex> obstacles = new List<ObstacleVertex>();
 
         public StraightAgent(RVOController controller)
         {
-            this.controller = controller;
         }
 
-        public Vector3 Position { get { return controller.transform.position; } }
-        public Vector3 Velocity { get { return controller.velocity; } }
         public List<ObstacleVertex> NeighbourObstacles { get { return obstacles; } }
     }
 
@@ -41,9 +32,6 @@ namespace Pathfinding.RVO
         public float height = 1;
         public float maxSpeed = 10;
         public float neighbourDist = 10;
-        public int maxNeighbours = 10;
-        public float agentTimeHorizon = 2;
-        public float obstacleTimeHorizon = 2;
         public bool locked;
         public bool enableRotation = true;
         public float rotationSpeed = 30;

@@ -102,28 +102,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int Complete(object targetOrId)
-        {
-            int n = 0;
-            foreach (var t in s_Tweens.ToArray())
-            {
-                if (!t.active || t.isComplete || t.loops < 0) continue;
-                if (Equals(t.id, targetOrId) || Equals(t.target, targetOrId))
-                {
-                    t.Finish();
-                    n++;
-                }
-            }
-            return n;
-        }
-
-        public static int TotalPlayingTweens()
-        {
-            int n = 0;
-            foreach (var t in s_Tweens) if (t.active && t.isPlaying && !t.isComplete) n++;
-            return n;
-        }
-
         internal static Tweener Create<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             var t = new ValueTweener<T>(getter, setter, endValue, duration, lerp);

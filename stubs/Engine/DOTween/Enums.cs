@@ -20,8 +20,6 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo, Incremental }
 
-    public enum UpdateType { Normal, Late, Fixed, Manual }
-
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 }

@@ -20,7 +20,6 @@ namespace DG.Tweening
         public object id;
         public object target;
         public TweenCallback onPlay;
-        public TweenCallback onPause;
         public TweenCallback onUpdate;
         public TweenCallback onStepComplete;
         public TweenCallback onComplete;
@@ -137,7 +136,6 @@ namespace DG.Tweening
         private readonly Func<T, T, float, T> lerp;
         internal T startValue;
         internal T endValue;
-        internal bool hasStartValue;
 
         internal ValueTweener(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
@@ -150,7 +148,7 @@ namespace DG.Tweening
 
         internal override void Startup()
         {
-            if (!hasStartValue) startValue = getter();
+            startValue = getter();
         }
 
         internal override void Apply(float loopPosition, int loopIndex)

@@ -2,11 +2,7 @@
 // game's own ad interface. Not supported here.
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
-
     public static class Advertisement
     {
-        public static bool isSupported { get { return false; } }
-        public static bool isInitialized { get { return false; } }
     }
 }

@@ -36,26 +36,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        private GameObject m_CurrentSelected;
-
-        public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            m_CurrentSelected = selected;
-        }
-
-        // No pointer exists in a headless run.
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return false;
-        }
-
         protected virtual void OnEnable()
         {
             if (!m_EventSystems.Contains(this)) m_EventSystems.Add(this);
@@ -84,10 +64,6 @@ namespace UnityEngine.EventSystems
                 raycastResults.Add(new RaycastResult
                 {
                     gameObject = g.gameObject,
-                    index = i,
-                    depth = hits[i].Key.Count,
-                    worldPosition = new Vector3(eventData.position.x, eventData.position.y, g.transform.position.z),
-                    screenPosition = eventData.position
                 });
             }
         }

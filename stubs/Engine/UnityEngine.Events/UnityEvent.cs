@@ -21,22 +21,6 @@ namespace UnityEngine.Events
             if (call != null) Calls.Add(call);
         }
 
-        internal void RemoveCall(Delegate call)
-        {
-            // Unity removes every runtime entry with the same target and method.
-            Calls.RemoveAll(d => d.Equals(call));
-        }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
-
         // Snapshot so a listener may add or remove listeners while the event runs.
         internal Delegate[] Snapshot()
         {
@@ -48,7 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
         public void Invoke()
         {
@@ -60,7 +43,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -71,9 +53,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-
         public void Invoke(T0 arg0, T1 arg1)
         {
             foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);

@@ -56,20 +56,9 @@ namespace UnityEngine.UI
             var rt = rectTransform;
             return rt != null && RectTransformUtility.RectangleContainsScreenPoint(rt, sp, eventCamera);
         }
-
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
     }
 }

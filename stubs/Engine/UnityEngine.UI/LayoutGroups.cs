@@ -8,86 +8,42 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
-        [SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
 
         public RectOffset padding
         {
             get { return m_Padding ?? (m_Padding = new RectOffset()); }
             set { m_Padding = value; }
         }
-
-        public TextAnchor childAlignment
-        {
-            get { return m_ChildAlignment; }
-            set { m_ChildAlignment = value; }
-        }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField] protected float m_Spacing = 0f;
-        [SerializeField] protected bool m_ChildForceExpandWidth = true;
-        [SerializeField] protected bool m_ChildForceExpandHeight = true;
-        [SerializeField] protected bool m_ChildControlWidth = true;
-        [SerializeField] protected bool m_ChildControlHeight = true;
 
         public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; } }
-        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
-        public bool childControlWidth { get { return m_ChildControlWidth; } set { m_ChildControlWidth = value; } }
-        public bool childControlHeight { get { return m_ChildControlHeight; } set { m_ChildControlHeight = value; } }
     }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-
-        [SerializeField] protected Corner m_StartCorner = Corner.UpperLeft;
-        [SerializeField] protected Axis m_StartAxis = Axis.Horizontal;
         [SerializeField] protected Vector2 m_CellSize = new Vector2(100, 100);
         [SerializeField] protected Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
-        [SerializeField] protected int m_ConstraintCount = 2;
 
-        public Corner startCorner { get { return m_StartCorner; } set { m_StartCorner = value; } }
-        public Axis startAxis { get { return m_StartAxis; } set { m_StartAxis = value; } }
         public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
         public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); } }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] private bool m_IgnoreLayout = false;
-        [SerializeField] private float m_MinWidth = -1;
         [SerializeField] private float m_MinHeight = -1;
-        [SerializeField] private float m_PreferredWidth = -1;
-        [SerializeField] private float m_PreferredHeight = -1;
-        [SerializeField] private float m_FlexibleWidth = -1;
-        [SerializeField] private float m_FlexibleHeight = -1;
 
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
-        public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
         public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
-        public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
-        public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
-        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
-        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour
     {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
-
-        public bool showMaskGraphic { get { return m_ShowMaskGraphic; } set { m_ShowMaskGraphic = value; } }
     }
 }

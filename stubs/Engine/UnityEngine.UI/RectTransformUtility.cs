@@ -33,11 +33,6 @@ namespace UnityEngine
             return rect.rect.Contains(local);
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
-
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
             if (cam == null) return new Vector2(worldPoint.x, worldPoint.y);

@@ -13,14 +13,9 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] private RectTransform m_Content;
-        [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private bool m_Inertia = true;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
-        private Vector2 m_Velocity;
 
         // A placeholder scroll view (its prefab is not written) hands out a placeholder "Content" child.
         public RectTransform content
@@ -33,11 +28,6 @@ namespace UnityEngine.UI
             }
             set { m_Content = value; }
         }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
         public ScrollRectEvent onValueChanged
         {
@@ -56,24 +46,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-        }
-
-        public void StopMovement()
-        {
-            m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { m_Velocity = Vector2.zero; }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
         public virtual void OnEndDrag(PointerEventData eventData) { }

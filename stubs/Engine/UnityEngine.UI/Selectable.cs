@@ -6,24 +6,11 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
-        public Image image
-        {
-            get { return m_TargetGraphic as Image; }
-            set { m_TargetGraphic = value; }
         }
 
         // Interactable itself and allowed by every CanvasGroup above it (up to one that ignores its parents).
@@ -44,12 +31,6 @@ namespace UnityEngine.UI
                 t = t.parent;
             }
             return true;
-        }
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es != null) es.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData) { }

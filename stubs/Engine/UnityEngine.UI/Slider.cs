@@ -41,21 +41,10 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
-
         public SliderEvent onValueChanged
         {
             get { return m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); }
             set { m_OnValueChanged = value; }
-        }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         protected virtual void Set(float input, bool sendCallback)

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         [SerializeField] private bool m_IsOn;
@@ -19,11 +18,6 @@ namespace UnityEngine.UI
         {
             get { return m_IsOn; }
             set { Set(value, true); }
-        }
-
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
         }
 
         private void Set(bool value, bool sendCallback)

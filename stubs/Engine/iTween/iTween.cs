@@ -42,12 +42,11 @@ public class iTween : MonoBehaviour
         public static bool useRealTime = false;
     }
 
-    public string id, type, method;
+    public string type, method;
     public EaseType easeType;
     public float time, delay;
     public LoopType loopType;
     public bool isRunning, isPaused;
-    public string _name;
 
     private Hashtable tweenArguments;
     private Vector3[] vector3s;
@@ -130,19 +129,6 @@ public class iTween : MonoBehaviour
         Launch(target, args);
     }
 
-    public static void MoveBy(GameObject target, Hashtable args)
-    {
-        args = CleanArgs(args);
-        args["type"] = "move";
-        args["method"] = "by";
-        Launch(target, args);
-    }
-
-    public static void ScaleTo(GameObject target, Vector3 scale, float time)
-    {
-        ScaleTo(target, Hash("scale", scale, "time", time));
-    }
-
     public static void ScaleTo(GameObject target, Hashtable args)
     {
         args = CleanArgs(args);
@@ -207,15 +193,6 @@ public class iTween : MonoBehaviour
         Launch(target, args);
     }
 
-    // Like RotateAdd, with amounts in full turns (x 360 degrees).
-    public static void RotateBy(GameObject target, Hashtable args)
-    {
-        args = CleanArgs(args);
-        args["type"] = "rotate";
-        args["method"] = "by";
-        Launch(target, args);
-    }
-
     // Number of iTweens on target.
     public static int Count(GameObject target)
     {
@@ -229,22 +206,6 @@ public class iTween : MonoBehaviour
     public static void Stop(GameObject target)
     {
         foreach (var item in target.GetComponents<iTween>()) item.Dispose();
-    }
-
-    public static void Stop(GameObject target, string type)
-    {
-        foreach (var item in target.GetComponents<iTween>())
-        {
-            string targetType = item.type + item.method;
-            targetType = targetType.Substring(0, Math.Min(type.Length, targetType.Length));
-            if (string.Equals(targetType, type, StringComparison.OrdinalIgnoreCase)) item.Dispose();
-        }
-    }
-
-    public static void StopByName(string name)
-    {
-        foreach (var item in FindObjectsOfType<iTween>())
-            if (item._name == name) item.Dispose();
     }
 
     private static void Launch(GameObject target, Hashtable args)
@@ -273,10 +234,8 @@ public class iTween : MonoBehaviour
     private void RetrieveArgs(Hashtable args)
     {
         tweenArguments = args;
-        id = Guid.NewGuid().ToString();
         type = (string)args["type"];
         method = (string)args["method"];
-        _name = args.Contains("name") ? (string)args["name"] : null;
         time = args.Contains("time") ? (float)args["time"] : Defaults.time;
         delay = args.Contains("delay") ? (float)args["delay"] : Defaults.delay;
         delayLeft = delay;

@@ -5,11 +5,6 @@ using UnityEngine;
 
 public class tk2dCameraSettings
 {
-    public enum ProjectionType { Orthographic, Perspective }
-    public enum OrthographicType { PixelsPerMeter, OrthographicSize }
-
-    public ProjectionType projection = ProjectionType.Orthographic;
-    public OrthographicType orthographicType = OrthographicType.PixelsPerMeter;
     public float orthographicSize = 10.0f;
     public float orthographicPixelsPerMeter = 100;
     public Rect rect = new Rect(0, 0, 1, 1);

@@ -17,23 +17,6 @@ public class tk2dBaseSprite : MonoBehaviour
         set { _color = value; }
     }
 
-    public Vector3 scale
-    {
-        get { return _scale; }
-        set { _scale = value; }
-    }
-
-    public int spriteId
-    {
-        get { return _spriteId; }
-        set { _spriteId = value; }
-    }
-
-    public string CurrentSpriteName
-    {
-        get { return _spriteName; }
-    }
-
     // Switches to the named sprite of the current collection; there is no collection data here,
     // so every name is taken.
     public bool SetSprite(string spriteName)
@@ -61,22 +44,10 @@ public class tk2dSprite : tk2dBaseSprite
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    public bool playAutomatically = false;
-
     public bool Playing { get; private set; }
 
     public void Play()
     {
         Playing = true;
-    }
-
-    public void Play(string name)
-    {
-        Playing = true;
-    }
-
-    public void Stop()
-    {
-        Playing = false;
     }
 }

@@ -44,8 +44,6 @@ namespace UnityEngine
 		public virtual int width { get; set; } = 32;
 		public virtual int height { get; set; } = 32;
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	public class Texture2D : Texture
@@ -57,8 +55,6 @@ namespace UnityEngine
 		}
 
 		internal Texture2D() { }
-
-		public void Apply() { }
 	}
 
 	public sealed class Sprite : Object
@@ -68,22 +64,11 @@ namespace UnityEngine
 		internal Sprite() { }
 
 		public Rect rect { get { return new Rect(0f, 0f, m_Texture.width, m_Texture.height); } }
-		public Rect textureRect { get { return rect; } }
 		public float pixelsPerUnit { get { return 100f; } }
-		public Texture2D texture { get { return m_Texture; } }
-		public Vector2 pivot { get { return new Vector2(m_Texture.width / 2f, m_Texture.height / 2f); } }
 
 		public Bounds bounds
 		{
 			get { return new Bounds(Vector3.zero, new Vector3(m_Texture.width / 100f, m_Texture.height / 100f, 0f)); }
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			Sprite s = new Sprite();
-			s.m_Texture = new Texture2D((int)rect.width, (int)rect.height);
-			s.m_Texture.name = texture != null ? texture.name : "";
-			return s;
 		}
 	}
 
@@ -92,14 +77,9 @@ namespace UnityEngine
 		internal AudioClip() { }
 
 		public float length { get { return 1f; } }
-		public int samples { get { return 44100; } }
-		public int channels { get { return 1; } }
-		public int frequency { get { return 44100; } }
 	}
 
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
 	public static class Assets
 	{

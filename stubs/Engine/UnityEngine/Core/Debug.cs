@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		internal static void Write(LogType type, string message, string stackTrace)
 		{
 			string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : "Error: ";
@@ -21,14 +19,8 @@ namespace UnityEngine
 		static string Str(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Write(LogType.Log, Str(message), ""); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, Str(message), ""); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, Str(message), ""); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
 		public static void LogException(Exception exception)
 		{
@@ -43,26 +35,7 @@ namespace UnityEngine
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, sb.ToString());
 		}
 
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-				Write(LogType.Assert, "Assertion failed", "");
-		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-				Write(LogType.Assert, Str(message), "");
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	public enum LogType

@@ -21,7 +21,6 @@ namespace UnityEngine
 		internal static void Register(GameObject g)
 		{
 			s_Objects.Add(g);
-			g.m_Registered = true;
 		}
 
 		static bool InAsset(GameObject g)
@@ -62,20 +61,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static int RootIndex(Transform t)
-		{
-			int i = 0;
-			foreach (GameObject g in LiveObjects())
-			{
-				if (g.m_Transform.m_Parent != null)
-					continue;
-				if (g.m_Transform == t)
-					return i;
-				i++;
-			}
-			return -1;
-		}
-
 		// ---- placeholders ----
 		/// <summary>Makes a placeholder GameObject (it hands out the children and concrete components asked of it).</summary>
 		public static GameObject CreatePlaceholder(string name, Transform parent = null)
@@ -90,12 +75,6 @@ namespace UnityEngine
 					ReplaceTransform(g);
 			}
 			return g;
-		}
-
-		/// <summary>Marks an object as a placeholder (scene roots the host lists, prefab files).</summary>
-		public static void MarkPlaceholder(GameObject g)
-		{
-			g.m_IsPlaceholder = true;
 		}
 
 		internal static bool CanCreate(Type type)

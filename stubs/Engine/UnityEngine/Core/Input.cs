@@ -7,33 +7,18 @@ namespace UnityEngine
 		static readonly Touch[] s_NoTouches = new Touch[0];
 
 		public static Touch[] touches { get { return s_NoTouches; } }
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return false; } }
 
 		public static Touch GetTouch(int index)
 		{
 			throw new UnityException("Index out of bounds.");
 		}
 
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool anyKey { get { return false; } }
-		public static bool anyKeyDown { get { return false; } }
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

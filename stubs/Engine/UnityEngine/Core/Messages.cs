@@ -87,11 +87,6 @@ namespace UnityEngine
 				mb.StartCoroutine(e);
 		}
 
-		internal static bool HasCallback(MonoBehaviour mb, string name)
-		{
-			return FindNoArg(mb.GetType(), name) != null;
-		}
-
 		internal static bool SendToObject(GameObject go, string name, object value)
 		{
 			bool any = false;

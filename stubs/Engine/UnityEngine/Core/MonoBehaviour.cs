@@ -10,12 +10,7 @@ namespace UnityEngine
 	{
 		internal bool m_Awoken;
 		internal bool m_Started;
-		internal bool m_StartQueued;
 		internal bool m_EnabledCalled;
-
-		public bool useGUILayout { get; set; } = true;
-
-		public static void print(object message) { Debug.Log(message); }
 
 		// ---- coroutines ----
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -43,22 +38,13 @@ namespace UnityEngine
 			object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
 			IEnumerator e = r as IEnumerator;
 			Coroutine co = e != null ? StartCoroutine(e) : null;
-			if (co != null)
-				co.m_MethodName = methodName;
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, routine); }
-		public void StopCoroutine(string methodName) { Scheduler.StopByName(this, methodName); }
 		public void StopAllCoroutines() { Scheduler.StopAll(this); }
 
 		// ---- Invoke ----
 		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
 	}
 }

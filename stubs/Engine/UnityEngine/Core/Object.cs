@@ -146,12 +146,6 @@ namespace UnityEngine
 			Destroy(obj, 0f);
 		}
 
-		[Obsolete("use Object.Destroy instead.")]
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -172,21 +166,10 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return EngineLoop.FindLive(type, false).ToArray();
-		}
-
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			List<Object> l = EngineLoop.FindLive(typeof(T), false);
 			return l.Count > 0 ? (T)l[0] : null;
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			List<Object> l = EngineLoop.FindLive(type, false);
-			return l.Count > 0 ? l[0] : null;
 		}
 	}
 }

@@ -263,14 +263,5 @@ namespace UnityEngine
 				result[i] = (T)all[i];
 			return result;
 		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
-		}
-
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 }

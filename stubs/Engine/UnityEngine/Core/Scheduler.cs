@@ -33,7 +33,6 @@ namespace UnityEngine
 		{
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Routine = routine;
 			co.m_Stack.Add(routine);
 			s_Running.Add(co);
 			Advance(co);
@@ -120,26 +119,6 @@ namespace UnityEngine
 			s_Running.RemoveAll(c => c.m_Done);
 		}
 
-		internal static void Stop(MonoBehaviour owner, Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == owner)
-				routine.m_Done = true;
-		}
-
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_Running)
-				if (co.m_Owner == owner && co.m_Routine == routine)
-					co.m_Done = true;
-		}
-
-		internal static void StopByName(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine co in s_Running)
-				if (co.m_Owner == owner && co.m_MethodName == methodName)
-					co.m_Done = true;
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Running)
@@ -163,14 +142,6 @@ namespace UnityEngine
 			foreach (InvokeEntry e in s_Invokes)
 				if ((object)e.owner == owner && (name == null || e.name == name))
 					e.done = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.done && (object)e.owner == owner && (name == null || e.name == name))
-					return true;
-			return false;
 		}
 
 		internal static void TickInvokes()

@@ -8,7 +8,7 @@ namespace UnityEngine
 		public static float frameStep = 1f / 30f;
 
 		static float s_TimeScale = 1f;
-		static float s_Time, s_UnscaledTime, s_DeltaTime, s_UnscaledDeltaTime, s_LevelLoadTime;
+		static float s_Time, s_UnscaledTime, s_DeltaTime, s_UnscaledDeltaTime;
 		static int s_FrameCount;
 		internal static bool s_InFixedStep;
 		internal static float s_FixedTime;
@@ -25,22 +25,17 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_TimeScale = 1f;
-			s_Time = s_UnscaledTime = s_DeltaTime = s_UnscaledDeltaTime = s_LevelLoadTime = s_FixedTime = 0f;
+			s_Time = s_UnscaledTime = s_DeltaTime = s_UnscaledDeltaTime = s_FixedTime = 0f;
 			s_FrameCount = 0;
 		}
 
-		internal static void LevelLoaded() { s_LevelLoadTime = s_Time; }
 
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; } }
 		public static float unscaledTime { get { return s_UnscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-		public static float fixedTime { get { return s_FixedTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static int frameCount { get { return s_FrameCount; } }
 
 		public static float timeScale

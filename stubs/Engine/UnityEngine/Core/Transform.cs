@@ -83,18 +83,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		}
 
-		public Vector3 forward
-		{
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		// ---- points and directions ----
 		Vector3 LocalToParent(Vector3 p)
 		{
@@ -115,27 +103,17 @@ namespace UnityEngine
 			return m_Parent == null ? p : m_Parent.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
 			return ParentToLocal(p);
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public Vector3 TransformVector(Vector3 vector) { return TransformPoint(vector) - TransformPoint(Vector3.zero); }
-		public Vector3 TransformVector(float x, float y, float z) { return TransformVector(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformVector(Vector3 vector) { return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero); }
 
 		// ---- moving ----
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			if (relativeTo == Space.World)
@@ -143,9 +121,6 @@ namespace UnityEngine
 			else
 				position += TransformDirection(translation);
 		}
-
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
 		public void Translate(Vector3 translation, Transform relativeTo)
 		{
@@ -164,7 +139,6 @@ namespace UnityEngine
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
@@ -181,16 +155,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d != Vector3.zero)
-				rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
 		// ---- hierarchy ----
@@ -278,9 +242,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		[Obsolete("FindChild has been deprecated. Use Find instead")]
-		public Transform FindChild(string n) { return Find(n); }
-
 		public bool IsChildOf(Transform parent)
 		{
 			for (Transform t = this; t != null; t = t.m_Parent)
@@ -295,11 +256,6 @@ namespace UnityEngine
 				c.SetParent(null, true);
 		}
 
-		public int GetSiblingIndex()
-		{
-			return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : EngineLoop.RootIndex(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (m_Parent == null)
@@ -309,7 +265,6 @@ namespace UnityEngine
 			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
 		}
 
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public IEnumerator GetEnumerator()

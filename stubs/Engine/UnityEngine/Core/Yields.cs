@@ -11,13 +11,11 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal readonly System.Collections.Generic.List<IEnumerator> m_Stack = new System.Collections.Generic.List<IEnumerator>();
 		internal object m_Waiting;
 		internal float m_ResumeAt;
 		internal bool m_Done;
 		internal int m_YieldFrame;
-		internal string m_MethodName;
 
 		internal Coroutine() { }
 	}
@@ -86,7 +84,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_Progress; } }
-		public int priority { get; set; }
 
 		public bool allowSceneActivation
 		{
@@ -94,14 +91,10 @@ namespace UnityEngine
 			set { m_AllowSceneActivation = value; }
 		}
 
-		public event Action<AsyncOperation> completed;
-
 		internal void Complete()
 		{
 			m_Progress = 1f;
 			m_IsDone = true;
-			if (completed != null)
-				completed(this);
 		}
 	}
 
@@ -110,9 +103,6 @@ namespace UnityEngine
 		public WWW(string url) { this.url = url; error = "no network in the stand-in"; }
 		public string url { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public override bool keepWaiting { get { return false; } }
 		public void Dispose() { }
 	}

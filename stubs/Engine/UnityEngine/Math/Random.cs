@@ -56,11 +56,6 @@ namespace UnityEngine
 			get { return onUnitSphere * (float)Math.Pow(Next01(), 1.0 / 3.0); }
 		}
 
-		public static Quaternion rotation
-		{
-			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-		}
-
 		public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax)
 		{
 			return ColorHSV(hueMin, hueMax, saturationMin, saturationMax, valueMin, valueMax, 1f, 1f);
@@ -75,7 +70,5 @@ namespace UnityEngine
 			result.a = Mathf.Lerp(alphaMin, alphaMax, value);
 			return result;
 		}
-
-		public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
 	}
 }

@@ -47,8 +47,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool OverlapPoint(Vector2 point) { return GetShape().Contains(point); }
-
 		// World center of the collider: the offset is in the object's local space.
 		internal Vector2 WorldCenter() { return transform.TransformPoint(new Vector3(m_Offset.x, m_Offset.y, 0f)); }
 

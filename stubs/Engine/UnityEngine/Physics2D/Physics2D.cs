@@ -40,8 +40,6 @@ namespace UnityEngine
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_LayerCollisionMasks[layer1] & (1 << layer2)) == 0; }
 
-		public static int GetLayerCollisionMask(int layer) { return s_LayerCollisionMasks[layer]; }
-
 		// ---- queries ----
 
 		// A cast of shape (at origin) along direction: every live collider it touches within distance, nearest first.
@@ -71,8 +69,6 @@ namespace UnityEngine
 					hit.m_Point = p;
 					hit.m_Normal = (origin - p).sqrMagnitude > 0f ? (origin - p).normalized : -dir;
 					hit.m_Distance = 0f;
-					hit.m_Fraction = 0f;
-					hit.m_Centroid = origin;
 				}
 				else
 				{
@@ -81,11 +77,9 @@ namespace UnityEngine
 					if (distance <= 0f || !target.Grown(sweepRadius).Raycast(origin, dir, distance, out t, out n))
 						continue;
 					Vector2 centroid = origin + dir * t;
-					hit.m_Centroid = centroid;
 					hit.m_Point = sweepRadius > 0f ? target.ClosestPoint(centroid) : centroid;
 					hit.m_Normal = n;
 					hit.m_Distance = t;
-					hit.m_Fraction = float.IsInfinity(distance) ? 0f : t / distance;
 				}
 				hits.Add(hit);
 			}
@@ -117,11 +111,6 @@ namespace UnityEngine
 			return Shape2D.Box(origin, new Vector2(Math.Abs(size.x) * 0.5f, Math.Abs(size.y) * 0.5f), new Vector2((float)Math.Cos(rad), (float)Math.Sin(rad)));
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			return First(Cast(Shape2D.Circle(origin, 0f), direction, distance, layerMask, minDepth, maxDepth));
-		}
-
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
 		{
 			return Cast(Shape2D.Circle(origin, 0f), direction, distance, layerMask, minDepth, maxDepth).ToArray();
@@ -130,11 +119,6 @@ namespace UnityEngine
 		public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
 		{
 			return Fill(Cast(Shape2D.Circle(origin, 0f), direction, distance, layerMask, minDepth, maxDepth), results);
-		}
-
-		public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			return First(Cast(Shape2D.Circle(origin, radius), direction, distance, layerMask, minDepth, maxDepth));
 		}
 
 		public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
@@ -147,11 +131,6 @@ namespace UnityEngine
 			return Fill(Cast(Shape2D.Circle(origin, radius), direction, distance, layerMask, minDepth, maxDepth), results);
 		}
 
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			return First(Cast(BoxShape(origin, size, angle), direction, distance, layerMask, minDepth, maxDepth));
-		}
-
 		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
 		{
 			return Cast(BoxShape(origin, size, angle), direction, distance, layerMask, minDepth, maxDepth).ToArray();
@@ -160,17 +139,6 @@ namespace UnityEngine
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
 		{
 			return First(Cast(Shape2D.Circle(point, 0f), Vector2.zero, 0f, layerMask, minDepth, maxDepth)).collider;
-		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			return First(Cast(Shape2D.Circle(point, radius), Vector2.zero, 0f, layerMask, minDepth, maxDepth)).collider;
-		}
-
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			List<RaycastHit2D> hits = Cast(Shape2D.Circle(point, radius), Vector2.zero, 0f, layerMask, minDepth, maxDepth);
-			return hits.ConvertAll(h => h.collider).ToArray();
 		}
 	}
 }

@@ -117,11 +117,8 @@ namespace UnityEngine
 			ContactPoint2D cp = new ContactPoint2D();
 			cp.m_Point = p;
 			cp.m_Normal = n.normalized;
-			cp.m_Collider = other.collider;
-			cp.m_OtherCollider = self.collider;
 			Collision2D coll = new Collision2D();
 			coll.m_Collider = other.collider;
-			coll.m_OtherCollider = self.collider;
 			coll.m_Contacts = new ContactPoint2D[] { cp };
 			return coll;
 		}

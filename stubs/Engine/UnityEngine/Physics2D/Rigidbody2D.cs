@@ -15,12 +15,6 @@ namespace UnityEngine
 
 		public RigidbodyType2D bodyType { get { return m_BodyType; } set { m_BodyType = value; } }
 
-		public bool isKinematic
-		{
-			get { return m_BodyType == RigidbodyType2D.Kinematic; }
-			set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		}
-
 		public bool simulated { get; set; } = true;
 	}
 }

@@ -8,20 +8,10 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-		Dictionary<string, int> m_Ints = new Dictionary<string, int>();
 		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
-		public float speed { get; set; } = 1f;
-
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInteger(string name, int value) { m_Ints[name] = value; }
-		public int GetInteger(string name) { int v; return m_Ints.TryGetValue(name, out v) ? v : 0; }
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		public bool GetBool(string name) { bool v; return m_Bools.TryGetValue(name, out v) && v; }
-		public void SetTrigger(string name) { m_Bools[name] = true; }
-		public void ResetTrigger(string name) { m_Bools[name] = false; }
-		public void Play(string stateName) { }
 	}
 
 	public struct Keyframe
@@ -55,37 +45,6 @@ namespace UnityEngine
 			m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
 		}
 
-		public Keyframe[] keys
-		{
-			get { return m_Keys.ToArray(); }
-			set
-			{
-				m_Keys = new List<Keyframe>(value);
-				m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public int length { get { return m_Keys.Count; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-		public int AddKey(Keyframe key)
-		{
-			for (int i = 0; i < m_Keys.Count; i++)
-			{
-				if (m_Keys[i].time == key.time)
-					return -1;
-				if (m_Keys[i].time > key.time)
-				{
-					m_Keys.Insert(i, key);
-					return i;
-				}
-			}
-			m_Keys.Add(key);
-			return m_Keys.Count - 1;
-		}
-
 		public float Evaluate(float time)
 		{
 			int n = m_Keys.Count;
@@ -109,17 +68,6 @@ namespace UnityEngine
 			float h01 = -2f * t3 + 3f * t2;
 			float h11 = t3 - t2;
 			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 	}
 }

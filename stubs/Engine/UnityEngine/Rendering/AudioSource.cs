@@ -14,7 +14,6 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public int priority { get; set; } = 128;
-		public float spatialBlend { get; set; }
 
 		public bool isPlaying
 		{
@@ -28,8 +27,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float time { get { return isPlaying ? Time.unscaledTime - m_PlayTime : 0f; } }
-
 		public void Play()
 		{
 			m_Playing = clip != null;
@@ -37,10 +34,7 @@ namespace UnityEngine
 		}
 
 		public void Stop() { m_Playing = false; }
-		public void Pause() { m_Playing = false; }
-		public void UnPause() { }
 
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.192157f, 0.3019608f, 0.4745098f, 0f);
 		public RenderTexture targetTexture { get; set; }
@@ -54,10 +52,6 @@ namespace UnityEngine
 				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
 			}
 		}
-
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-		public float aspect { get { return pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; } }
 
 		// Half height of the view in world units at distance z in front of the camera.
 		float HalfHeight(float z)
@@ -83,20 +77,6 @@ namespace UnityEngine
 			return new Vector3(pr.center.x + local.x * scale, pr.center.y + local.y * scale, local.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			Rect pr = pixelRect;
-			return ScreenToWorldPoint(new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z));
-		}
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Rect pr = pixelRect;
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(pr.width > 0f ? (s.x - pr.x) / pr.width : 0f, pr.height > 0f ? (s.y - pr.y) / pr.height : 0f, s.z);
-		}
-
-		public void Render() { }
 		public void RenderWithShader(Shader shader, string replacementTag) { }
 	}
 
@@ -127,11 +107,9 @@ namespace UnityEngine
 		public bool autoGenerateMips { get; set; } = true;
 		public bool useMipMap { get; set; }
 
-		bool m_Created;
 
-		public bool Create() { m_Created = true; return true; }
-		public bool IsCreated() { return m_Created; }
-		public void Release() { m_Created = false; }
+		public bool Create() { return true; }
+		public void Release() { }
 		public void DiscardContents() { }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
@@ -157,7 +135,6 @@ namespace UnityEngine
 	{
 		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 		public static void BlitMultiTap(Texture source, RenderTexture dest, Material mat, params Vector2[] offsets) { }
 	}
 }

@@ -10,13 +10,11 @@ namespace UnityEngine
 		public Mesh() { }
 
 		public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public int[] triangles { get; set; } = new int[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
 		public void RecalculateBounds()
 		{
@@ -32,18 +30,6 @@ namespace UnityEngine
 				max = Vector3.Max(max, v);
 			}
 			m_Bounds.SetMinMax(min, max);
-		}
-
-		public void RecalculateNormals() { }
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			triangles = new int[0];
-			uv = new Vector2[0];
-			uv2 = new Vector2[0];
-			colors = new Color[0];
-			normals = new Vector3[0];
 		}
 
 		internal Mesh Copy()
@@ -65,8 +51,6 @@ namespace UnityEngine
 	{
 		Mesh m_Mesh;
 		int m_MeshOwner;
-
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_MeshOwner = 0; } }
 
 		public Mesh mesh
 		{

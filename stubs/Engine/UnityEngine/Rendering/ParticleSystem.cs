@@ -16,12 +16,8 @@ namespace UnityEngine
 		// main
 		float m_Duration = 5f;
 		bool m_Loop = true;
-		bool m_PlayOnAwake = true;
 		MinMaxCurve m_StartLifetime = 5f;
-		MinMaxCurve m_StartSpeed = 5f;
-		MinMaxCurve m_StartSize = 1f;
 		MinMaxGradient m_StartColor = Color.white;
-		int m_MaxParticles = 1000;
 		// emission
 		bool m_EmissionEnabled = true;
 		MinMaxCurve m_RateOverTime = 10f;
@@ -61,11 +57,7 @@ namespace UnityEngine
 		}
 
 		public bool isEmitting { get { return m_Played && !m_Paused && Time.time < EmitEnd(); } }
-		public bool isPlaying { get { return m_Played && !m_Paused && AliveSelf(); } }
-		public bool isPaused { get { return m_Played && m_Paused; } }
 		public bool isStopped { get { return !m_Paused && !AliveSelf(); } }
-		public int particleCount { get { return 0; } }
-		public float time { get { return m_Played ? Time.time - m_PlayTime : 0f; } }
 
 		List<ParticleSystem> Systems(bool withChildren)
 		{
@@ -94,7 +86,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { Stop(true, ParticleSystemStopBehavior.StopEmitting); }
-		public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
 
 		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
 		{
@@ -110,25 +101,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause() { Pause(true); }
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem ps in Systems(withChildren))
-				if (ps.isPlaying)
-					ps.m_Paused = true;
-		}
-
-		public void Clear() { Clear(true); }
-
-		// Removes the particles: a system that has stopped emitting is then dead.
-		public void Clear(bool withChildren)
-		{
-			foreach (ParticleSystem ps in Systems(withChildren))
-				if (ps.m_Played && !ps.isEmitting)
-					ps.m_Played = false;
-		}
-
 		public bool IsAlive() { return IsAlive(true); }
 
 		public bool IsAlive(bool withChildren)
@@ -139,21 +111,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		public void Emit(int count) { }
-
 		public struct MainModule
 		{
 			readonly ParticleSystem m_System;
 			internal MainModule(ParticleSystem system) { m_System = system; }
 
-			public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
 			public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
-			public bool playOnAwake { get { return m_System.m_PlayOnAwake; } set { m_System.m_PlayOnAwake = value; } }
-			public MinMaxCurve startLifetime { get { return m_System.m_StartLifetime; } set { m_System.m_StartLifetime = value; } }
-			public MinMaxCurve startSpeed { get { return m_System.m_StartSpeed; } set { m_System.m_StartSpeed = value; } }
-			public MinMaxCurve startSize { get { return m_System.m_StartSize; } set { m_System.m_StartSize = value; } }
 			public MinMaxGradient startColor { get { return m_System.m_StartColor; } set { m_System.m_StartColor = value; } }
-			public int maxParticles { get { return m_System.m_MaxParticles; } set { m_System.m_MaxParticles = value; } }
 		}
 
 		public struct EmissionModule
@@ -186,14 +150,11 @@ namespace UnityEngine
 
 		public struct MinMaxCurve
 		{
-			float m_ConstantMin;
 			float m_ConstantMax;
 
-			public MinMaxCurve(float constant) { m_ConstantMin = constant; m_ConstantMax = constant; }
-			public MinMaxCurve(float min, float max) { m_ConstantMin = min; m_ConstantMax = max; }
+			public MinMaxCurve(float constant) { m_ConstantMax = constant; }
+			public MinMaxCurve(float min, float max) { m_ConstantMax = max; }
 
-			public float constant { get { return m_ConstantMax; } set { m_ConstantMin = value; m_ConstantMax = value; } }
-			public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
 			public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
 
 			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
@@ -201,15 +162,12 @@ namespace UnityEngine
 
 		public struct MinMaxGradient
 		{
-			Color m_ColorMin;
 			Color m_ColorMax;
 
-			public MinMaxGradient(Color color) { m_ColorMin = color; m_ColorMax = color; }
-			public MinMaxGradient(Color min, Color max) { m_ColorMin = min; m_ColorMax = max; }
+			public MinMaxGradient(Color color) { m_ColorMax = color; }
+			public MinMaxGradient(Color min, Color max) { m_ColorMax = max; }
 
-			public Color color { get { return m_ColorMax; } set { m_ColorMin = value; m_ColorMax = value; } }
-			public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-			public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
+			public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
 
 			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
 		}

@@ -16,17 +16,6 @@ namespace UnityEngine
 		int m_SortingOrder;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
-
-		public Material sharedMaterial
-		{
-			get { return m_MaterialOwner == GetInstanceID() && m_Material != null ? m_Material : m_SharedMaterial; }
-			set
-			{
-				m_SharedMaterial = value;
-				m_Material = null;
-			}
-		}
 
 		public Material material
 		{
@@ -47,18 +36,6 @@ namespace UnityEngine
 				m_Material = value;
 				m_MaterialOwner = GetInstanceID();
 			}
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { Material m = sharedMaterial; return m != null ? new Material[] { m } : new Material[0]; }
-			set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-		}
-
-		public Material[] materials
-		{
-			get { return new Material[] { material }; }
-			set { material = value != null && value.Length > 0 ? value[0] : null; }
 		}
 
 		public int sortingLayerID
@@ -96,8 +73,6 @@ namespace UnityEngine
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 
 		public override Bounds bounds
 		{
@@ -121,9 +96,6 @@ namespace UnityEngine
 		public float time { get; set; } = 5f;
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public bool emitting { get; set; } = true;
 
 		public void Clear() { }
 	}

@@ -18,10 +18,7 @@ namespace UnityEngine
 	public sealed class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
 		public float characterSize { get; set; } = 1f;
-		public int fontSize { get; set; }
-		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 	}
 
 	public class RectOffset
@@ -40,8 +37,6 @@ namespace UnityEngine
 		public int right { get; set; }
 		public int top { get; set; }
 		public int bottom { get; set; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
 	}
 
 	public class GUIStyleState
@@ -66,15 +61,11 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 		public bool wordWrap { get; set; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public RectOffset padding { get; set; } = new RectOffset();
-		public RectOffset margin { get; set; } = new RectOffset();
 	}
 
 	public sealed class GUISkin : Object
 	{
 		public GUIStyle label { get; set; } = new GUIStyle();
-		public GUIStyle button { get; set; } = new GUIStyle();
-		public GUIStyle box { get; set; } = new GUIStyle();
 	}
 
 	public class GUI
@@ -92,11 +83,6 @@ namespace UnityEngine
 			set { s_Skin = value; }
 		}
 
-		public static Color color { get; set; } = Color.white;
-
 		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
 	}
 }

@@ -18,9 +18,6 @@ namespace UnityEngine.SceneManagement
 		internal string m_Name;
 
 		public string name { get { return m_Name; } }
-		public bool isLoaded { get { return m_Name != null; } }
-		public bool IsValid() { return m_Name != null; }
-		public int buildIndex { get { return SceneManager.BuildIndexOf(m_Name); } }
 
 		public override bool Equals(object other) { return other is Scene && ((Scene)other).m_Name == m_Name; }
 		public override int GetHashCode() { return m_Name == null ? 0 : m_Name.GetHashCode(); }
@@ -46,10 +43,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		static readonly List<PendingLoad> s_Pending = new List<PendingLoad>();
-
-		internal static int BuildIndexOf(string name) { return buildScenes.IndexOf(name); }
-
-		public static int sceneCount { get { return 1; } }
 
 		public static Scene GetActiveScene()
 		{
@@ -94,7 +87,6 @@ namespace UnityEngine.SceneManagement
 			{
 				EngineLoop.ClearScene();
 				s_Active = name;
-				Time.LevelLoaded();
 			}
 			if (sceneBuilder != null)
 				sceneBuilder(name);
