@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// AI of a super ship: it stops to fight whatever comes into range and summons its escorts while
-/// doing so. summonEnable tells the escorts (VSUnitAI_Attacker1) that it is fighting, so they
-/// leave their formation and fight too.
+/// doing so (VSUnitAI_Summoner's move). summonEnable tells the escorts (VSUnitAI_Attacker1) that it
+/// is fighting, so they leave their formation and fight too.
 /// </summary>
 public class VSUnitAI_Super : VSUnitAI_Summoner
 {
@@ -23,33 +23,11 @@ public class VSUnitAI_Super : VSUnitAI_Summoner
 
     protected override bool CmdUpdate_VSMove(Cmd cmd, bool firstIn)
     {
-        if (isOtherUnit) return true;
-
-        m_AttackTargetUnit = _DetectTarget(m_AttackTargetUnit, attackDistance);
-        if (m_AttackTargetUnit == null)
+        bool ret = base.CmdUpdate_VSMove(cmd, firstIn);
+        if (!isOtherUnit)
         {
-            m_AttackTargetUnit = _CanAttckEnemyBaseOrTurret();
+            summonEnable = m_AttackTargetUnit != null;
         }
-
-        if (m_AttackTargetUnit != null)
-        {
-            unit.targetLocked = m_AttackTargetUnit;
-            unit.AimTarget(m_AttackTargetUnit);
-            unit.Fire(FireControl.Hold);
-            unit.MoveTo(Vector3.zero);
-
-            summonEnable = true;
-            _Summon();
-        }
-        else
-        {
-            unit.targetLocked = null;
-            unit.AimTarget(null);
-            unit.Fire(FireControl.Release);
-            unit.MoveTo(new Vector3(unit.transform.position.x, moveEndPosY, 1f));
-
-            summonEnable = false;
-        }
-        return true;
+        return ret;
     }
 }

@@ -22,17 +22,12 @@ public class CibaMsgScrollManager : MonoBehaviour
     {
         if (_instance == null)
         {
-            GameObject prefab = Resources.Load<GameObject>(PREFAB);
-            if (prefab == null)
+            _instance = CibaPopupWindowHelper.Create<CibaMsgScrollManager>(PREFAB, "CibaMsgScroll");
+            if (_instance == null)
             {
                 Debug.LogError("CibaMsgScrollManager: no prefab " + PREFAB);
                 return;
             }
-            GameObject go = Instantiate(prefab);
-            go.name = "CibaMsgScroll";
-            _instance = go.GetComponent<CibaMsgScrollManager>();
-            if (_instance == null)
-                _instance = go.AddComponent<CibaMsgScrollManager>();
         }
         _instance._Add(text);
     }
@@ -48,17 +43,7 @@ public class CibaMsgScrollManager : MonoBehaviour
     void _Add(string text)
     {
         if (_text == null)
-        {
-            Transform t = transform.Find("Text");
-            if (t == null)
-            {
-                t = new GameObject("Text").transform;
-                t.SetParent(transform);
-            }
-            _text = t.GetComponent<Text>();
-            if (_text == null)
-                _text = t.gameObject.AddComponent<Text>();
-        }
+            _text = CibaPopupWindowHelper.ChildText(transform);
         _lines.Add(text);
         _leftTimes.Add(SHOW_SECONDS);
         if (_lines.Count > MAX_LINES)

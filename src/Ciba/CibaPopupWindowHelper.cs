@@ -37,36 +37,55 @@ public class CibaPopupWindowHelper : MonoBehaviour
         CibaPopupWindowHelper popup;
         if (!_popups.TryGetValue(name, out popup) || popup == null)
         {
-            GameObject prefab = Resources.Load<GameObject>(PREFAB_DIR + name);
-            if (prefab == null)
+            popup = Create<CibaPopupWindowHelper>(PREFAB_DIR + name, name);
+            if (popup == null)
             {
                 Debug.LogError("CibaPopupWindowHelper: no popup " + PREFAB_DIR + name);
                 return;
             }
-            GameObject go = Instantiate(prefab);
-            go.name = name;
-            popup = go.GetComponent<CibaPopupWindowHelper>();
-            if (popup == null)
-                popup = go.AddComponent<CibaPopupWindowHelper>();
             _popups[name] = popup;
         }
         popup._Show(text, pos);
     }
 
+    /// <summary>
+    /// A copy of the prefab at path, named name, with a T on it (added if the prefab has none); null if there is
+    /// no such prefab.
+    /// </summary>
+    public static T Create<T>(string path, string name) where T : Component
+    {
+        GameObject prefab = Resources.Load<GameObject>(path);
+        if (prefab == null)
+            return null;
+        GameObject go = Instantiate(prefab);
+        go.name = name;
+        T c = go.GetComponent<T>();
+        if (c == null)
+            c = go.AddComponent<T>();
+        return c;
+    }
+
+    /// <summary>
+    /// The Text of parent's child "Text", both made if missing.
+    /// </summary>
+    public static Text ChildText(Transform parent)
+    {
+        Transform t = parent.Find("Text");
+        if (t == null)
+        {
+            t = new GameObject("Text").transform;
+            t.SetParent(parent);
+        }
+        Text text = t.GetComponent<Text>();
+        if (text == null)
+            text = t.gameObject.AddComponent<Text>();
+        return text;
+    }
+
     void _Show(string text, Vector2 pos)
     {
         if (_text == null)
-        {
-            Transform t = transform.Find("Text");
-            if (t == null)
-            {
-                t = new GameObject("Text").transform;
-                t.SetParent(transform);
-            }
-            _text = t.GetComponent<Text>();
-            if (_text == null)
-                _text = t.gameObject.AddComponent<Text>();
-        }
+            _text = ChildText(transform);
         gameObject.SetActive(true);
         transform.position = new Vector3(pos.x, pos.y, 0f);
         _text.text = text;

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Xml;
-using System.Xml.Schema;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -8,7 +6,7 @@ using System.Xml.Serialization;
 /// class with a "name" attribute), keyed by that name:
 /// &lt;Root&gt;&lt;Item name="A" .../&gt;&lt;Item name="B" .../&gt;&lt;/Root&gt;
 /// </summary>
-public class CibaXmlDictionary_Item<T> : Dictionary<string, T>, IXmlSerializable
+public class CibaXmlDictionary_Item<T> : CibaXmlDictionary<string, T>
 {
     static XmlSerializer s_Serializer;
 
@@ -26,38 +24,17 @@ public class CibaXmlDictionary_Item<T> : Dictionary<string, T>, IXmlSerializable
 
     public CibaXmlDictionary_Item() { }
 
-    public XmlSchema GetSchema()
+    protected override string ParseKey(string name)
     {
-        return null;
+        return name;
     }
 
-    public void ReadXml(XmlReader reader)
+    protected override T ReadValue(XmlReader reader)
     {
-        bool empty = reader.IsEmptyElement;
-        reader.ReadStartElement();
-        if (empty)
-        {
-            return;
-        }
-        reader.MoveToContent();
-        while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
-        {
-            if (reader.NodeType == XmlNodeType.Element)
-            {
-                string key = reader.GetAttribute("name");
-                T value = (T)serializer.Deserialize(reader);
-                this[key] = value;
-            }
-            else
-            {
-                reader.Skip();
-            }
-            reader.MoveToContent();
-        }
-        reader.ReadEndElement();
+        return (T)serializer.Deserialize(reader);
     }
 
-    public void WriteXml(XmlWriter writer)
+    public override void WriteXml(XmlWriter writer)
     {
         XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
         ns.Add("", "");

@@ -110,23 +110,26 @@ public class iTween : MonoBehaviour
         bool tempIsLocal = args.Contains("islocal") ? (bool)args["islocal"] : Defaults.isLocal;
         Transform tr = target.transform;
         Vector3 tempPosition = tempIsLocal ? tr.localPosition : tr.position;
-        Vector3 fromPosition = tempPosition;
-        if (args.Contains("position"))
-        {
-            if (args["position"] is Transform) fromPosition = ((Transform)args["position"]).position;
-            else fromPosition = (Vector3)args["position"];
-        }
-        else
-        {
-            if (args.Contains("x")) fromPosition.x = (float)args["x"];
-            if (args.Contains("y")) fromPosition.y = (float)args["y"];
-            if (args.Contains("z")) fromPosition.z = (float)args["z"];
-        }
+        Vector3 fromPosition = FromArg(args, "position", tempPosition, t => t.position);
         if (tempIsLocal) tr.localPosition = fromPosition; else tr.position = fromPosition;
         args["position"] = tempPosition;
         args["type"] = "move";
         args["method"] = "to";
         Launch(target, args);
+    }
+
+    // Where a From tween starts: args[key] (a Vector3, or that of a Transform), else current with x/y/z replaced.
+    private static Vector3 FromArg(Hashtable args, string key, Vector3 current, Func<Transform, Vector3> fromTransform)
+    {
+        if (args.Contains(key))
+        {
+            if (args[key] is Transform) return fromTransform((Transform)args[key]);
+            return (Vector3)args[key];
+        }
+        if (args.Contains("x")) current.x = (float)args["x"];
+        if (args.Contains("y")) current.y = (float)args["y"];
+        if (args.Contains("z")) current.z = (float)args["z"];
+        return current;
     }
 
     public static void ScaleTo(GameObject target, Hashtable args)
@@ -143,18 +146,7 @@ public class iTween : MonoBehaviour
         args = CleanArgs(args);
         Transform tr = target.transform;
         Vector3 tempScale = tr.localScale;
-        Vector3 fromScale = tempScale;
-        if (args.Contains("scale"))
-        {
-            if (args["scale"] is Transform) fromScale = ((Transform)args["scale"]).localScale;
-            else fromScale = (Vector3)args["scale"];
-        }
-        else
-        {
-            if (args.Contains("x")) fromScale.x = (float)args["x"];
-            if (args.Contains("y")) fromScale.y = (float)args["y"];
-            if (args.Contains("z")) fromScale.z = (float)args["z"];
-        }
+        Vector3 fromScale = FromArg(args, "scale", tempScale, t => t.localScale);
         tr.localScale = fromScale;
         args["scale"] = tempScale;
         args["type"] = "scale";
