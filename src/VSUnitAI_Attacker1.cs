@@ -71,7 +71,7 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
         {
             return base.CmdUpdate_VSMove(cmd, firstIn);
         }
-        if (this.SuperSummoner != null && this.SuperSummoner.summonEnable)
+        if (this.SuperSummoner.summonEnable)
         {
             return base.CmdUpdate_VSMove(cmd, firstIn);
         }
