@@ -427,6 +427,11 @@ public class Part : MonoBehaviour, IPartLevel, ICharProvider
         _levelBase += add;
     }
 
+    public void StarUp(int add)
+    {
+        _star += add;
+    }
+
     /// <summary>
     /// The facing of the part, for directional armour.
     /// </summary>

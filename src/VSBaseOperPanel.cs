@@ -112,5 +112,34 @@ public class VSBaseOperPanel : MonoBehaviour
 
     void OnClickButtonStarUp()
     {
+        if (VSFleetUIEvent.curIsPlayer0 == false)
+            return;
+
+        if (VSWorldData.fleet.baseInfo.star >= 5)
+            return;
+
+        // Turrets take their star from the base, as they take their level.
+        if (VSWorldData.info.CostMoney(VSConst.GetBaseStarUpMoneyCost(VSWorldData.fleet.baseInfo.star)) == true)
+        {
+            VSAudioPlayer.PlayOneShot(VSAudio.UILevelUp, 1);
+
+            ++VSWorldData.fleet.baseInfo.star;
+            unit0.GetComponent<Part>().StarUp(1);
+            unit0.Recalc();
+
+            for (int i = 0; i < VSMissionPrepareMain.instance.player0Turrets.Count; ++i)
+            {
+                VSMissionPrepareMain.instance.player0Turrets[i].GetComponent<Part>().StarUp(1);
+                VSMissionPrepareMain.instance.player0Turrets[i].Recalc();
+            }
+
+            VSFleetUIEvent.onBaseChange(unit0.unitName);
+            VSWorldData.SaveAll();
+        }
+        else
+        {
+            VSAudioPlayer.PlayOneShot(VSAudio.UIError, 1);
+            CibaPopupTextWindow.ShowMsgWithKey("NoEnoughMoney");
+        }
     }
 }

@@ -58,12 +58,28 @@ public class ProgressionTests
 			skills.buttonUnlock.onClick.Invoke();
 			Assert.True(VSWorldData.fleet.HasSkill("BasePointAdd"));
 			Assert.Equal(100000 - VSConst.GetDefaultLevelUpMoneyCost(1, VSUnitConfigDefine.Get(unit.genericName).levelCostFactor) - 6000, VSWorldData.account.money);
+
+			// Star up of the base through the old panel: refused short of money, then paid, turrets with it.
+			EngineLoop.CreatePlaceholder("Prepare").AddComponent<VSMissionPrepareMain>();
+			p.Wait(1);
+			VSBaseOperPanel oper = EngineLoop.CreatePlaceholder("BaseOper").AddComponent<VSBaseOperPanel>();
+			oper.Init(VSGenericPlayerFleet.unitBase, VSGenericPlayerFleet.unitBase);
+			VSFleetUIEvent.onBaseChange(VSWorldData.fleet.baseInfo.unitName);
+			oper.buttonStarUp.onClick.Invoke();
+			Assert.Equal(0, VSWorldData.fleet.baseInfo.star);
+			VSWorldData.account.money = VSConst.GetBaseStarUpMoneyCost(0);
+			oper.buttonStarUp.onClick.Invoke();
+			Assert.Equal(1, VSWorldData.fleet.baseInfo.star);
+			Assert.Equal(0, VSWorldData.account.money);
+			Assert.Equal(1, VSGenericPlayerFleet.turrets[0].GetComponent<Part>().star);
+			Assert.Contains(VSConst.GetBaseStarUpTechCost(1).ToString(), oper.textStarUpCost.text);
 			p.NoErrors();
 		}
 		using (Play p = new Play("VSFleet", save))
 		{
 			p.Wait(1);
 			Assert.Equal(2, VSWorldData.fleet.baseInfo.level);
+			Assert.Equal(1, VSGenericPlayerFleet.unitBase.GetComponent<Part>().star);
 			Assert.Equal(2, VS2GenericSourceList.GetUnitInUse(0).levelBase);
 			Assert.True(VSWorldData.fleet.HasSkill("BasePointAdd"));
 			p.NoErrors();
