@@ -118,7 +118,6 @@ public class VSBaseOperPanel : MonoBehaviour
         if (VSWorldData.fleet.baseInfo.star >= 5)
             return;
 
-        // Turrets take their star from the base, as they take their level.
         if (VSWorldData.info.CostMoney(VSConst.GetBaseStarUpMoneyCost(VSWorldData.fleet.baseInfo.star)) == true)
         {
             VSAudioPlayer.PlayOneShot(VSAudio.UILevelUp, 1);
@@ -127,6 +126,7 @@ public class VSBaseOperPanel : MonoBehaviour
             unit0.GetComponent<Part>().StarUp(1);
             unit0.Recalc();
 
+            // Turrets take their star from the base, as they take their level.
             for (int i = 0; i < VSMissionPrepareMain.instance.player0Turrets.Count; ++i)
             {
                 VSMissionPrepareMain.instance.player0Turrets[i].GetComponent<Part>().StarUp(1);
