@@ -1,6 +1,8 @@
 // The input lines that stand in for the touch screen:
 //   Type.Method [args]  calls that method (a button's handler) on the first live active component of that type;
-//                       a component argument is the path of the object that carries it, a pointer event "touch"
+//                       a component argument is the path of the object that carries it, a pointer event "touch";
+//                       Type[N], Type[PATH] or Type[PATH#N]: the Nth (from 0) of them, or of those on the objects
+//                       at that path as "texts" prints it (list items cloned from one prefab share a path)
 //   wait SECONDS        plays on that many game seconds (unscaled)
 //   texts               prints the active UI texts (the screen)
 //   quit                stops
@@ -73,7 +75,17 @@ public static class Commands
 			Console.WriteLine("> unknown command: " + parts[0]);
 			return;
 		}
-		string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
+		string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1), path = null;
+		int index = 0, open = typeName.IndexOf('[');
+		if (open > 0 && typeName.EndsWith("]"))
+		{
+			string[] sel = typeName.Substring(open + 1, typeName.Length - open - 2).Split('#');
+			typeName = typeName.Substring(0, open);
+			if (sel.Length > 1 || !int.TryParse(sel[0], out index))
+				path = sel[0];
+			if (sel.Length > 1 && !int.TryParse(sel[1], out index))
+				index = -1;
+		}
 		Type type = Resources.FindType(typeName);
 		if (type == null)
 		{
@@ -84,7 +96,7 @@ public static class Commands
 		foreach (UnityEngine.Object o in EngineLoop.FindLive(type, false))
 		{
 			Behaviour b = o as Behaviour;
-			if (b == null || b.enabled)
+			if ((b == null || b.enabled) && (path == null || PathOf(((Component)o).transform) == path) && index-- == 0)
 			{
 				target = (Component)o;
 				break;

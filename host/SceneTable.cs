@@ -37,9 +37,13 @@ public static class SceneTable
 			return;
 		}
 		// The project's layer collision matrix: a player's bullets (flyer layer 18+i, LayerManager) pass through
-		// its own units and shields (unit layer 8+i).
+		// its own units and shields (unit layer 8+i) and through every bullet.
 		for (int i = 0; i < LayerManager.LAYER_COUNT; i++)
+		{
 			Physics2D.IgnoreLayerCollision(18 + i, 8 + i);
+			for (int j = 0; j < LayerManager.LAYER_COUNT; j++)
+				Physics2D.IgnoreLayerCollision(18 + i, 18 + j);
+		}
 		// Every root and its components exist before the first Awake, as in a loaded scene (lines naming the
 		// same root add to one object); the roots then wake in the table's order.
 		Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();

@@ -74,7 +74,7 @@ public class VSFleetMain : MonoBehaviour
         panelInUse.Init();
 
         // Mission-prepare dialogs show only in play mode.
-        if (VSSetting.missionPrepareViewOnly == false)
+        if (panelPlay.activeSelf)
         {
             var t = VSDialog.Find(VSDialogCondition.MissionPrepare, VSSetting.missionSelect);
             if (t != null)

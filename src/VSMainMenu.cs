@@ -261,7 +261,7 @@ public class VSMainMenu : MonoBehaviour
     internal void Update()
     {
         // Respawns once every ship has reached within 0.1 units of its destination x; the
-        // destination list is left as is.
+        // destination list is cleared with the ships.
         var isGG = true;
         for (int i = 0; i < this._units.Count; ++i)
         {

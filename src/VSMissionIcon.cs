@@ -529,6 +529,7 @@ public class VSMissionIcon : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
         clickEffect.Show();
         if (clickEffect2 != null)
             clickEffect2.Show();
+        VSWorldMapMain.instance.playerUnitHelper.MoveTo(effectCenter.transform.position, effectCenter.radius);
         // The one-second delay lets the click ripple's fade-in finish before loading starts.
         DG.Tweening.DOVirtual.DelayedCall(1.0f, _DelayStart);
         VSWorldMapCamera.instance.lockMove = false;

@@ -92,8 +92,8 @@ public class BattleTests
 			money = VSWorldData.account.money;
 			for (int i = 0; i < 120 && !Battle.isGameStop; i++)
 			{
-				p.Do("VS2BattlePlayUI.OnClickUnit " + (i % 2), "VS2BattlePlayUI.OnClickChannel " + (i % 3), "VS2BattlePlayUI.OnClickChannel " + (i % 3));
-				p.Do("VS2BattlePlayUI.OnClickSkill", "VS2BattlePlayUI.OnClickChannel " + (i % 3));
+				// Ships alone, no skill, sent down the middle channel, bring the enemy base down.
+				p.Do("VS2BattlePlayUI.OnClickUnit " + (i % 2), "VS2BattlePlayUI.OnClickChannel 1", "VS2BattlePlayUI.OnClickChannel 1");
 				foreach (VSItem item in Object.FindObjectsOfType<VSItem>())
 					item.OnPointerDown(new PointerEventData(EventSystem.current));
 				p.Wait(3);
@@ -181,8 +181,11 @@ public class BattleTests
 		{
 			money = VSWorldData.account.money;
 			Battle.moneyBattleGet = 300;
-			Battle.baseHulls[0].curHp = 0;
+			// Nothing sent: the enemy's ships bring the player's base down.
+			for (int i = 0; i < 300 && !Battle.isGameStop; i++)
+				p.Wait(1);
 			p.Wait(3);
+			Assert.True(Battle.baseHulls[0].curHp <= 0);
 			Assert.Equal(1, Battle.winner);
 			Assert.Equal(money + 150, VSWorldData.account.money);
 			p.Do("VS2BattleLoseUI.OnClickReturn").Wait(3);
@@ -223,7 +226,10 @@ public class BattleTests
 		{
 			Assert.Equal(600, Battle.gameTime);
 			Assert.Equal(1, Battle.bossTotalCount);
-			p.Wait(62);
+			// Ships sent keep the player's base standing until the boss comes.
+			for (int i = 0; i < 31; i++)
+				p.Do("VS2BattlePlayUI.OnClickUnit 0", "VS2BattlePlayUI.OnClickChannel " + (i % 3)).Wait(2);
+			Assert.False(Battle.isGameStop);
 			Assert.Contains(UnitManager.GetUnits(1), u => u.GetComponent<VSUnitAI_Boss>() != null);
 			p.NoErrors();
 		}

@@ -50,7 +50,7 @@ public class EndlessTests
 			Assert.True(CibaModalDialogManager.IsInShown("MessageBoxVSDialog"));
 			Assert.Equal("Stage 1", Shown<VSEndlessPlanetState>(s => s.textPlanetId));
 			Assert.Equal("Tries left: 3", Shown<VSEndlessPlanetState>(s => s.textCounter));
-			Assert.Equal(CibaLocalization.GetUI("ButtonStart"), Play.Find<VSEndlessStartButton>().textStart.text);
+			Assert.Equal("Start", Play.Find<VSEndlessStartButton>().textStart.text);
 			p.NoErrors();
 		}
 		using (Play p = new Play("VSMainMenu", save))
@@ -151,7 +151,7 @@ public class EndlessTests
 			p.Wait(3);
 			p.Do("VS2BattleLoseUI.OnClickReturn").Wait(2);
 			Assert.Equal(0, VSWorldData.endless.battleCounter);
-			Assert.Equal(CibaLocalization.GetUI("ButtonAgain"), Play.Find<VSEndlessStartButton>().textStart.text);
+			Assert.Equal("Again", Play.Find<VSEndlessStartButton>().textStart.text);
 			// "Again": back to stage 1 with three tries, and the lobby again.
 			p.Do("VSEndlessStartButton.OnClickStart").Wait(2);
 			Assert.Equal("VSEndless", p.Scene);

@@ -7,6 +7,23 @@ using Xunit;
 // Jobs 8-12: level and star up, research, tech tree, drivers, parts and custom units.
 public class ProgressionTests
 {
+	// The text of the refusal popup (CibaPopupTextWindow) on screen, or null when none shows.
+	static string Popup()
+	{
+		foreach (CibaPopupWindowHelper h in Object.FindObjectsOfType<CibaPopupWindowHelper>())
+			if (h.name == "CibaPopupTextWindow" && h.gameObject.activeInHierarchy)
+				return h.GetComponentInChildren<Text>().text;
+		return null;
+	}
+
+	// The texts of the yes/no box on screen: the question, the Yes button and the No button.
+	static string[] YesNoBox()
+	{
+		Transform box = Play.Find<CibaMessageBoxYesNo>().transform;
+		return new[] { box.Find("TextMsg").GetComponent<Text>().text, box.Find("ButtonYes/Text").GetComponent<Text>().text,
+			box.Find("ButtonNo/Text").GetComponent<Text>().text };
+	}
+
 	static VS2GenericOperButton LevelUpButton(VS2GenericSource source)
 	{
 		VS2GenericOperButton button = EngineLoop.CreatePlaceholder("OperButton").AddComponent<VS2GenericOperButton>();
@@ -38,6 +55,7 @@ public class ProgressionTests
 			VSWorldData.account.money = 10;
 			button.OnClick();
 			Assert.Equal(1, unit.levelBase);
+			Assert.Equal("Not enough money", Popup());
 			Assert.Equal(10, VSWorldData.account.money);
 			VSWorldData.account.money = 100000;
 			button.OnClick();
@@ -48,6 +66,7 @@ public class ProgressionTests
 			VSWorldData.fleet.GetTurretInfo(turret.name).level = VSConst.MAX_LEVEL;
 			LevelUpButton(turret).OnClick();
 			Assert.Equal(VSConst.MAX_LEVEL, turret.levelBase);
+			Assert.Equal("Maximum reached", Popup());
 			Assert.Equal(100000 - VSConst.GetDefaultLevelUpMoneyCost(1, VSUnitConfigDefine.Get(unit.genericName).levelCostFactor), VSWorldData.account.money);
 
 			// Unlock a skill through the old skill panel: 6000 money.
@@ -67,6 +86,7 @@ public class ProgressionTests
 			VSFleetUIEvent.onBaseChange(VSWorldData.fleet.baseInfo.unitName);
 			oper.buttonStarUp.onClick.Invoke();
 			Assert.Equal(0, VSWorldData.fleet.baseInfo.star);
+			Assert.Equal("Not enough money", Popup());
 			VSWorldData.account.money = VSConst.GetBaseStarUpMoneyCost(0);
 			oper.buttonStarUp.onClick.Invoke();
 			Assert.Equal(1, VSWorldData.fleet.baseInfo.star);
@@ -100,6 +120,7 @@ public class ProgressionTests
 			// Too few blueprints: refused.
 			p.Do("VSResearchPanel.OnClickComplete Human_Frigate");
 			Assert.False(VSWorldData.reserach.IsResearchComplete("Human_Frigate"));
+			Assert.Equal("Not enough blueprints", Popup());
 			VSWorldData.reserach.Add("Human_Frigate", 100);
 			p.Do("VSResearchPanel.OnClickComplete Human_Frigate");
 			Assert.True(VSWorldData.reserach.IsResearchComplete("Human_Frigate"));
@@ -130,6 +151,7 @@ public class ProgressionTests
 			// LightDodge needs LightAttackAdd first.
 			p.Do("VSTechTreePanel.OnClickLevelUp LightDodge");
 			Assert.Equal(0, VSWorldData.tech.GetTech(VSTechType.LightDodge));
+			Assert.Equal("Locked: research the techs it needs first", Popup());
 			p.Do("VSTechTreePanel.OnClickLevelUp LightAttackAdd", "VSTechTreePanel.OnClickLevelUp LightDodge");
 			Assert.Equal(1, VSWorldData.tech.GetTech(VSTechType.LightDodge));
 			Assert.Equal(1, VSWorldData.tech.techPointLeft);
@@ -169,6 +191,7 @@ public class ProgressionTests
 			slot.OnPointerDown(tap);
 			Assert.Equal(VSUnitDriverSlotState.Locked, VSWorldData.driver.GetOrNew("Human_Fighter", true).drivers[0].state);
 			Assert.Equal(100000, VSWorldData.account.money);
+			Assert.Equal("Level too low to unlock this slot", Popup());
 			VSWorldData.fleet.GetUnitInfo("Human_Fighter").level = 10;
 			slot.OnPointerDown(tap);
 			Assert.Equal(VSUnitDriverSlotState.Empty, VSWorldData.driver.GetOrNew("Human_Fighter", true).drivers[0].state);
@@ -182,6 +205,7 @@ public class ProgressionTests
 			for (int i = 0; i < 5; i++)
 				p.Do("VSDriverSlotInfoPopupWindow.OnClickLevelUp");
 			Assert.Equal(5, installed.level);
+			Assert.Equal("Maximum reached", Popup());
 			p.NoErrors();
 		}
 		using (Play p = new Play("VSFleet", save))
@@ -196,7 +220,9 @@ public class ProgressionTests
 			VSFleetMain.instance.OpenDriverUp(source);
 			Play.Find<VSMsgBoxDriverUp>().GetComponentsInChildren<VSDriverItem>()[0].OnPointerDown(new PointerEventData(EventSystem.current));
 			long money = VSWorldData.account.money;
-			p.Do("VSDriverSlotInfoPopupWindow.OnClickReset", "CibaMessageBoxYesNo.OnClickYes");
+			p.Do("VSDriverSlotInfoPopupWindow.OnClickReset");
+			Assert.Equal(new[] { "Remove this driver for 2000 money? The driver will be lost.", "Remove", "Cancel" }, YesNoBox());
+			p.Do("CibaMessageBoxYesNo.OnClickYes");
 			Assert.Equal(VSUnitDriverSlotState.Empty, VSWorldData.driver.GetOrNew("Human_Fighter", true).drivers[0].state);
 			Assert.Equal(money - 2000, VSWorldData.account.money);
 
@@ -212,7 +238,9 @@ public class ProgressionTests
 			skillSlot.OnPointerDown(new PointerEventData(EventSystem.current));
 			Assert.Equal(75, VSWorldData.reserach["BaseLaser"]);
 			// The warning's Yes button reads "ButtonGiveup".
-			p.Wait(1).Do("VSMsgBoxDriverRandom.OnClickGiveUp", "CibaMessageBoxYesNo.OnClickYes").Wait(0.1f);
+			p.Wait(1).Do("VSMsgBoxDriverRandom.OnClickGiveUp");
+			Assert.Equal(new[] { "Give up this driver? It will be lost, and the money and blueprints spent on it are not returned.", "Give up", "Cancel" }, YesNoBox());
+			p.Do("CibaMessageBoxYesNo.OnClickYes").Wait(0.1f);
 			Assert.Null(Play.Find<VSMsgBoxDriverRandom>());
 			Assert.Equal(VSUnitDriverSlotState.Empty, VSWorldData.driver.GetOrNew("BaseLaser", false).drivers[0].state);
 			p.NoErrors();
@@ -245,6 +273,7 @@ public class ProgressionTests
 			// Too few fragments: refused.
 			p.Do("PartWorkshopMsgBox.OnClickCreate WeaponLight");
 			Assert.Equal(parts, VSWorldData.partWarehouse.parts.Count);
+			Assert.Equal("Not enough fragments", Popup());
 			VSWorldData.partFragment.Add(PartFragmentType.WeaponLight, 100);
 			p.Do("PartWorkshopMsgBox.OnClickCreate WeaponLight");
 			Assert.Equal(parts + 1, VSWorldData.partWarehouse.parts.Count);

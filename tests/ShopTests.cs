@@ -12,6 +12,15 @@ public class ShopTests
 		return Play.Find<VSShopList>().content.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 	}
 
+	// The text of the shop's refusal popup (CibaPopupTextWindow) on screen, or null when none shows.
+	static string Popup()
+	{
+		foreach (CibaPopupWindowHelper h in Object.FindObjectsOfType<CibaPopupWindowHelper>())
+			if (h.name == "CibaPopupTextWindow" && h.gameObject.activeInHierarchy)
+				return h.GetComponentInChildren<Text>().text;
+		return null;
+	}
+
 	static int Bought(string shop)
 	{
 		return VSWorldData.shopList.Get(shop).boughtCount;
@@ -61,6 +70,7 @@ public class ShopTests
 			Assert.Equal(2000, VSWorldData.account.money);
 			Assert.Equal(0, Bought("ChestBlueprint"));
 			Assert.False(CibaModalDialogManager.IsInShown("MessageBoxChest"));
+			Assert.Equal("Not enough money", Popup());
 			VSWorldData.account.money = 5000;
 			list.OnClickBuy("ChestBlueprint");
 			Assert.Equal(2000, VSWorldData.account.money);
@@ -72,6 +82,7 @@ public class ShopTests
 			Assert.Equal(VSWorldData.info.maxFuel, VSWorldData.info.fuel);
 			list.OnClickBuy("Fuel");
 			Assert.Equal(0, Bought("Fuel"));
+			Assert.Equal("Fuel is full", Popup());
 			VSWorldData.info.fuel = VSWorldData.info.maxFuel - 2;
 			list.OnClickBuy("Fuel");
 			Assert.Equal(VSWorldData.info.maxFuel, VSWorldData.info.fuel);
@@ -145,6 +156,7 @@ public class ShopTests
 			// A fresh save starts at 0/3: not recovered yet.
 			p.Do("VSShopList.OnClickBuy MoneyVideo");
 			Assert.Equal(money, VSWorldData.account.money);
+			Assert.Equal("Not recovered yet", Popup());
 			// A purchase saves the shop records, the recovery start among them.
 			p.Do("VSShopList.OnClickBuy Money1");
 			p.NoErrors();
@@ -172,6 +184,7 @@ public class ShopTests
 			long money = VSWorldData.account.money;
 			p.Do("VSShopList.OnClickBuy MoneyVideo");
 			Assert.Equal(money, VSWorldData.account.money);
+			Assert.Equal("Network error", Popup());
 			p.NoErrors();
 		}
 	}

@@ -72,7 +72,7 @@ public class WorldMapTests
 
 			Tap(Marker("Pirate1"));
 			p.Wait(0.5f);
-			Assert.Equal(CibaLocalization.GetScene("Pirate"), Play.Find<VSMsgBoxBattleInfo>().textTitle.text);
+			Assert.Equal("Pirates", Play.Find<VSMsgBoxBattleInfo>().textTitle.text);
 			VSWorldData.info.fuel = 0;
 			p.Do("VSMsgBoxBattleInfo.OnClickStart").Wait(2);
 			Assert.NotNull(Play.Find<VSMsgBoxBattleInfo>());
@@ -94,17 +94,20 @@ public class WorldMapTests
 	public void FlagshipMovesAndKeepsItsPositionAfterARestart()
 	{
 		string save;
-		Vector3 at;
+		Vector3 to;
 		using (Play p = ToMap())
 		{
-			VSWorldMapPlayerUnitHelper ship = VSWorldMapMain.instance.playerUnitHelper;
-			Vector3 from = ship.transform.position;
-			ship.MoveTo(from + new Vector3(400, 300, 0), 50);
-			p.Wait(5);
-			at = ship.transform.position;
-			Assert.True((at - (from + new Vector3(400, 300, 0))).magnitude < 50, at.ToString());
-			p.Do("VSWorldMapMenuPanel.OnClickQuit").Wait(3);
-			Assert.Equal("VSMainMenu", p.Scene);
+			VSMissionIcon marker = Marker("1");
+			to = VSWorldMapMain.instance.playerUnitHelper.transform.position + new Vector3(400, 300, 0);
+			marker.transform.parent.position = to;
+			marker.effectCenter.radius = 50;
+			// Started from the marker: the flagship flies toward it while the fleet screen loads.
+			Tap(marker);
+			p.Wait(0.5f).Do("VSMsgBoxBattleInfo.OnClickStart").Wait(0.5f);
+			for (int i = 0; i < 10 && Play.Find<VSMsgBoxDialog>() != null; i++)
+				p.Do("VSMsgBoxDialog.OnClickSkip").Wait(0.5f);
+			p.Wait(3);
+			Assert.Equal("VSFleet", p.Scene);
 			p.NoErrors();
 			save = p.saveDir;
 		}
@@ -112,8 +115,7 @@ public class WorldMapTests
 		{
 			p.Wait(0.5f);
 			Vector3 back = VSWorldMapMain.instance.playerUnitHelper.transform.position;
-			Assert.Equal(at.x, back.x, 1);
-			Assert.Equal(at.y, back.y, 1);
+			Assert.True((back - to).magnitude < 50, back.ToString());
 			p.NoErrors();
 		}
 	}
@@ -128,6 +130,8 @@ public class WorldMapTests
 			Assert.Equal("VSFleet", p.Scene);
 			Assert.True(VSFleetMain.instance.panelView.activeSelf);
 			Assert.False(VSFleetMain.instance.panelPlay.activeSelf);
+			// Mission 1's prepare dialog waits for play mode.
+			Assert.Null(Play.Find<VSMsgBoxDialog>());
 			p.Do("VSFleetMain.OnClickReturn").Wait(3);
 
 			Tap(Marker("1"));
@@ -137,6 +141,7 @@ public class WorldMapTests
 			p.Wait(3);
 			Assert.Equal("VSFleet", p.Scene);
 			Assert.True(VSFleetMain.instance.panelPlay.activeSelf);
+			Assert.NotNull(Play.Find<VSMsgBoxDialog>());
 			for (int i = 0; i < 10 && Play.Find<VSMsgBoxDialog>() != null; i++)
 				p.Do("VSMsgBoxDialog.OnClickSkip").Wait(0.5f);
 
