@@ -65,6 +65,15 @@ public sealed class Play : IDisposable
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
+	// The text of the refusal popup (CibaPopupTextWindow) on screen, or null when none shows.
+	public static string Popup()
+	{
+		foreach (CibaPopupWindowHelper h in UnityEngine.Object.FindObjectsOfType<CibaPopupWindowHelper>())
+			if (h.name == "CibaPopupTextWindow" && h.gameObject.activeInHierarchy)
+				return h.GetComponentInChildren<UnityEngine.UI.Text>().text;
+		return null;
+	}
+
 	public string Scene { get { return SceneManager.GetActiveScene().name; } }
 
 	public void NoErrors()

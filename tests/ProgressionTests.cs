@@ -7,15 +7,6 @@ using Xunit;
 // Jobs 8-12: level and star up, research, tech tree, drivers, parts and custom units.
 public class ProgressionTests
 {
-	// The text of the refusal popup (CibaPopupTextWindow) on screen, or null when none shows.
-	static string Popup()
-	{
-		foreach (CibaPopupWindowHelper h in Object.FindObjectsOfType<CibaPopupWindowHelper>())
-			if (h.name == "CibaPopupTextWindow" && h.gameObject.activeInHierarchy)
-				return h.GetComponentInChildren<Text>().text;
-		return null;
-	}
-
 	// The texts of the yes/no box on screen: the question, the Yes button and the No button.
 	static string[] YesNoBox()
 	{
@@ -55,7 +46,7 @@ public class ProgressionTests
 			VSWorldData.account.money = 10;
 			button.OnClick();
 			Assert.Equal(1, unit.levelBase);
-			Assert.Equal("Not enough money", Popup());
+			Assert.Equal("Not enough money", Play.Popup());
 			Assert.Equal(10, VSWorldData.account.money);
 			VSWorldData.account.money = 100000;
 			button.OnClick();
@@ -66,7 +57,7 @@ public class ProgressionTests
 			VSWorldData.fleet.GetTurretInfo(turret.name).level = VSConst.MAX_LEVEL;
 			LevelUpButton(turret).OnClick();
 			Assert.Equal(VSConst.MAX_LEVEL, turret.levelBase);
-			Assert.Equal("Maximum reached", Popup());
+			Assert.Equal("Maximum reached", Play.Popup());
 			Assert.Equal(100000 - VSConst.GetDefaultLevelUpMoneyCost(1, VSUnitConfigDefine.Get(unit.genericName).levelCostFactor), VSWorldData.account.money);
 
 			// Unlock a skill through the old skill panel: 6000 money.
@@ -86,7 +77,7 @@ public class ProgressionTests
 			VSFleetUIEvent.onBaseChange(VSWorldData.fleet.baseInfo.unitName);
 			oper.buttonStarUp.onClick.Invoke();
 			Assert.Equal(0, VSWorldData.fleet.baseInfo.star);
-			Assert.Equal("Not enough money", Popup());
+			Assert.Equal("Not enough money", Play.Popup());
 			VSWorldData.account.money = VSConst.GetBaseStarUpMoneyCost(0);
 			oper.buttonStarUp.onClick.Invoke();
 			Assert.Equal(1, VSWorldData.fleet.baseInfo.star);
@@ -120,7 +111,7 @@ public class ProgressionTests
 			// Too few blueprints: refused.
 			p.Do("VSResearchPanel.OnClickComplete Human_Frigate");
 			Assert.False(VSWorldData.reserach.IsResearchComplete("Human_Frigate"));
-			Assert.Equal("Not enough blueprints", Popup());
+			Assert.Equal("Not enough blueprints", Play.Popup());
 			VSWorldData.reserach.Add("Human_Frigate", 100);
 			p.Do("VSResearchPanel.OnClickComplete Human_Frigate");
 			Assert.True(VSWorldData.reserach.IsResearchComplete("Human_Frigate"));
@@ -151,7 +142,7 @@ public class ProgressionTests
 			// LightDodge needs LightAttackAdd first.
 			p.Do("VSTechTreePanel.OnClickLevelUp LightDodge");
 			Assert.Equal(0, VSWorldData.tech.GetTech(VSTechType.LightDodge));
-			Assert.Equal("Locked: research the techs it needs first", Popup());
+			Assert.Equal("Locked: research the techs it needs first", Play.Popup());
 			p.Do("VSTechTreePanel.OnClickLevelUp LightAttackAdd", "VSTechTreePanel.OnClickLevelUp LightDodge");
 			Assert.Equal(1, VSWorldData.tech.GetTech(VSTechType.LightDodge));
 			Assert.Equal(1, VSWorldData.tech.techPointLeft);
@@ -191,7 +182,7 @@ public class ProgressionTests
 			slot.OnPointerDown(tap);
 			Assert.Equal(VSUnitDriverSlotState.Locked, VSWorldData.driver.GetOrNew("Human_Fighter", true).drivers[0].state);
 			Assert.Equal(100000, VSWorldData.account.money);
-			Assert.Equal("Level too low to unlock this slot", Popup());
+			Assert.Equal("Level too low to unlock this slot", Play.Popup());
 			VSWorldData.fleet.GetUnitInfo("Human_Fighter").level = 10;
 			slot.OnPointerDown(tap);
 			Assert.Equal(VSUnitDriverSlotState.Empty, VSWorldData.driver.GetOrNew("Human_Fighter", true).drivers[0].state);
@@ -205,7 +196,7 @@ public class ProgressionTests
 			for (int i = 0; i < 5; i++)
 				p.Do("VSDriverSlotInfoPopupWindow.OnClickLevelUp");
 			Assert.Equal(5, installed.level);
-			Assert.Equal("Maximum reached", Popup());
+			Assert.Equal("Maximum reached", Play.Popup());
 			p.NoErrors();
 		}
 		using (Play p = new Play("VSFleet", save))
@@ -273,7 +264,7 @@ public class ProgressionTests
 			// Too few fragments: refused.
 			p.Do("PartWorkshopMsgBox.OnClickCreate WeaponLight");
 			Assert.Equal(parts, VSWorldData.partWarehouse.parts.Count);
-			Assert.Equal("Not enough fragments", Popup());
+			Assert.Equal("Not enough fragments", Play.Popup());
 			VSWorldData.partFragment.Add(PartFragmentType.WeaponLight, 100);
 			p.Do("PartWorkshopMsgBox.OnClickCreate WeaponLight");
 			Assert.Equal(parts + 1, VSWorldData.partWarehouse.parts.Count);

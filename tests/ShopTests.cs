@@ -12,15 +12,6 @@ public class ShopTests
 		return Play.Find<VSShopList>().content.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 	}
 
-	// The text of the shop's refusal popup (CibaPopupTextWindow) on screen, or null when none shows.
-	static string Popup()
-	{
-		foreach (CibaPopupWindowHelper h in Object.FindObjectsOfType<CibaPopupWindowHelper>())
-			if (h.name == "CibaPopupTextWindow" && h.gameObject.activeInHierarchy)
-				return h.GetComponentInChildren<Text>().text;
-		return null;
-	}
-
 	static int Bought(string shop)
 	{
 		return VSWorldData.shopList.Get(shop).boughtCount;
@@ -70,7 +61,7 @@ public class ShopTests
 			Assert.Equal(2000, VSWorldData.account.money);
 			Assert.Equal(0, Bought("ChestBlueprint"));
 			Assert.False(CibaModalDialogManager.IsInShown("MessageBoxChest"));
-			Assert.Equal("Not enough money", Popup());
+			Assert.Equal("Not enough money", Play.Popup());
 			VSWorldData.account.money = 5000;
 			list.OnClickBuy("ChestBlueprint");
 			Assert.Equal(2000, VSWorldData.account.money);
@@ -82,7 +73,7 @@ public class ShopTests
 			Assert.Equal(VSWorldData.info.maxFuel, VSWorldData.info.fuel);
 			list.OnClickBuy("Fuel");
 			Assert.Equal(0, Bought("Fuel"));
-			Assert.Equal("Fuel is full", Popup());
+			Assert.Equal("Fuel is full", Play.Popup());
 			VSWorldData.info.fuel = VSWorldData.info.maxFuel - 2;
 			list.OnClickBuy("Fuel");
 			Assert.Equal(VSWorldData.info.maxFuel, VSWorldData.info.fuel);
@@ -156,7 +147,7 @@ public class ShopTests
 			// A fresh save starts at 0/3: not recovered yet.
 			p.Do("VSShopList.OnClickBuy MoneyVideo");
 			Assert.Equal(money, VSWorldData.account.money);
-			Assert.Equal("Not recovered yet", Popup());
+			Assert.Equal("Not recovered yet", Play.Popup());
 			// A purchase saves the shop records, the recovery start among them.
 			p.Do("VSShopList.OnClickBuy Money1");
 			p.NoErrors();
@@ -184,7 +175,7 @@ public class ShopTests
 			long money = VSWorldData.account.money;
 			p.Do("VSShopList.OnClickBuy MoneyVideo");
 			Assert.Equal(money, VSWorldData.account.money);
-			Assert.Equal("Network error", Popup());
+			Assert.Equal("Network error", Play.Popup());
 			p.NoErrors();
 		}
 	}

@@ -75,6 +75,7 @@ public class WorldMapTests
 			Assert.Equal("Pirates", Play.Find<VSMsgBoxBattleInfo>().textTitle.text);
 			VSWorldData.info.fuel = 0;
 			p.Do("VSMsgBoxBattleInfo.OnClickStart").Wait(2);
+			Assert.Equal("Not enough fuel", Play.Popup());
 			Assert.NotNull(Play.Find<VSMsgBoxBattleInfo>());
 			Assert.Equal("VSWorldMap", p.Scene);
 			p.Do("VSMsgBoxBattleInfo.OnClickCancel").Wait(0.5f);
