@@ -93,7 +93,7 @@ public class StartTests
 
 			// Endless stays locked until mission 10 is passed.
 			p.Do("VSMainMenu.OnClickEndless");
-			Assert.Equal("Pass mission 1-10 to unlock endless mode", Play.Find<CibaPopupWindowHelper>().GetComponentInChildren<UnityEngine.UI.Text>().text);
+			Assert.Equal("Pass mission 1-10 to unlock endless mode", Play.Popup());
 			p.Wait(2);
 			Assert.Equal("VSMainMenu", p.Scene);
 			p.NoErrors();
