@@ -65,11 +65,11 @@ public sealed class Play : IDisposable
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
-	// The text of the refusal popup (CibaPopupTextWindow) on screen, or null when none shows.
-	public static string Popup()
+	// The text of the popup window on screen (by default the refusal popup), or null when none shows.
+	public static string Popup(string window = "CibaPopupTextWindow")
 	{
 		foreach (CibaPopupWindowHelper h in UnityEngine.Object.FindObjectsOfType<CibaPopupWindowHelper>())
-			if (h.name == "CibaPopupTextWindow" && h.gameObject.activeInHierarchy)
+			if (h.name == window && h.gameObject.activeInHierarchy)
 				return h.GetComponentInChildren<UnityEngine.UI.Text>().text;
 		return null;
 	}

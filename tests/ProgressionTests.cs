@@ -22,6 +22,16 @@ public class ProgressionTests
 		return button;
 	}
 
+	// Base Laser's description as its skill info icon shows it.
+	static string LaserDesc()
+	{
+		VSFleetUIEvent.curIsPlayer0 = true;
+		VSSkillDescIcon icon = EngineLoop.CreatePlaceholder("SkillDesc").AddComponent<VSSkillDescIcon>();
+		icon.Show("BaseLaser");
+		icon.OnClick();
+		return Play.Popup("CibaPopupFixWidthWindow");
+	}
+
 	[Fact]
 	public void LevelUpUnitBaseAndUnlockSkill()
 	{
@@ -36,8 +46,11 @@ public class ProgressionTests
 			panel.AddComponent<VS2FleetBaseInfoPanel>();
 			VS2FleetUIEvent.onItemTypeChange(GenericType.Base);
 			long money = VSWorldData.account.money;
+			Assert.Contains("4 shots of 150 damage", LaserDesc());
 			panel.GetComponentInChildren<VS2GenericOperButton>().OnClick();
 			Assert.Equal(2, VSWorldData.fleet.baseInfo.level);
+			// The base skills level with the base: Base Laser's attack grows by 15.
+			Assert.Contains("4 shots of 165 damage", LaserDesc());
 			Assert.Equal(money - VSConst.GetBaseLevelUpMoneyCost(1), VSWorldData.account.money);
 
 			// A unit: refused with too little money, then levelled.

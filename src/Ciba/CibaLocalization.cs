@@ -8,7 +8,8 @@ using UnityEngine;
 ///   &lt;Localization&gt;&lt;Category name="Default"&gt;&lt;Item name="Money"&gt;Money&lt;/Item&gt;...&lt;/Category&gt;...&lt;/Localization&gt;
 /// The four built-in banks are Default (0), UI (1), Core (2) and Scene (3); Init appends the extra banks after
 /// them, in order. UI keys sit in the UI bank's "Default" category, scene keys in the Scene bank's category named
-/// after the current scene. Format strings use {0}-style placeholders.
+/// after the current scene. Format strings use {0}-style placeholders, or named ones such as {attack} when the
+/// arguments come as a dictionary.
 /// </summary>
 public static class CibaLocalization
 {
@@ -160,6 +161,15 @@ public static class CibaLocalization
     public static string Format(int bank, string category, string key, params object[] args)
     {
         return string.Format(Get(bank, category, key), args);
+    }
+
+    /// <summary>
+    /// Each {name} of args is replaced by its value; a placeholder with no key stays as written.
+    /// </summary>
+    public static string Format(int bank, string category, string key, Dictionary<string, string> args)
+    {
+        string value;
+        return Regex.Replace(Get(bank, category, key), @"\{(\w+)\}", m => args.TryGetValue(m.Groups[1].Value, out value) ? value : m.Value);
     }
 
     public static string Format(string category, string key, params object[] args)
