@@ -29,11 +29,18 @@ public class AppointLanceTexSplash : AppointLanceTex
     {
         base.Init(p, dir, fromUnit, playerId, attackInfo);
 
-        // Sub-beams are created per Init and appended to the list.
+        // Sub-beams already in the list are reused; missing ones are created and appended.
         for (int i = 0; i < subCount; i++)
         {
-            var go = BulletManager.CreateUnmanaged(subTypeName, fromUnit);
-            AppointLanceTex lance = go.GetComponent<AppointLanceTex>();
+            AppointLanceTex lance;
+            if (i < subLance.Count)
+                lance = subLance[i];
+            else
+            {
+                var go = BulletManager.CreateUnmanaged(subTypeName, fromUnit);
+                lance = go.GetComponent<AppointLanceTex>();
+                subLance.Add(lance);
+            }
 
             // Sub-beams sit beside this beam under the same parent, not under it, so this beam's
             // scaling does not stretch them.
@@ -42,7 +49,6 @@ public class AppointLanceTexSplash : AppointLanceTex
             lance.transform.localEulerAngles = Vector3.zero;
 
             lance.Init(p, dir, fromUnit, playerId, attackInfo);
-            subLance.Add(lance);
         }
     }
 
