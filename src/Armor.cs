@@ -79,16 +79,15 @@ public class Armor : PartImp
         armorRps += (int)(part.star * VSUtils.ReadAttrFloat(e_st,"armorRps"));
         armorHpBase += (int)(part.star * VSUtils.ReadAttrFloat(e_st, "armorHp"));
 
-		// ArmorHp percent gains are computed from armorBase, not armorHpBase.
+		// ArmorHp percent gains are computed from armorHpBase.
 		armorChar = part.charList.GetCharGainInt(CharType.ArmorAdd,CharType.ArmorAddPercent,armorBase);
-		armorHpChar = part.charList.GetCharGainInt(CharType.ArmorHpAdd,CharType.ArmorHpAddPercent,armorBase);
+		armorHpChar = part.charList.GetCharGainInt(CharType.ArmorHpAdd,CharType.ArmorHpAddPercent,armorHpBase);
 		armorRpsChar = part.charList.GetCharGainInt(CharType.ArmorRpsAdd);
 
         armor = armorBase + armorChar;
         armorHp = armorHpBase + armorHpChar;
-        // armorRpsBase is never assigned here, so the rate from the data files is replaced and
-        // only the upgrade gain is left.
-        armorRps = armorRpsBase + armorRpsChar;
+        // The rate from the data files is kept and the upgrade gain is added to it.
+        armorRps += armorRpsChar;
 
         m_Info.Load(e, e_lv, e_st, part);
 
@@ -134,12 +133,12 @@ public class Armor : PartImp
         armorHpBase += (int)(part.star * VSUtils.ReadAttrFloat(e_st, "armorHp"));
 
         armorChar = part.charList.GetCharGainInt(CharType.ArmorAdd, CharType.ArmorAddPercent, armorBase);
-        armorHpChar = part.charList.GetCharGainInt(CharType.ArmorHpAdd, CharType.ArmorHpAddPercent, armorBase);
+        armorHpChar = part.charList.GetCharGainInt(CharType.ArmorHpAdd, CharType.ArmorHpAddPercent, armorHpBase);
         armorRpsChar = part.charList.GetCharGainInt(CharType.ArmorRpsAdd);
 
         armor = armorBase + armorChar;
         armorHp = armorHpBase + armorHpChar;
-        armorRps = armorRpsBase + armorRpsChar;
+        armorRps += armorRpsChar;
 
         resistanceListInfo.LoadCharArmor (part);
 		resistanceListInfo.Apply (resistanceList);
@@ -195,13 +194,9 @@ public class Armor : PartImp
         if (Common.pause || !Common.isInBattle)
             return;
 
-        // Both timers count down each frame, and the branches below subtract deltaTime from
-        // m_RTimer a second time.
+        // The start timer counts down each frame, and the branches below count down m_RTimer.
         if (m_StartRTimer > 0f)
             m_StartRTimer -= Time.deltaTime;
-
-        if (m_RTimer > 0f)
-            m_RTimer -= Time.deltaTime;
 
         // While broken, armor refills at double rate, using 5 per second when the rate is zero or
         // less. For example with armorRps 10 it gains 2*10*2 = 40 every 2 seconds, and becomes

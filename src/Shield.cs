@@ -317,16 +317,11 @@ public class Shield : MonoBehaviour
         {
             m_StartRTimer -= Time.deltaTime;
         }
-        if (m_RTimer > 0)
-        {
-            m_RTimer -= Time.deltaTime;
-        }
         if (inRepiar)
         {
             float repairSpeed = rps;
             if (repairSpeed <= 0)
                 repairSpeed = 5f;
-            // Together with the decrement above, the timer runs at double speed during repair.
             m_RTimer -= Time.deltaTime;
             if (m_RTimer < 0)
             {
