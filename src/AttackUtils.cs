@@ -344,7 +344,7 @@ public class AttackUtils {
         }
 
         if(targetPotentialRet != null) {
-            result.target = targetRet;
+            result.targetPotential = targetPotentialRet;
         }
 
         return result;
