@@ -89,8 +89,8 @@ public class BuffList
         });
     }
 
-    public void OnFire() { buffs.ForEach((Buff b) => { b.OnFire(); }); }
-    public void OnAttackOn(TargetPick pick, IDamageSource damageSource) { buffs.ForEach((Buff b) => { b.OnAttackOn(pick, damageSource); }); }
+    public void OnFire() { new List<Buff>(buffs).ForEach((Buff b) => { b.OnFire(); }); }
+    public void OnAttackOn(TargetPick pick, IDamageSource damageSource) { new List<Buff>(buffs).ForEach((Buff b) => { b.OnAttackOn(pick, damageSource); }); }
     public virtual void OnDamageOn(Unit target, IDamageSource damageSource, int realDamage) { buffs.ForEach((Buff b) => { b.OnDamageOn(target, damageSource, realDamage); }); }
     public virtual void OnShieldDamageOn(Unit target, IDamageSource damageSource, int realDamage) { buffs.ForEach((Buff b) => { b.OnShieldDamageOn(target, damageSource, realDamage); }); }
     public virtual void OnArmorDamageOn(Unit target, IDamageSource damageSource, int realDamage) { buffs.ForEach((Buff b) => { b.OnArmorDamageOn(target, damageSource, realDamage); }); }
