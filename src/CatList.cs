@@ -174,7 +174,7 @@ public class ListView : MonoBehaviour
         item.listView = this;
         m_Items.Add(item);
 
-        _ResizeVerticalContent(go);
+        if (gridLayout) _ResizeGridContent(go); else _ResizeVerticalContent(go);
 
         return item;
     }
@@ -203,7 +203,7 @@ public class ListView : MonoBehaviour
         item.listView = this;
         m_Items.Add(item);
 
-        _ResizeVerticalContent(go);
+        if (gridLayout) _ResizeGridContent(go); else _ResizeVerticalContent(go);
 
         return item;
     }
@@ -224,7 +224,9 @@ public class ListView : MonoBehaviour
         }
 
         // Every resize scrolls back to the top-left.
-        GetComponent<ScrollRect>().normalizedPosition = new Vector2(1, 1);
+        ScrollRect scrollRect = GetComponent<ScrollRect>();
+        if (scrollRect)
+            scrollRect.normalizedPosition = new Vector2(1, 1);
     }
 
     void _ResizeVerticalContent(GameObject button)
@@ -266,7 +268,8 @@ public class ListView : MonoBehaviour
         float marginTop = viewContent.GetComponent<GridLayoutGroup>().padding.top;
 
         // Columns that fit in the content width, rounded down.
-        int maxColums = (int)(viewContent.GetComponent<RectTransform>().rect.width / viewContent.GetComponent<GridLayoutGroup>().cellSize.x);
+        GridLayoutGroup grid = viewContent.GetComponent<GridLayoutGroup>();
+        int maxColums = (int)((viewContent.GetComponent<RectTransform>().rect.width - grid.padding.horizontal + grid.spacing.x) / (grid.cellSize.x + grid.spacing.x));
 
         // Row count is the children divided by columns, rounded up: 7 items in 3 columns make 3
         // rows.

@@ -37,6 +37,7 @@ namespace UnityEngine
 		public int right { get; set; }
 		public int top { get; set; }
 		public int bottom { get; set; }
+		public int horizontal => left + right;
 	}
 
 	public class GUIStyleState
