@@ -296,7 +296,7 @@ public class CharacteristicsList
 			string targetAttr = CibaXmlUtils.ReadAttrStr (oneCharNode, "targetAttr", null);
 
 			if (scope == CharScope.Self
-				&& CharAppliable.ApplyCheck (part, type, targetName))
+				&& !CharAppliable.ApplyCheck (part, type, targetName))
 				continue;
 
 			// Entries are appended without the merging that Load does, so duplicates stay separate
