@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Model, tint, scale and skin for one source name. The default color is fully transparent black.
@@ -96,9 +97,9 @@ public class DefineModelStyle {
 					modelStyle.infoModel = infoModel;
 					if (xe.HasAttribute("scale"))
 					{
-						// float.Parse uses the current culture, so the decimal separator in the
-						// data has to match it.
-						modelStyle.scale = float.Parse(xe.GetAttribute("scale"));
+						// float.Parse uses the invariant culture, so the data uses a dot as the
+						// decimal separator.
+						modelStyle.scale = float.Parse(xe.GetAttribute("scale"), CultureInfo.InvariantCulture);
 					}
 					if (xe.HasAttribute("skin"))
 					{
