@@ -62,7 +62,7 @@ public abstract class Effect : MonoBehaviour {
     {
         Renderer ownerRenderer = unit.mainFrame.GetComponent<Renderer>();
         renderer.sortingLayerID = ownerRenderer.sortingLayerID;
-        renderer.sortingOrder = ownerRenderer.sortingOrder + orderBase + ownerRenderer.sortingOrder;
+        renderer.sortingOrder = ownerRenderer.sortingOrder + orderBase;
     }
 
     // 设置自身orderBase
@@ -76,7 +76,7 @@ public abstract class Effect : MonoBehaviour {
         }
 
         renderer.sortingLayerID = ownerRenderer.sortingLayerID;
-        renderer.sortingOrder = ownerRenderer.sortingOrder + orderBase + ownerRenderer.sortingOrder;
+        renderer.sortingOrder = ownerRenderer.sortingOrder + orderBase;
     }
 }
 
