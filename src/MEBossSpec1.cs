@@ -58,9 +58,9 @@ class MEBossSpec1 : MissionEvent
             }
         }
 
-        // Unlike MEBossMini this does not check bossKillMission, and with maxWave 0 it is true
-        // from the first frame.
-        if (deadCount >= GetBossCount() && !VS2BattleMain.instance.isGameStop)
+        // Unlike MEBossMini this does not check bossKillMission; with maxWave 0 the waves are
+        // endless and the event wins nothing.
+        if (maxWave > 0 && deadCount >= GetBossCount() && !VS2BattleMain.instance.isGameStop)
         {
             VS2BattleMain.instance.StartCoroutine(GameOver());
         }
