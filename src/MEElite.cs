@@ -103,7 +103,7 @@ class MEElite : MissionEvent
             else if (genWay == 6)//只右路
             {
                 VS2BattleMain.instance.StartCoroutine(_CreateElite(2));
-                createPosition = true;
+                createPosition = false;
             }
             else if (genWay == 7)//只中路
             {
