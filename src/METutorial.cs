@@ -327,6 +327,8 @@ class METutorial : MissionEvent
             _timer -= Time.deltaTime;
             if (_timer <= 0f)
             {
+                _state += 1;
+
                 // The tutorial flags are cleared and saved before the dialog shows, so it won't
                 // replay even if the player leaves without confirming.
                 VSSetting.tutorialBattle = false;
@@ -334,8 +336,7 @@ class METutorial : MissionEvent
                 VSGameSetting.Save();
 
                 VSDialogStage stage = VSDialog.Find(VSDialogCondition.BattleTutorialOver, -1);
-                // If there is no BattleTutorialOver dialog, nothing loads the main menu, and this
-                // block runs again every frame.
+                // If there is no BattleTutorialOver dialog, nothing loads the main menu.
                 if (stage != null)
                 {
                     Dictionary<ModalDialogExitCode, ModalDialogExitCallback> delegates = new Dictionary<ModalDialogExitCode, ModalDialogExitCallback>();

@@ -58,11 +58,12 @@ public class BattleTests
 			p.Wait(2).Do("VSMsgBoxStory.OnClickSkip").Wait(3);
 			Assert.Equal("VSBattle", p.Scene);
 			Assert.True(VSSetting.tutorialBattle);
+			int step = 0;
 			for (int i = 0; i < 120 && p.Scene == "VSBattle"; i++)
 			{
 				for (int k = 0; k < 10 && CibaModalDialogManager.IsInShown("MessageBoxVSDialog"); k++)
 					p.Do("VSMsgBoxDialog.OnClickNext");
-				switch (TutorialStep())
+				switch (step = TutorialStep())
 				{
 					case 0:
 					// The item step waits for an enemy to die and drop an item: ships are sent to kill one.
@@ -75,6 +76,8 @@ public class BattleTests
 				p.Wait(1);
 			}
 			Assert.Equal("VSMainMenu", p.Scene);
+			// The last step moves on once its closing dialog is shown, so the dialog opens once.
+			Assert.Equal(16, step);
 			Assert.False(VSSetting.tutorialBattle);
 			Assert.False(VSGameSetting.instance.firstPlay);
 			p.NoErrors();
