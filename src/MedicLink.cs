@@ -113,7 +113,9 @@ public class MedicLink : MonoBehaviour, IBullet {
     }
 
     public virtual void Init( Unit fromUnit, int hpRecoverPerSec, float fireDistance ) {
-        _orginScale = transform.localScale;
+        if ( _orginScale == Vector3.zero ) {
+            _orginScale = transform.localScale;
+        }
         this.m_myUnit = fromUnit;
         if (fireDistance > distance) {
             distance = fireDistance;
