@@ -98,7 +98,7 @@ public class DataFields : Dictionary<string, string>, IXmlSerializable
 
     /// <summary>
     /// A malformed value throws instead of returning the default. The same applies to GetFloat,
-    /// where float.Parse follows the current culture's decimal separator.
+    /// which reads a dot as the decimal separator in any culture.
     /// </summary>
     public int GetInt(string name, int defaultValue = 0)
     {
@@ -129,7 +129,7 @@ public class DataFields : Dictionary<string, string>, IXmlSerializable
         string s;
         if (TryGetValue(name, out s))
         {
-            return float.Parse(s);
+            return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
         }
         return defaultValue;
     }

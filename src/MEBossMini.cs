@@ -68,8 +68,8 @@ class MEBossMini : MissionEvent
             genChl = int.Parse(paramA[3]);
         }
 
-        interval = float.Parse(paramA[4]);
-        delay = float.Parse(paramA[5]);
+        interval = float.Parse(paramA[4], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramA[5], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramA[6]);
 
         // The last two parameters are optional; when absent, the event waits for no bosses and

@@ -38,8 +38,8 @@ class MEBossSpec1 : MissionEvent
 
         string[] paramA = paramStr.Split(',');
 
-        interval = float.Parse(paramA[1]);
-        delay = float.Parse(paramA[2]);
+        interval = float.Parse(paramA[1], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramA[2], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramA[3]);
         // "yes" switches to the harder boss prefab.
         hard = paramA[4] == "yes";

@@ -37,8 +37,8 @@ class MEElite : MissionEvent
         count = int.Parse(paramA[2]);
         genWay = int.Parse(paramA[3]);
        
-        interval = float.Parse(paramA[4]);
-        delay = float.Parse(paramA[5]);
+        interval = float.Parse(paramA[4], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramA[5], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramA[6]);
 
         if (paramA.Length >= 8 && paramA[7] == "no")

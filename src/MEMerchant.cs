@@ -26,9 +26,9 @@ class MEMerchant : MissionEvent
 
         _mission = mission;
         
-        genPosY = float.Parse(paramA[1]);
-        interval = float.Parse(paramA[2]);
-        delay = float.Parse(paramA[3]);
+        genPosY = float.Parse(paramA[1], System.Globalization.CultureInfo.InvariantCulture);
+        interval = float.Parse(paramA[2], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramA[3], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramA[4]);
 
         VS2BattleMain.instance.StartCoroutine(GenMerchant());

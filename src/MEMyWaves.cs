@@ -56,8 +56,8 @@ class MEMyWaves : MissionEvent
             genChl = int.Parse(paramA[5]);
         }
 
-        interval = float.Parse(paramA[6]);
-        delay = float.Parse(paramA[7]);
+        interval = float.Parse(paramA[6], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramA[7], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramA[8]);
 
         if (paramA.Length >= 10 && paramA[9] == "no")

@@ -32,8 +32,8 @@ class MEStone : MissionEvent
 
         _mission = mission;
         
-        interval = float.Parse(paramA[1]);
-        delay = float.Parse(paramA[2]);
+        interval = float.Parse(paramA[1], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramA[2], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramA[3]);
 
         buildCount = int.Parse(paramA[4]);

@@ -57,8 +57,8 @@ class MEWaves : MissionEvent
             genChl = int.Parse(paramArr[5]);
         }
         //记录时间1（心跳）时间2（初始延迟）
-        interval = float.Parse(paramArr[6]);
-        delay = float.Parse(paramArr[7]);
+        interval = float.Parse(paramArr[6], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(paramArr[7], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(paramArr[8]);
         if (paramArr.Length >= 10 && paramArr[9] == "no")
             showMsg = false;

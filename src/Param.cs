@@ -101,7 +101,7 @@ public class Param : Dictionary<string, string>, IXmlSerializable {
     public float GetFloat(string name, float defaultValue = 0f) {
         string tmp;
         if(TryGetValue(name, out tmp)) {
-            return float.Parse(tmp);
+            return float.Parse(tmp, System.Globalization.CultureInfo.InvariantCulture);
         }
         return defaultValue;
     }

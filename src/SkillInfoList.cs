@@ -112,7 +112,7 @@ public class SkillInfo
 			if (attr.Name == "cooldown")
 			{
 				// Base 10, per-level 0.5, per-star 1, level 3, star 2: 10 - 0.5*2 - 1*2 = 7.
-				float num = float.Parse(attr.Value) - VSUtils.ReadAttrFloat(xmlElement3, "cooldown", 0f) * (this.level - 1) - VSUtils.ReadAttrFloat(xmlElement4, "cooldown", 0f) * (float)this.star;
+				float num = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture) - VSUtils.ReadAttrFloat(xmlElement3, "cooldown", 0f) * (this.level - 1) - VSUtils.ReadAttrFloat(xmlElement4, "cooldown", 0f) * (float)this.star;
 
 				// A 20 percent character reduction on 7 removes 1.4; the floor of 0.2 is applied
 				// after the reduction.
@@ -124,7 +124,7 @@ public class SkillInfo
 			}
 			else if (attr.Value != string.Empty && System.Text.RegularExpressions.Regex.IsMatch(attr.Value, "^[+-]?\\d*[.]?\\d*$"))
 			{
-				float num3 = float.Parse(attr.Value);
+				float num3 = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
 				float num4 = VSUtils.ReadAttrFloat(xmlElement3, attr.Name, 0f);
 				float num5 = VSUtils.ReadAttrFloat(xmlElement4, attr.Name, 0f);
 				num3 += (float)(this.level - 1) * num4 + (float)this.star * num5;
