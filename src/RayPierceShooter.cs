@@ -48,6 +48,10 @@ public class RayPierceShooter : WeaponNormal
     protected override bool FireImp()
     {
         // m_MyRay stays null when there are no fire points, there is no unit, or creation fails.
+        if (m_MyRay == null)
+        {
+            return false;
+        }
         m_MyRay.Attack(attackInfoBuffed);
         //播放枪口特效
         if (firePointEffects[0] != null)
