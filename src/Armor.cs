@@ -100,8 +100,7 @@ public class Armor : PartImp
             m_myUnit.shieldInfo.Add(shieldGainInfo);
         }
 
-		// Only the upgrade resistances are loaded, since ResistanceListInfo.Apply copies just the
-		// upgrade part.
+		// Only the upgrade resistances are loaded.
 		resistanceListInfo.LoadCharArmor (part);
 		resistanceListInfo.Apply (resistanceList);
 	}

@@ -60,7 +60,7 @@ public class ResistanceListInfo
 	{
 		for(int i=0;i<resistanceListChar.Length;i++)
 		{
-			l.resistanceList[i] = resistanceListChar[i];
+			l.resistanceList[i] = resistanceListBase[i] + resistanceListChar[i];
 			if(l.resistanceList[i] > 100f)
 				l.resistanceList[i] = 100f;
 			if(l.resistanceList[i] < 0f)
