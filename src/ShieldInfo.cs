@@ -73,7 +73,7 @@ public class ShieldInfo
         {
             shield.hp = hpChar + hpBase + hpSelf;
             shield.defence = defenceBase + defenceChar + defenceSelf;
-            shield.rps = rpsBase + rpsChar;
+            shield.rps = rpsBase + rpsChar + rpsSelf;
             resistanceListInfo.Apply(shield.resistanceList);
         }
 
