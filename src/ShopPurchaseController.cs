@@ -6,6 +6,8 @@ public abstract class ShopPurchaseController {
     public void Init(InfoControllerParam p, InfoShop infoShop, DataShopRecord dataShop)
     {
         this.param = p;
+        this.infoShop = infoShop;
+        this.dataShop = dataShop;
     }
 
     public abstract void OnPurchaseSucc();
