@@ -18,9 +18,9 @@ public class SkillBaseAOEMissleArray : BaseSkill
 
     protected override void OnStartCast() {
 		// Spreads the missiles evenly so the last one fires at the end of the duration; e.g.
-		// duration 2 s with 5 missiles gives 0.5 s steps. A count of 1 divides by zero and gives
-		// infinite spacing, but missile 0 still fires at once.
-		float oneTimeMissleWaitTime = duration / (attackCount - 1);
+		// duration 2 s with 5 missiles gives 0.5 s steps. A count of 1 uses zero spacing, so
+		// missile 0 fires at once.
+		float oneTimeMissleWaitTime = attackCount > 1 ? duration / (attackCount - 1) : 0f;
 
         for (int i = 0; i < attackCount; ++i) {
 
