@@ -17,9 +17,9 @@ public class SkillBaseAOEMissleCircle : BaseSkill
     }
 
     protected override void OnStartCast() {
-		// One wave per circle, spaced so the last wave fires at the end of duration; a circleCount
-		// of 1 divides by zero.
-		float oneTimeMissleWaitTime = duration / (circleCount - 1);
+		// One wave per circle, spaced so the last wave fires at the end of duration; a single
+		// circle fires one wave at the start.
+		float oneTimeMissleWaitTime = duration / Mathf.Max(circleCount - 1, 1);
 		 
 		for (int i = 0; i < circleCount; ++i) {
 			for (int k = 0; k < attackCount; ++k) {
@@ -30,7 +30,7 @@ public class SkillBaseAOEMissleCircle : BaseSkill
 
 	IEnumerator _CreateOneMissiles(float time, int circle, int idx) {
 		AttackInfo info = attackInfo.Copy ();
-		float cirleTime = duration / (circleCount - 1);
+		float cirleTime = duration / Mathf.Max(circleCount - 1, 1);
 		// Adds jitter of up to 10% of a wave interval so missiles within a wave do not all launch
 		// at once.
 		yield return new WaitForSeconds(UnityEngine.Random.Range(time, time + 0.1f * cirleTime));
@@ -48,8 +48,8 @@ public class SkillBaseAOEMissleCircle : BaseSkill
 
 		float angle = 0;
 		// Spreads the missiles over a 120-degree fan; e.g. 5 missiles are 30 degrees apart. A
-		// count of 1 divides by zero.
-		float angleDistance = 120f/(attackCount - 1);
+		// count of 1 fires along the fan's starting edge.
+		float angleDistance = 120f/Mathf.Max(attackCount - 1, 1);
 
 		if (isPlayer0) {
 			angle = -60 + angleDistance * idx;

@@ -234,6 +234,23 @@ public class EndlessTests
 		}
 	}
 
+	// The enemy's missile ring, which SkillDefine gives no circle count, sends one wave of its 8 missiles.
+	[Fact]
+	public void EnemyMissileRingFiresItsWave()
+	{
+		using (Play p = new Play("VSEndless", SaveWithMission10Passed()))
+		{
+			p.Wait(1);
+			VSWorldData.endless.mission.skill = "BaseAOEMissleCircle";
+			p.Do("VSEndlessStartButton.OnClickStart").Wait(2);
+			p.Do("VSFleetMain.OnClickStart").Wait(2);
+			VS2BattleMain.instance.enemy1Building.skillPoint = VS2BattleMain.instance.enemy1Skill.skillPoint;
+			p.Wait(3);
+			Assert.Equal(8, BulletManager.m_BulletNode.GetComponentsInChildren<Transform>(true).Count(t => t.name.StartsWith("BigAOEMissile")));
+			p.NoErrors();
+		}
+	}
+
 	[Fact]
 	public void StartRefusedWithoutFuel()
 	{
