@@ -153,6 +153,7 @@ public class SkillBaseDefenceField : BaseSkill
     {
         VS2BattleMain m = VS2BattleMain.instance;
         Unit u = m.CreateUnit(unit.playerId, new VSPlayerUnitInfo(defenceFieldUnitName, level, star), castChannel, -400, true);
+        _unitDefenceField = u;
         u.GetComponent<VSUnitAI_DefenceField>().InitDefenceField(lifeTimeAfterArrive);
     }
 }
