@@ -46,8 +46,8 @@ public class SkillBaseLaser : BaseSkill
 
     private System.Collections.IEnumerator _CreateRayLaser(Vector3 pos)
     {
-        // Period per pair of shots; an attackCount of 1 divides by zero.
-        float time = duration / (attackCount - 1);
+        // Period per pair of shots; a single attack uses the whole duration.
+        float time = duration / Mathf.Max(1, attackCount - 1);
         for (int i = 0; i < attackCount; ++i)
         {
             Vector3 p = new Vector3(UnityEngine.Random.Range(pos.x - 300, pos.x + 300), pos.y, -1);
