@@ -32,7 +32,7 @@ public class SkillBossRayLance : Skill
             return;
         }
 
-        if (autoCast)
+        if (autoCast && m_MyLance != null)
         {
             if (!m_MyLance.inAttack)
             {
