@@ -48,9 +48,9 @@ public class SkillBossStrafe : Skill
         for (int i = 0; i < firePoints.Count; i++)
         {
             // The fan spans 90 degrees, so the step is 90/(count-1); with count 4 the step is 30,
-            // giving -45, -15, 15 and 45. Integer division truncates the step, and count 1 divides
-            // by zero.
-            float a = 90 / (this.attackCount-1);
+            // giving -45, -15, 15 and 45. Integer division truncates the step, and count 1 uses a
+            // divisor of 1.
+            float a = 90 / Mathf.Max(1, this.attackCount-1);
             float baseAngle = VSUtils.DirToAngle(this.firePoints[i].up);
             for (int j = 0; j < this.attackCount; j++)
             {
@@ -69,7 +69,7 @@ public class SkillBossStrafe : Skill
                 float ang = baseAngle - 45f + a * k;
                 // Shots are spaced evenly over the duration, so the last one leaves at exactly
                 // duration.
-                VS2BattleMain.instance.StartCoroutine(this._FireOne(duration / (this.attackCount-1) * j, this.firePoints[i], k, VSUtils.AngleToDir(ang)));
+                VS2BattleMain.instance.StartCoroutine(this._FireOne(duration / Mathf.Max(1, this.attackCount-1) * j, this.firePoints[i], k, VSUtils.AngleToDir(ang)));
             }
         }
         this.dir = -dir;
@@ -82,7 +82,7 @@ public class SkillBossStrafe : Skill
         {
             // Spawn positions spread across 160 units sideways from +80 to -80, matched to the
             // angle index k. This also uses integer division.
-            float widthPerBullet = 160 / (this.attackCount - 1);
+            float widthPerBullet = 160 / Mathf.Max(1, this.attackCount - 1);
             Vector3 position = t.position + t.right * (80 - idx * widthPerBullet);
             BulletManager.CreateBullet(flyerTypeName, dir, position, unit, attackInfo);
         }
