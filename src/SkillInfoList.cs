@@ -133,9 +133,7 @@ public class SkillInfo
 				// bonus share for display and are not added on top.
 				float num3Add = this.levelAdd * num4;
 				float resCharAdd = this.levelCharAdd * num4;
-				// The two bonus shares are added again here even though level already includes
-				// them.
-				float resOutgrowth = num3 + num3Add + resCharAdd;
+				float resOutgrowth = num3;
 				
 				// The character trait gain is computed from the value with level bonuses, so it
 				// scales with them.
