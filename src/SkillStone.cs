@@ -60,7 +60,7 @@ public class SkillStone : Skill
             {
                 // Spacing puts the first point at 0 and the last at the end of the cast: duration
                 // 2 with 5 points fires at 0, 0.5, 1, 1.5 and 2 seconds.
-                float t = duration / (firePoints.Count - 1);
+                float t = duration / Mathf.Max(1, firePoints.Count - 1);
                 for (int j = 0; j < firePoints.Count; j++)
                 {
                     VS2BattleMain.instance.StartCoroutine(_CreateOneMissiles(t, j));
