@@ -12,12 +12,16 @@ public class VS2FleetBaseInfoPanel : MonoBehaviour
 
     void Awake()
     {
-        // Subscribed in Awake with no matching removal, so the handler stays registered after the
-        // panel is destroyed.
+        // Subscribed in Awake and removed in OnDestroy.
         VS2FleetUIEvent.onItemTypeChange += OnItemTypeChange;
         buttonInfo = new VS2GenericOperButtonInfo[1] {
             new VS2GenericOperButtonInfoLevelUp(OperButton_OnClickLevelUp_Post)
         };
+    }
+
+    void OnDestroy()
+    {
+        VS2FleetUIEvent.onItemTypeChange -= OnItemTypeChange;
     }
 
     public void OnItemTypeChange(GenericType type)
