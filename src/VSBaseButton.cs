@@ -55,6 +55,12 @@ public class VSBaseButton : MonoBehaviour, IPointerDownHandler
 
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onSelectSlotChange -= OnSlotChange;
+        VSFleetUIEvent.onBaseChange -= OnBaseChange;
+    }
+
     /// <summary>
     /// Every slot listens, so only the pressed one shows the active frame and the rest go back to
     /// normal.

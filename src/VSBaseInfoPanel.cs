@@ -22,6 +22,11 @@ public class VSBaseInfoPanel : MonoBehaviour
         VSFleetUIEvent.onBaseChange += OnBaseChange;
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onBaseChange -= OnBaseChange;
+    }
+
     public void OnBaseChange(string name)
     {
         // Any name other than unit0's shows unit1, so an unknown name falls through to the enemy

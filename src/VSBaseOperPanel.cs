@@ -24,6 +24,11 @@ public class VSBaseOperPanel : MonoBehaviour
         buttonStarUp.onClick.AddListener(OnClickButtonStarUp);
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onBaseChange -= OnBaseChange;
+    }
+
     public void OnBaseChange(string name)
     {
         Unit unit = unit0.unitName == name ? unit0 : unit1;

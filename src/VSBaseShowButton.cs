@@ -9,6 +9,11 @@ public class VSBaseShowButton : MonoBehaviour
     {
         VSFleetUIEvent.onBaseChange += OnBaseChange;
     }
+
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onBaseChange -= OnBaseChange;
+    }
      
     public void OnBaseChange(string name)
     {

@@ -16,6 +16,11 @@ public class VSSkillInfoPanel : MonoBehaviour
         VSFleetUIEvent.onSkillChange += OnSkillChange;
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onSkillChange -= OnSkillChange;
+    }
+
     /// <summary>
     /// Refreshes the name, level, skill point cost and cast type. Missing XML attributes fall back
     /// to 0 and Click.

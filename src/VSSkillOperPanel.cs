@@ -17,6 +17,11 @@ public class VSSkillOperPanel : MonoBehaviour
         buttonUnlock.onClick.AddListener(OnClickButtonUnlock);
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onSkillChange -= OnSkillChange;
+    }
+
     /// <summary>
     /// The unlock button, in-use panel and drag tip apply only to the player's own fleet.
     /// </summary>

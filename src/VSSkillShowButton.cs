@@ -32,6 +32,11 @@ public class VSSkillShowButton : MonoBehaviour, IPointerDownHandler, IPointerUpH
         orignLocalPos = transform.localPosition;
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onSkillChange -= OnSkillChange;
+    }
+
     void _SetState()
     {
         string iconPath = "GUI/SkillIcon/" + skillName;

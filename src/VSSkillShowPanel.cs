@@ -21,6 +21,11 @@ public class VSSkillShowPanel : MonoBehaviour
         buttonSkillShow.Init(uiRoot);
     }
 
+    void OnDestroy()
+    {
+        VSFleetUIEvent.onSkillChange -= OnSkillChange;
+    }
+
     /// <summary>
     /// A name that isn't in VSConst.skills gives idx -1. In player mode that leaves both arrows
     /// enabled, but the click guards block Prev and Next.
