@@ -78,9 +78,12 @@ public class VSDataTransfer_1_5
                             int costCount = levelCommonCostCount[order]+ levelLevelUpAdd[level] * level;
                             XmlElement nodeNew =
                                 researchData.SelectSingleNode("//Item[@name='" + infoList[i, 1] + "']") as XmlElement;
-                            int bpCount = CibaXmlUtils.ReadAttrInt(nodeNew, "blueprintCount", 0);
-                            bpCount += costCount;
-                            nodeNew.SetAttribute("blueprintCount", bpCount.ToString());
+                            if (nodeNew != null)
+                            {
+                                int bpCount = CibaXmlUtils.ReadAttrInt(nodeNew, "blueprintCount", 0);
+                                bpCount += costCount;
+                                nodeNew.SetAttribute("blueprintCount", bpCount.ToString());
+                            }
                         }
                     }
 
