@@ -213,12 +213,11 @@ public class VSEndlessData
 		
 		mission.quest.quest1 = QuestType.DestroyBase;
 		mission.quest.quest2 = QuestType.TurretNoDamaged;
-		// levelId % 6 equal to 2 or 5 means stage 1 or 4, not the boss stages 2 and 5 (stage is
-		// (levelId-1) % 6).
-		if(levelId % 6 == 5 || levelId % 6 == 2)
-			mission.quest.quest3 = QuestType.WinInTime;
-		else
+		// (levelId-1) % 6 equal to 2 or 5 means the boss stages 2 and 5.
+		if((levelId - 1) % 6 == 5 || (levelId - 1) % 6 == 2)
 			mission.quest.quest3 = QuestType.EnemyBossKill;
+		else
+			mission.quest.quest3 = QuestType.WinInTime;
 		mission.quest.questParam1 = 0;
 		mission.quest.questParam2 = 3;
 		mission.quest.questParam3 = 240;

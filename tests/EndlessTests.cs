@@ -219,6 +219,12 @@ public class EndlessTests
 			Assert.Equal(6, VSWorldData.endless.levelId);
 			Assert.StartsWith("MEBoss", VSWorldData.endless.mission.eventList);
 			Assert.Equal(QuestType.EnemyBossKill, VSWorldData.endless.mission.quest.quest3);
+			// A stage with no boss asks for a win in time instead.
+			VSWorldData.endless.levelId = 0;
+			VSWorldData.endless.New();
+			Assert.Equal(QuestType.WinInTime, VSWorldData.endless.mission.quest.quest3);
+			VSWorldData.endless.levelId = 5;
+			VSWorldData.endless.New();
 
 			p.Do("VSEndless.OnClickReturn").Wait(1);
 			p.Do("VSMainMenu.OnClickEndless").Wait(2);
