@@ -33,10 +33,9 @@ class VSGenericPlayerFleet
 		{
 			for (int i = 0; i < VSWorldData.fleet.unitInfos.Count; i++)
 			{
-				// The last new entry has no counterpart to compare names with, so it is forced to
-				// be rebuilt.
-				bool needRebuild = (i == VSWorldData.fleet.unitInfos.Count-1)
-							&& ((VSWorldData.fleet.unitInfos.Count-1) == units.Count);
+				// A new entry past the end of units has no counterpart to compare names with, so it
+				// is forced to be rebuilt.
+				bool needRebuild = (i >= units.Count);
 
 				// A missing entry at index i is inserted there, so later entries shift and stay
 				// aligned with the world data.
@@ -66,8 +65,7 @@ class VSGenericPlayerFleet
 		{
 			for (int i = 0; i < VSWorldData.fleet.turretInfos.Count; i++)
 			{
-				bool needRebuild = (i == VSWorldData.fleet.turretInfos.Count-1)
-									&& ((VSWorldData.fleet.turretInfos.Count-1) == turrets.Count);
+				bool needRebuild = (i >= turrets.Count);
 
 				if( needRebuild || VSWorldData.fleet.turretInfos[i].name != turrets[i].unitName )
 				{
@@ -93,8 +91,7 @@ class VSGenericPlayerFleet
 		{
 			for (int i = 0; i < VSWorldData.fleet.skillInfos.Count; i++)
 			{
-				bool needRebuild = (i == VSWorldData.fleet.skillInfos.Count-1)
-									&& ((VSWorldData.fleet.skillInfos.Count-1) == skills.Count);
+				bool needRebuild = (i >= skills.Count);
 
 				if( needRebuild || VSWorldData.fleet.skillInfos[i].name != skills[i] )
 				{
