@@ -72,7 +72,7 @@ public class VSMsgBoxDriverRandom : MonoBehaviour
 
     /// <summary>
     /// The first discard ever always asks for confirmation, and later discards of quality 2 or
-    /// higher ask again. In both dialogs the "No" exit is bound to the give-up action, which then
+    /// higher ask again. In both dialogs the "Yes" exit is bound to the give-up action, which then
     /// closes the outer box with Yes.
     /// </summary>
     void OnClickGiveUp()
@@ -85,7 +85,7 @@ public class VSMsgBoxDriverRandom : MonoBehaviour
                 .ShowYes("ButtonGiveup")
                 .ShowNo("ButtonCancel")
                 .DisableSound()
-                .SetExitCallback(ModalDialogExitCode.No, () =>
+                .SetExitCallback(ModalDialogExitCode.MsgBoxYesNo_Yes, () =>
                 {
                     VSAudioPlayer.PlayOneShot(VSAudio.UIDriverGiveUp);
                     CibaModalDialogManager.Exit(ModalDialogExitCode.Yes);
@@ -107,7 +107,7 @@ public class VSMsgBoxDriverRandom : MonoBehaviour
                 .ShowYes("ButtonGiveup")
                 .ShowNo("ButtonCancel")
                 .DisableSound()
-                .SetExitCallback(ModalDialogExitCode.No, () =>
+                .SetExitCallback(ModalDialogExitCode.MsgBoxYesNo_Yes, () =>
                 {
                     VSAudioPlayer.PlayOneShot(VSAudio.UIDriverGiveUp);
                     CibaModalDialogManager.Exit(ModalDialogExitCode.Yes);

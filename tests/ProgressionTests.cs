@@ -244,7 +244,11 @@ public class ProgressionTests
 			// The warning's Yes button reads "ButtonGiveup".
 			p.Wait(1).Do("VSMsgBoxDriverRandom.OnClickGiveUp");
 			Assert.Equal(new[] { "Give up this driver? It will be lost, and the money and blueprints spent on it are not returned.", "Give up", "Cancel" }, YesNoBox());
-			p.Do("CibaMessageBoxYesNo.OnClickYes").Wait(0.1f);
+			// Cancel keeps the driver; the warning is then asked again and answered Give up.
+			p.Do("CibaMessageBoxYesNo.OnClickNo").Wait(0.1f);
+			Assert.NotNull(Play.Find<VSMsgBoxDriverRandom>());
+			VSGameSetting.instance.driverGiveupMsgShown = false;
+			p.Do("VSMsgBoxDriverRandom.OnClickGiveUp", "CibaMessageBoxYesNo.OnClickYes").Wait(0.1f);
 			Assert.Null(Play.Find<VSMsgBoxDriverRandom>());
 			Assert.Equal(VSUnitDriverSlotState.Empty, VSWorldData.driver.GetOrNew("BaseLaser", false).drivers[0].state);
 			p.NoErrors();
