@@ -55,7 +55,7 @@ public class VSResearch
     {
         foreach (var pair in researchItems)
         {
-            if (pair.Value.isComplete == false && pair.Value.blueprintCount >= researchCondition[pair.Key].count)
+            if (pair.Value.isComplete == false && researchCondition.ContainsKey(pair.Key) && pair.Value.blueprintCount >= researchCondition[pair.Key].count)
             {
                 return true;
             }
@@ -71,7 +71,7 @@ public class VSResearch
     {
         foreach (var pair in researchItems)
         {
-            if (pair.Value.isComplete == false && pair.Value.blueprintCount >= researchCondition[pair.Key].count && researchCondition[pair.Key].genericType == type)
+            if (pair.Value.isComplete == false && researchCondition.ContainsKey(pair.Key) && pair.Value.blueprintCount >= researchCondition[pair.Key].count && researchCondition[pair.Key].genericType == type)
             {
                 if (type != GenericType.Unit)//不是单位，直接返回真
                 {
@@ -109,8 +109,8 @@ public class VSResearch
     {
         researchItems = DataUtils.LoadDataFromSave<CibaXmlDictionary_Item<VSResearchItem>>("VSResearch2", true);
         bool isNewFile = false;
-        // isNewFile is set but never read, so the merged data is only written once Check or
-        // another Save runs. Until then, the deleted old file's values exist only in memory.
+        // isNewFile is set but never read. The merged data is written to "VSResearch2" before
+        // the old file is deleted.
         if (DataUtils.ExistsFileInSave("VSResearch"))//有旧存档，需要转换一下
         {
             isNewFile = true;
@@ -152,6 +152,7 @@ public class VSResearch
 
             }
 
+            Save();
             DataUtils.DeleteFileInSave("VSResearch");
         }
 
