@@ -520,8 +520,11 @@ public class VSUnitAI : MonoBehaviour
         {
             if (curTarget.unitType == UnitType.Building || curTarget.unitType == UnitType.Base)
             {
-                if (curTarget.isValid && _detectTimer > 0f) return curTarget;
-                lockedTarget = curTarget;
+                if (curTarget.isValid)
+                {
+                    if (_detectTimer > 0f) return curTarget;
+                    lockedTarget = curTarget;
+                }
             }
             else if (curTarget.isValid)
             {
@@ -571,12 +574,12 @@ public class VSUnitAI : MonoBehaviour
 
     /// <summary>
     /// Uses only the y gap to the turret. The range is shrunk by searchDisFactor, for example 200 *
-    /// 0.925 = 185, unless movement is blocked, when the full range is used. The turret's isValid
-    /// is not checked here.
+    /// 0.925 = 185, unless movement is blocked, when the full range is used. The turret must also
+    /// be valid.
     /// </summary>
     protected Unit _CanAttckEnemyTurret()
     {
-        if (this.enemyBase.turret != null)
+        if (this.enemyBase.turret != null && this.enemyBase.turret.isValid)
         {
             float enemyDis = Mathf.Abs(this.enemyBase.turret.transform.position.y - this.transform.position.y);
             if (enemyDis <  attackDistance * searchDisFactor)
