@@ -18,8 +18,8 @@ public class VSUnitAI_Assassin : VSUnitAI
         if (isOtherUnit) return true;
 
         // Drone effects are found anew on each command entry, taken from the first child of every
-        // child whose name starts with "Drone". inRisk is reset, so a speed bonus still applied
-        // from before is not removed.
+        // child whose name starts with "Drone". inRisk is reset, and a speed bonus still applied
+        // from before is removed.
         if (firstIn)
         {
             //遍历得到指示器
@@ -32,6 +32,10 @@ public class VSUnitAI_Assassin : VSUnitAI
                 }
             }
             effects.ForEach(delegate(DroneEffect e) { e.Stop(); });
+            if (inRisk)
+            {
+                unit.engine.moveSpeedBuffAdd -= unit.engine.moveSpeed;
+            }
             inRisk = false;
         }
 
