@@ -9,6 +9,7 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
     Vector3 initOffset;
     tk2dSprite sprite;
     VSUnitAI_Super SuperSummoner;
+    bool defenceBuffOn;
 
     void _OnUpdateAlpha(float v)
     {
@@ -19,9 +20,10 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
     {
         if(sprite != null)
         sprite.color = VSUtils.Alpha(sprite.color, 1f);
-        // Takes back the defence added in Init or Reinit. The add and remove must stay paired, and
-        // iTween.Stop before each fade keeps a cancelled fade from skipping this.
+        // Takes back the defence added in Init or Reinit; defenceBuffOn keeps the add and remove
+        // paired when a fade is cancelled.
         unit.defenceBuffAdd -= 999999;
+        defenceBuffOn = false;
     }
 
     public override void Init(SimpleUnitBase enemyBase, int player, int chl, VSUnitAI_Summoner summoner)
@@ -32,10 +34,11 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
         // position plus this offset.
         initOffset = this.unit.position - summoner.unit.position;
         unit.defenceBuffAdd += 999999;
+        defenceBuffOn = true;
 
         sprite = this.GetComponent<tk2dSprite>();
-        // Stopping the previous tween drops its oncomplete, so a Reinit in the middle of a fade
-        // adds the defence buff a second time.
+        // Stopping the previous tween drops its oncomplete, so Reinit checks defenceBuffOn to
+        // avoid adding the defence buff a second time in the middle of a fade.
         iTween.Stop(gameObject);
         iTween.ValueTo(gameObject, iTween.Hash(
                 "from", 0,
@@ -51,7 +54,11 @@ public class VSUnitAI_Attacker1 : VSUnitAI_Summoned
         base.Reinit(enemyBase, player, chl, summoner);
         SuperSummoner = summoner as VSUnitAI_Super;
         initOffset = this.unit.position - summoner.unit.position;
-        unit.defenceBuffAdd += 999999;
+        if (!defenceBuffOn)
+        {
+            unit.defenceBuffAdd += 999999;
+            defenceBuffOn = true;
+        }
         sprite = this.GetComponent<tk2dSprite>();
         iTween.Stop(gameObject);
         iTween.ValueTo(gameObject, iTween.Hash(
