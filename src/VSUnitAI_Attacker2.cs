@@ -9,6 +9,8 @@ public class VSUnitAI_Attacker2 : VSUnitAI_Summoned
 
     SpriteRenderer sprite;
 
+    bool defenceBuffPending;
+
     void _OnUpdateAlpha(float v)
     {
         if (sprite !=null) sprite.color = VSUtils.Alpha(sprite.color, v);
@@ -18,8 +20,9 @@ public class VSUnitAI_Attacker2 : VSUnitAI_Summoned
     {
         if(sprite !=null)sprite.color = VSUtils.Alpha(sprite.color, 1f);
         // Takes back the defence added in Init or Reinit. Since the tween is stopped before each
-        // new fade, a Reinit during a fade leaves one extra buff.
-        unit.defenceBuffAdd -= 999999;
+        // new fade, the buff is only added while none is pending.
+        if (defenceBuffPending) unit.defenceBuffAdd -= 999999;
+        defenceBuffPending = false;
     }
 
     public override void Init(SimpleUnitBase enemyBase, int player, int chl, VSUnitAI_Summoner summoner)
@@ -28,6 +31,7 @@ public class VSUnitAI_Attacker2 : VSUnitAI_Summoned
         // Captured after base init. This class never reads it.
         initOffset = this.unit.position - summoner.unit.position;
         unit.defenceBuffAdd += 999999;
+        defenceBuffPending = true;
 
         sprite = this.GetComponent<SpriteRenderer>();
         iTween.Stop(gameObject);
@@ -44,7 +48,8 @@ public class VSUnitAI_Attacker2 : VSUnitAI_Summoned
     {
         base.Reinit(enemyBase, player, chl, summoner);
         initOffset = this.unit.position - summoner.unit.position;
-        unit.defenceBuffAdd += 999999;
+        if (!defenceBuffPending) unit.defenceBuffAdd += 999999;
+        defenceBuffPending = true;
         sprite = this.GetComponent<SpriteRenderer>();
         iTween.Stop(gameObject);
         iTween.ValueTo(gameObject, iTween.Hash(
