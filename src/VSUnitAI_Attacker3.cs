@@ -13,6 +13,7 @@ public class VSUnitAI_Attacker3 : VSUnitAI_Summoned
     private Vector3 initOffset;
     private SpriteRenderer sprite;
     private VSUnitAI_BossH2 h2Summoner;
+    private bool fadeBuffActive;
 
     private void _OnUpdateAlpha(float v)
     {
@@ -29,6 +30,7 @@ public class VSUnitAI_Attacker3 : VSUnitAI_Summoned
         // Removes the defence bonus granted in Init/Reinit once the fade-in finishes, so the unit
         // is only protected while appearing.
         unit.defenceBuffAdd -= 999999;
+        fadeBuffActive = false;
     }
 
     public override void Init(SimpleUnitBase enemyBase, int player, int chl, VSUnitAI_Summoner summoner)
@@ -42,7 +44,11 @@ public class VSUnitAI_Attacker3 : VSUnitAI_Summoned
 
         // Large defence bonus for the 0.5 second fade-in; _OnCompleteAlpha takes exactly this
         // amount back off.
-        unit.defenceBuffAdd += 999999;
+        if (!fadeBuffActive)
+        {
+            unit.defenceBuffAdd += 999999;
+            fadeBuffActive = true;
+        }
 
         sprite = GetComponent<SpriteRenderer>();
 
@@ -64,7 +70,11 @@ public class VSUnitAI_Attacker3 : VSUnitAI_Summoned
 
         initOffset = unit.position - summoner.unit.position;
 
-        unit.defenceBuffAdd += 999999;
+        if (!fadeBuffActive)
+        {
+            unit.defenceBuffAdd += 999999;
+            fadeBuffActive = true;
+        }
 
         iTween.Stop(gameObject);
         iTween.ValueTo(gameObject, iTween.Hash(
