@@ -156,6 +156,11 @@ public class VSUnitAI_Craft : VSUnitAI_Summoned
     /// </summary>
     protected bool CmdUpdate_Return(VSUnitAI.Cmd cmd, bool firstIn)
     {
+        // With no summoner there is nothing to return to, so the command ends.
+        if (_summoner == null || _summoner.unit == null)
+        {
+            return false;
+        }
         UnityEngine.Vector3 pos = transform.position;
         Vector3 summonerPos = _summoner.transform.position;
         UnityEngine.Vector3 dir = _summoner.transform.position - transform.position;
