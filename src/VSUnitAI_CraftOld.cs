@@ -24,6 +24,7 @@ public class VSUnitAI_CraftOld : VSUnitAI
     float _r;
 
     private bool _arriveTop;
+    private bool _needGoal;
 
     public void Init(SimpleUnitBase enemyBase, int player, int chl, VSUnitAI_CarrierOld carrier)
     {
@@ -60,22 +61,24 @@ public class VSUnitAI_CraftOld : VSUnitAI
                 return false;
             }
         }
-        if (firstIn)
+        if (firstIn || _needGoal)
         {
             // With no target yet the craft just flies straight ahead this frame, and no goal point
             // is chosen.
             if (_carrier.attackTargetUnit == null)
             {//战机刚刚生成，敌方基地不存在（那就直接飞过去，不需要更改方向）
                 transform.position = transform.position + transform.up * unit.engine.moveSpeed * UnityEngine.Time.deltaTime;
+                _needGoal = true;
                 return true;
             }
+            _needGoal = false;
             float off = UnityEngine.Random.Range(200f, 350f);
             // The goal sits 200 to 350 units beyond the target along the direction of travel.
             _point = _carrier.attackTargetUnit.transform.position + new UnityEngine.Vector3(0f,
                 this.moveEndPosY > 0 ? off : -off, 0f);//以对方为基准
             _xOffset = UnityEngine.Random.Range(-50f, 50f);
             _r = UnityEngine.Random.Range(2f, 3f);
-            // Always true here, since this whole block only runs on the first frame.
+            // True on the first frame; a goal picked on a later frame leaves this flag as it is.
             if (firstIn)
             {
                 _arriveTop = false;
@@ -170,10 +173,14 @@ public class VSUnitAI_CraftOld : VSUnitAI
     }
 
     /// <summary>
-    /// Unlike _Return, this assumes the carrier exists and would throw if it were gone.
+    /// Unlike _Return, this ends the command if the carrier is gone.
     /// </summary>
     protected bool CmdUpdate_Return(VSUnitAI.Cmd cmd, bool firstIn)
     {
+        if (_carrier == null || _carrier.unit == null)
+        {
+            return false;
+        }
         UnityEngine.Vector3 pos = transform.position;
         UnityEngine.Vector3 carrierPos = _carrier.transform.position;
         UnityEngine.Vector3 dir = _carrier.transform.position - transform.position;
