@@ -33,6 +33,10 @@ public class VSUnitPickButton : MonoBehaviour
 
     public void OnClick()
     {
+        if (!this.enableClick)
+        {
+            return;
+        }
         VSAudioPlayer.PlayOneShot(VSAudio.UIButtonClick);
         VSFleetUIEvent.onItemChange(this.source);
         // Raising the item change before closing the dialog puts the picked unit on the item

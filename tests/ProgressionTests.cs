@@ -187,6 +187,8 @@ public class ProgressionTests
 			VSWorldData.account.money = 100000;
 			VSWorldData.reserach.Add("Human_Fighter", 300);
 			// Pick the first unit for the carousel, then its driver box as the panel's button opens it.
+			// The picker takes only units not in use, so its slot is freed first.
+			VSWorldData.fleetInUse.unitInUse[0] = string.Empty;
 			p.Do("VSFleetItemPanel.OnClickCallUnitPick", "VSUnitPickButton.OnClick", "VSFleetMain.OpenDriverUp VSFleetMain/panelItem");
 			Assert.Equal("Human_Fighter", VSFleetMain.instance.panelItem.source.genericName);
 			VSDriverItem slot = Play.Find<VSMsgBoxDriverUp>().GetComponentsInChildren<VSDriverItem>()[0];
