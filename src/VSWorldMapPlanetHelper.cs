@@ -30,8 +30,8 @@ public class VSWorldMapPlanetHelper : MonoBehaviour {
 	void Awake() {
 		
 		// Clamped so the index stays inside the shared tables; the tables hold only 8 entries
-		// (0..7), so a value of 8 would still read past the end.
-		shadowTypeId = Mathf.Clamp(shadowTypeId, 0, 8);
+		// (0..7), so the upper bound is 7.
+		shadowTypeId = Mathf.Clamp(shadowTypeId, 0, 7);
 		// The shadow tables are static and filled once, so every planet with the same shadowTypeId
 		// gets the same shadow angle and sprite for the whole run.
 		if (!shadowInit) {
