@@ -60,7 +60,7 @@ public abstract class Weapon : PartImp
     {
         get
         {
-            if(_isOnSimpleUnit)
+            if(_isOnSimpleUnit || _slot == null)
             {
                 return _myUnit.rotateZ;
             }
@@ -75,7 +75,7 @@ public abstract class Weapon : PartImp
     {
         get
         {
-            if(_isOnSimpleUnit)
+            if(_isOnSimpleUnit || _slot == null)
             {
                 return 180;
             }
@@ -125,7 +125,7 @@ public abstract class Weapon : PartImp
     {
         Part myPart = GetComponent<Part>();
         // A root part has no slot plug, which leaves _slot null; weaponSlotRotate and
-        // weaponSlotRotateRange then depend on _isOnSimpleUnit being true.
+        // weaponSlotRotateRange then treat it as they treat a simple unit.
         if (myPart.slotPlug != null)
         {
             _slot = myPart.slotPlug.GetComponent<Slot>();
