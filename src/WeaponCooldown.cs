@@ -63,6 +63,7 @@ public abstract class WeaponCooldown : Weapon
                 {
                     _setRotateCD(_fireRotateStopCD);
 
+                    _fireCDTimer = _fireCooldown;
                     _state = SkillState.Cooldown;
                     if (_fireMode == FireControl.Once)
                     {
