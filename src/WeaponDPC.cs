@@ -12,6 +12,7 @@ public abstract class WeaponDPC : Weapon
     protected float _fireCDTimer;
     protected SkillState _state;
     protected bool _isInAttacking;
+    private bool _releaseEndsCast;
 
     public override bool isInAttacking { get { return false; } }
     public override float dps
@@ -67,9 +68,9 @@ public abstract class WeaponDPC : Weapon
         {
             _fireDUTimer -= Time.deltaTime;
 
-            // Casting ends when time runs out, when the subclass breaks off, or as soon as the
-            // fire order is released; in every case the full cooldown starts.
-            if(_fireDUTimer <= 0 || IsCastingBreakOff() || _fireMode == FireControl.Release)
+            // Casting ends when time runs out, when the subclass breaks off, or as soon as a
+            // held fire order is released; in every case the full cooldown starts.
+            if(_fireDUTimer <= 0 || IsCastingBreakOff() || (_releaseEndsCast && _fireMode == FireControl.Release))
             {
                 StopFireImp();
                 _state = SkillState.Cooldown;
@@ -97,6 +98,7 @@ public abstract class WeaponDPC : Weapon
                 {
                     _state =  SkillState.Casting;
                     _fireDUTimer = _attackInfoBuffed.duration;
+                    _releaseEndsCast = _fireMode != FireControl.Once && _fireMode != FireControl.OnceRightNow;
                     if (_fireMode == FireControl.Once)
                     {
                         _fireMode = FireControl.Release;
