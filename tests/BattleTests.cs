@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// Jobs 1, 13, 14: the tutorial battle of a first launch, a mission battle and its settlement.
+// The tutorial battle of a first launch, a mission battle and its settlement.
 public class BattleTests
 {
 	static VS2BattleMain Battle { get { return VS2BattleMain.instance; } }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 15: endless mode (lobby, start, win, loss, jump, return).
+// Endless mode (lobby, start, win, loss, jump, return).
 public class EndlessTests
 {
 	// A save past the tutorial with mission 10 passed, through the game's own pass data.

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8-12: level and star up, research, tech tree, drivers, parts and custom units.
+// Level and star up, research, tech tree, drivers, parts and custom units.
 public class ProgressionTests
 {
 	// The texts of the yes/no box on screen: the question, the Yes button and the No button.

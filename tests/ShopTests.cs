@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 3 (restore), 16 and 17: the shop box, the store and ad stand-ins, daily sign-in.
+// The shop box (and its restore), the store and ad stand-ins, daily sign-in.
 public class ShopTests
 {
 	// The shop box's items, as the list shows them.

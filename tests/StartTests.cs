@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-3, 19, 20: first and later launch, the main menu's buttons, the options, dialogs and story by condition.
+// First and later launch, the main menu's buttons, the options, dialogs and story by condition.
 public class StartTests
 {
 	static bool Loaded()
