@@ -42,7 +42,7 @@ public class VSUnitAI_CraftOld : VSUnitAI
 
     void Awake()
     {
-        unit = GetComponent<Unit>() as Unit;
+        unit = GetComponent<Unit>();
         m_CmdList.Add(Forward, CmdUpdate_Forward);
         m_CmdList.Add(Return, CmdUpdate_Return);
         m_CmdChange = true;
