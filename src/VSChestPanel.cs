@@ -81,7 +81,7 @@ public class VSChestPanel : MonoBehaviour
         // are ordered left to right and spaced _space apart. For example, nine children at x =
         // -760..760 give _end = -950, _start = 760 and _middle = 0, so the wrap distance _start -
         // _end is 1710, which is nine slots.
-        int num = randomGridNode.childCount / 2;
+        int middleIndex = randomGridNode.childCount / 2;
 		for (int i = 0; i < randomGridNode.childCount; i++) {
 			Transform child = randomGridNode.GetChild (i);
 			if (i == 0) {
@@ -91,7 +91,7 @@ public class VSChestPanel : MonoBehaviour
 				this._end = child.localPosition.x - this._space;
 			} else if (i == randomGridNode.childCount - 1) {
 				this._start = child.localPosition.x;
-			} else if (i == num) {
+			} else if (i == middleIndex) {
 				this._middle = child.localPosition.x;
 			}
 		}
@@ -109,10 +109,10 @@ public class VSChestPanel : MonoBehaviour
         // Shuffles the nine prize kinds across the slots, so the reward's slot differs on every
         // open. The array size is fixed at 9, so the loop below relies on the strip having exactly
         // nine children.
-        int[] array = CibaRandom.CreateDisorderNumberArray(9);
+        int[] prizeKinds = CibaRandom.CreateDisorderNumberArray(9);
 		for (int i = 0; i < this.randomGridNode.childCount; i++) {
 			Transform child = this.randomGridNode.GetChild (i);
-			switch (array [i]) {
+			switch (prizeKinds [i]) {
 			case 0:
 				child.GetComponent<VSChestItem> ().SetRandomBlueprint (PropType.Part1);
 				break;
@@ -187,59 +187,59 @@ public class VSChestPanel : MonoBehaviour
         if (!VSSetting.isHard)
         {
             // FindIndex is only used as a membership test against _specialMission.
-            int num = System.Array.FindIndex<int>(this._specialMission, (int i) => missionId == i);
-            if (num != -1)
+            int specialIndex = System.Array.FindIndex<int>(this._specialMission, (int i) => missionId == i);
+            if (specialIndex != -1)
             {
                 this.InitMissionSpecial(onGetReward, missionId);
                 return;
             }
         }
-        bool flag = false;
+        bool isFifthMission = false;
         // Every fifth mission uses the richer pool in the else branch. The missionId > 0 check is
         // needed because 0 % 5 is also 0.
         if (missionId > 0 && missionId % 5 == 0)
         {
-            flag = true;
+            isFifthMission = true;
         }
         this.onGetReward = onGetReward;
-        int[] array = CibaRandom.CreateDisorderNumberArray(9);
+        int[] prizeKinds = CibaRandom.CreateDisorderNumberArray(9);
         CibaWeightEvent<int> cibaWeightEvent = new CibaWeightEvent<int>();
-        if (!flag)
+        if (!isFifthMission)
         {
             for (int i = 0; i < this.randomGridNode.childCount; i++)
             {
                 Transform child = this.randomGridNode.GetChild(i);
 				// Weights are registered against the slot index i, not the prize kind. The draw
 				// result can therefore be used directly as a child index of randomGridNode.
-				int num;
-				num = i;
-                switch (array[i])
+				int slotIndex;
+				slotIndex = i;
+                switch (prizeKinds[i])
                 {
 				case 0:
 					child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
 					// In the normal pool the weights add up to 30.75. For example, kind 8 wins
 					// 0.75 / 30.75 of the time, about 2.4%.
-					cibaWeightEvent.AddEvent(num, 2f);
+					cibaWeightEvent.AddEvent(slotIndex, 2f);
 					break;
 				case 1:
 					child.GetComponent<VSChestItem>().SetRandomPart();
-					cibaWeightEvent.AddEvent(num, 3f);
+					cibaWeightEvent.AddEvent(slotIndex, 3f);
 					break;
 				case 2:
 					child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
-					cibaWeightEvent.AddEvent(num, 6f);
+					cibaWeightEvent.AddEvent(slotIndex, 6f);
 					break;
 				case 3:
 					child.GetComponent<VSChestItem>().SetMoney(3, false);
-					cibaWeightEvent.AddEvent(num, 2f);
+					cibaWeightEvent.AddEvent(slotIndex, 2f);
 					break;
 				case 4:
 					child.GetComponent<VSChestItem>().SetMoney(2, false);
-					cibaWeightEvent.AddEvent(num, 3f);
+					cibaWeightEvent.AddEvent(slotIndex, 3f);
 					break;
 				case 5:
 					child.GetComponent<VSChestItem>().SetRandomPart();
-					cibaWeightEvent.AddEvent(num, 5f);
+					cibaWeightEvent.AddEvent(slotIndex, 5f);
 					break;
 				case 6:
 					// Kinds 6 and 7 each flip a coin for their prize. The slot keeps the same
@@ -249,7 +249,7 @@ public class VSChestPanel : MonoBehaviour
 					} else {
 						child.GetComponent<VSChestItem>().SetMoney(2, true);
 					}
-					cibaWeightEvent.AddEvent(num, 3f);
+					cibaWeightEvent.AddEvent(slotIndex, 3f);
 					break;
 				case 7:
 					if (UnityEngine.Random.Range(0, 2) == 0) {
@@ -257,11 +257,11 @@ public class VSChestPanel : MonoBehaviour
 					} else {
 						child.GetComponent<VSChestItem>().SetMoney(1, false);
 					}
-					cibaWeightEvent.AddEvent(num, 6f);
+					cibaWeightEvent.AddEvent(slotIndex, 6f);
 					break;
 				case 8:
 					child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
-					cibaWeightEvent.AddEvent(num, 0.75f);
+					cibaWeightEvent.AddEvent(slotIndex, 0.75f);
 					break;
                 }
             }
@@ -271,47 +271,47 @@ public class VSChestPanel : MonoBehaviour
             for (int i = 0; i < this.randomGridNode.childCount; i++)
             {
                 Transform child = this.randomGridNode.GetChild(i);
-                int num;
-                num = i;
-                switch (array[i])
+                int slotIndex;
+                slotIndex = i;
+                switch (prizeKinds[i])
                 {
 					case 0:
 						child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
 						// In the every-fifth-mission pool the weights add up to 25.75. The unlock
 						// in kind 8 wins 1.25 / 25.75 of the time, about 4.9%.
-						cibaWeightEvent.AddEvent(num, 2.25f);
+						cibaWeightEvent.AddEvent(slotIndex, 2.25f);
 						break;
 					case 1:
 						child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part);
-						cibaWeightEvent.AddEvent(num, 3f);
+						cibaWeightEvent.AddEvent(slotIndex, 3f);
 						break;
 					case 2:
 						child.GetComponent<VSChestItem>().SetRandomPart();
-						cibaWeightEvent.AddEvent(num, 3f);
+						cibaWeightEvent.AddEvent(slotIndex, 3f);
 						break;
 					case 3:
 						child.GetComponent<VSChestItem>().SetMoney(3, false);
-						cibaWeightEvent.AddEvent(num, 3f);
+						cibaWeightEvent.AddEvent(slotIndex, 3f);
 						break;
 					case 4:
 						child.GetComponent<VSChestItem>().SetMoney(2, false);
-						cibaWeightEvent.AddEvent(num, 4f);
+						cibaWeightEvent.AddEvent(slotIndex, 4f);
 						break;
 					case 5:
 						child.GetComponent<VSChestItem>().SetRandomPart();
-						cibaWeightEvent.AddEvent(num, 4f);
+						cibaWeightEvent.AddEvent(slotIndex, 4f);
 						break;
 					case 6:
 						child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
-						cibaWeightEvent.AddEvent(num, 2.25f);
+						cibaWeightEvent.AddEvent(slotIndex, 2.25f);
 						break;
 					case 7:
 						child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part);
-						cibaWeightEvent.AddEvent(num, 3f);
+						cibaWeightEvent.AddEvent(slotIndex, 3f);
 						break;
 					case 8:
 						child.GetComponent<VSChestItem>().SetRandomUnlock(false, GenericType.Unit);
-						cibaWeightEvent.AddEvent(num, 1.25F);
+						cibaWeightEvent.AddEvent(slotIndex, 1.25F);
 						break;
                 }
             }
@@ -324,12 +324,12 @@ public class VSChestPanel : MonoBehaviour
     public void InitPirate(OnGetReward onGetReward, bool isHard)
     {
         this.onGetReward = onGetReward;
-        int[] array = CibaRandom.CreateDisorderNumberArray(9);
+        int[] prizeKinds = CibaRandom.CreateDisorderNumberArray(9);
         CibaWeightEvent<int> cibaWeightEvent = new CibaWeightEvent<int>();
         for (int i = 0; i < this.randomGridNode.childCount; i++)
         {
             Transform child = this.randomGridNode.GetChild(i);
-            switch (array[i])
+            switch (prizeKinds[i])
             {
 			// The pirate pool only ever gives money. The weights add up to 35.25, so the 3-money
 			// slots together win 1.25 / 35.25 of the time, about 3.5%.
@@ -380,33 +380,33 @@ public class VSChestPanel : MonoBehaviour
         // The base blueprint count grows by 2 per endless level: level 1 gives 14 and level 3
         // gives 18. It is then jittered with a Gaussian of spread 1 and rounded up, so a level-1
         // base is usually 13 to 16.
-        int num = 14 + 2 * (VSWorldData.endless.levelId - 1);
-        num = Mathf.CeilToInt(CibaRandom.GaussianDistribution((float)num, 1f));
-        int[] array = CibaRandom.CreateDisorderNumberArray(9);
+        int baseBlueprintCount = 14 + 2 * (VSWorldData.endless.levelId - 1);
+        baseBlueprintCount = Mathf.CeilToInt(CibaRandom.GaussianDistribution((float)baseBlueprintCount, 1f));
+        int[] prizeKinds = CibaRandom.CreateDisorderNumberArray(9);
         CibaWeightEvent<int> cibaWeightEvent = new CibaWeightEvent<int>();
         for (int i = 0; i < this.randomGridNode.childCount; i++)
         {
-            VSChestItem component = this.randomGridNode.GetChild(i).GetComponent<VSChestItem>();
-            switch (array[i])
+            VSChestItem chestItem = this.randomGridNode.GetChild(i).GetComponent<VSChestItem>();
+            switch (prizeKinds[i])
             {
             case 0:
                 // The per-slot multipliers scale that base. With a base of 14: ×1.5 gives 21, ×0.8
                 // gives 11, and ×0.667 gives 9, since the float is truncated by the int cast.
-                component.SetRandomBlueprintByCount((int)((float)num * 1.5f));
+                chestItem.SetRandomBlueprintByCount((int)((float)baseBlueprintCount * 1.5f));
                 cibaWeightEvent.AddEvent(i, 1f);
                 break;
             case 1:
             case 2:
-                component.SetRandomPart();
+                chestItem.SetRandomPart();
                 cibaWeightEvent.AddEvent(i, 2f);
                 break;
             case 3:
             case 4:
-                component.SetRandomBlueprintByCount((int)((float)num * 0.8f));
+                chestItem.SetRandomBlueprintByCount((int)((float)baseBlueprintCount * 0.8f));
                 cibaWeightEvent.AddEvent(i, 2.5f);
                 break;
             case 5:
-                component.SetRandomBlueprintByCount((int)((float)num * 0.667f));
+                chestItem.SetRandomBlueprintByCount((int)((float)baseBlueprintCount * 0.667f));
                 cibaWeightEvent.AddEvent(i, 3f);
                 break;
             case 6:
@@ -416,22 +416,22 @@ public class VSChestPanel : MonoBehaviour
                 // does not change when this happens.
                 if (VSWorldData.info.fuel <= VSWorldData.info.maxFuel / 2L && UnityEngine.Random.Range(0, 100) < 30f)
                 {
-                    component.SetFuel(1);
+                    chestItem.SetFuel(1);
                 }
                 else
                 {
-                    component.SetRandomBlueprintByCount((int)((float)num * 0.667f));
+                    chestItem.SetRandomBlueprintByCount((int)((float)baseBlueprintCount * 0.667f));
                 }
                 cibaWeightEvent.AddEvent(i, 3f);
                 break;
             case 8:
                 if (VSWorldData.info.fuel <= VSWorldData.info.maxFuel / 2L && UnityEngine.Random.Range(0, 100) < 30f)
                 {
-                    component.SetFuel(2);
+                    chestItem.SetFuel(2);
                 }
                 else
                 {
-                    component.SetRandomBlueprintByCount(num);
+                    chestItem.SetRandomBlueprintByCount(baseBlueprintCount);
                 }
                 cibaWeightEvent.AddEvent(i, 2f);
                 break;
@@ -443,12 +443,12 @@ public class VSChestPanel : MonoBehaviour
     public void InitBlueprintChest(OnGetReward onGetReward)
     {
         this.onGetReward = onGetReward;
-        int[] array = CibaRandom.CreateDisorderNumberArray(9);
+        int[] prizeKinds = CibaRandom.CreateDisorderNumberArray(9);
         CibaWeightEvent<int> cibaWeightEvent = new CibaWeightEvent<int>();
         for (int i = 0; i < this.randomGridNode.childCount; i++)
         {
             Transform child = this.randomGridNode.GetChild(i);
-            switch (array[i])
+            switch (prizeKinds[i])
             {
             case 0:
                 child.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
@@ -500,12 +500,12 @@ public class VSChestPanel : MonoBehaviour
         this.onGetReward = onGetReward;
         // Every slot holds a random part, so the weights here only decide which slot the strip
         // stops on. They do not change what kind of prize is given.
-        int[] array = CibaRandom.CreateDisorderNumberArray(9);
+        int[] prizeKinds = CibaRandom.CreateDisorderNumberArray(9);
         CibaWeightEvent<int> cibaWeightEvent = new CibaWeightEvent<int>();
         for (int i = 0; i < this.randomGridNode.childCount; i++)
         {
             Transform child = this.randomGridNode.GetChild(i);
-            switch (array[i])
+            switch (prizeKinds[i])
             {
             case 0:
                 child.GetComponent<VSChestItem>().SetRandomPart();
@@ -584,11 +584,11 @@ public class VSChestPanel : MonoBehaviour
         {
             if (isPart)
             {
-                Transform child = this.panelAgain_10.GetChild(i);
-                child.gameObject.SetActive(true);
+                Transform partCell = this.panelAgain_10.GetChild(i);
+                partCell.gameObject.SetActive(true);
                 if (isProtect && i == protectNumber)
                 {
-                    child.GetComponent<VSChestItem>().SetRandomPart(3);
+                    partCell.GetComponent<VSChestItem>().SetRandomPart(3);
                 }
                 else
                 {
@@ -602,24 +602,24 @@ public class VSChestPanel : MonoBehaviour
                     }))
                     {
                     case 0:
-                        child.GetComponent<VSChestItem>().SetRandomPart();
+                        partCell.GetComponent<VSChestItem>().SetRandomPart();
                         break;
                     case 1:
-                        child.GetComponent<VSChestItem>().SetDesignPart();
+                        partCell.GetComponent<VSChestItem>().SetDesignPart();
                         break;
                     }
                 }
             }
             else
             {
-                Transform child2 = this.panelAgain_10.GetChild(i);
-                child2.gameObject.SetActive(true);
+                Transform blueprintCell = this.panelAgain_10.GetChild(i);
+                blueprintCell.gameObject.SetActive(true);
                 // In the blueprint variant the tenth cell is the bonus cell. With isProtect it
                 // gets a named elite or boss blueprint, drawn uniformly. Without it, the cell gets
                 // a random Plate blueprint.
                 if (i == 9)
                 {
-                    string[] array = new string[]
+                    string[] bonusBlueprints = new string[]
                     {
                         "Human_Bomber_Elite",
                         "Human_Flash_Elite",
@@ -631,14 +631,14 @@ public class VSChestPanel : MonoBehaviour
                         "Human_Boss4",
                         "Human_Boss5"
                     };
-                    string text = array[UnityEngine.Random.Range(0, array.Length)];
+                    string bonusBlueprint = bonusBlueprints[UnityEngine.Random.Range(0, bonusBlueprints.Length)];
                     if (isProtect)
                     {
-                        child2.GetComponent<VSChestItem>().SetSpecialBlueprint(text);
+                        blueprintCell.GetComponent<VSChestItem>().SetSpecialBlueprint(bonusBlueprint);
                     }
                     else
                     {
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
                     }
                 }
                 else
@@ -659,31 +659,31 @@ public class VSChestPanel : MonoBehaviour
                     }))
                     {
                     case 0:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
                         break;
                     case 1:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part);
                         break;
                     case 2:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
                         break;
                     case 3:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part1);
                         break;
                     case 4:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Part);
                         break;
                     case 5:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
                         break;
                     case 6:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
                         break;
                     case 7:
-                        child2.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomBlueprint(PropType.Plate);
                         break;
                     case 8:
-                        child2.GetComponent<VSChestItem>().SetRandomUnlock(false, GenericType.Unit);
+                        blueprintCell.GetComponent<VSChestItem>().SetRandomUnlock(false, GenericType.Unit);
                         break;
                     }
                 }
@@ -738,28 +738,28 @@ public class VSChestPanel : MonoBehaviour
         {
             // The winning child is fetched once per frame. Both phases below measure against its
             // position.
-            Transform child = this.randomGridNode.GetChild(this._rewardItemIdx);
+            Transform rewardChild = this.randomGridNode.GetChild(this._rewardItemIdx);
             if (this._delayTimer > 0f)
             {
                 this._delayTimer -= Time.unscaledDeltaTime;
                 // During the delay the speed falls to 300 by the halfway point, then rises from
                 // 300 to about two thirds of _speed. After that it lerps toward _speed as
                 // _delayTimer reaches 0.
-                float num = (this._delayTimer > this._delayTime / 2f) ? Mathf.Lerp(this._speed * 0.667f, 300f, (this._delayTimer - this._delayTime / 2f) / (this._delayTime / 2f)) : Mathf.Lerp(this._speed, this._speed * 0.667f, this._delayTimer / (this._delayTime / 2f));
+                float delaySpeed = (this._delayTimer > this._delayTime / 2f) ? Mathf.Lerp(this._speed * 0.667f, 300f, (this._delayTimer - this._delayTime / 2f) / (this._delayTime / 2f)) : Mathf.Lerp(this._speed, this._speed * 0.667f, this._delayTimer / (this._delayTime / 2f));
                 for (int i = 0; i < this.randomGridNode.childCount; i++)
                 {
-                    Transform child2 = this.randomGridNode.GetChild(i);
-                    float x = child2.localPosition.x;
-                    child2.localPosition -= new Vector3(Time.unscaledDeltaTime * num, 0f, 0f);
+                    Transform slot = this.randomGridNode.GetChild(i);
+                    float previousX = slot.localPosition.x;
+                    slot.localPosition -= new Vector3(Time.unscaledDeltaTime * delaySpeed, 0f, 0f);
                     // The roll sound plays once for each child that crosses the centre line this
                     // frame.
-                    if (x > this._middle && child2.localPosition.x < this._middle)
+                    if (previousX > this._middle && slot.localPosition.x < this._middle)
                     {
                         VSAudioPlayer.PlayOneShot(VSAudio.UIChestRoll, 1f);
                     }
-                    if (child2.localPosition.x < this._end)
+                    if (slot.localPosition.x < this._end)
                     {
-                        child2.localPosition += new Vector3(this._start - this._end, 0f, 0f);
+                        slot.localPosition += new Vector3(this._start - this._end, 0f, 0f);
                     }
                 }
             }
@@ -772,26 +772,26 @@ public class VSChestPanel : MonoBehaviour
                     this._timer -= Time.unscaledDeltaTime;
                     for (int j = 0; j < this.randomGridNode.childCount; j++)
                     {
-                        Transform child3 = this.randomGridNode.GetChild(j);
-                        float x2 = child3.localPosition.x;
-                        child3.localPosition -= new Vector3(Time.unscaledDeltaTime * this._curSpeed, 0f, 0f);
-                        if (x2 > this._middle && child3.localPosition.x < this._middle)
+                        Transform slot = this.randomGridNode.GetChild(j);
+                        float previousX = slot.localPosition.x;
+                        slot.localPosition -= new Vector3(Time.unscaledDeltaTime * this._curSpeed, 0f, 0f);
+                        if (previousX > this._middle && slot.localPosition.x < this._middle)
                         {
                             VSAudioPlayer.PlayOneShot(VSAudio.UIChestRoll, 1f);
                         }
-                        if (child3.localPosition.x < this._end)
+                        if (slot.localPosition.x < this._end)
                         {
-                            child3.localPosition += new Vector3(this._start - this._end, 0f, 0f);
+                            slot.localPosition += new Vector3(this._start - this._end, 0f, 0f);
                             // The switch to slowing down happens only when the winning child
                             // wraps. The remaining travel is then known: two wrap distances plus
                             // one slot, covered at the average of the current speed and 300. With
                             // a wrap of 1710, a slot of 190 and a speed of 1600, that is 3610 /
                             // 950, about 3.8 s.
-                            if (child == child3 && this._timer < 0f)
+                            if (rewardChild == slot && this._timer < 0f)
                             {
-                                float num2 = (this._curSpeed + 300f) / 2f;
-                                float num3 = 2f * (this._start - this._end) + this._space;
-                                this._time = (this._timer = num3 / num2);
+                                float averageSpeed = (this._curSpeed + 300f) / 2f;
+                                float remainingDistance = 2f * (this._start - this._end) + this._space;
+                                this._time = (this._timer = remainingDistance / averageSpeed);
                                 this._state++;
                                 this._speed = this._curSpeed;
                             }
@@ -803,35 +803,35 @@ public class VSChestPanel : MonoBehaviour
                     // Once the strip has slowed below 325 while the winner is still right of
                     // centre, it moves in controlled steps. The final step is clamped so the
                     // winner stops exactly on _middle.
-                    if (child.localPosition.x - this._middle > 0f && this._curSpeed < 325f)
+                    if (rewardChild.localPosition.x - this._middle > 0f && this._curSpeed < 325f)
                     {
-                        float x3 = child.localPosition.x;
-                        float num4 = x3 - Time.unscaledDeltaTime * this._curSpeed;
-                        if (num4 < this._middle)
+                        float rewardX = rewardChild.localPosition.x;
+                        float nextRewardX = rewardX - Time.unscaledDeltaTime * this._curSpeed;
+                        if (nextRewardX < this._middle)
                         {
                             // The round ends before the last step is applied. ShowReward and
                             // GetReward therefore run once per round, on the frame the winner
                             // lands.
                             this._startRound = false;
-                            num4 = this._middle;
+                            nextRewardX = this._middle;
                             this.ShowReward();
                             this.GetReward();
                         }
                         // The clamped step is applied to every child, not just the winner, so the
                         // spacing between slots is kept.
-                        float num5 = num4 - x3;
+                        float step = nextRewardX - rewardX;
                         for (int k = 0; k < this.randomGridNode.childCount; k++)
                         {
-                            Transform child4 = this.randomGridNode.GetChild(k);
-                            float x4 = child4.localPosition.x;
-                            child4.localPosition += new Vector3(num5, 0f, 0f);
-                            if (x4 > this._middle && child4.localPosition.x < this._middle)
+                            Transform slot = this.randomGridNode.GetChild(k);
+                            float previousX = slot.localPosition.x;
+                            slot.localPosition += new Vector3(step, 0f, 0f);
+                            if (previousX > this._middle && slot.localPosition.x < this._middle)
                             {
                                 VSAudioPlayer.PlayOneShot(VSAudio.UIChestRoll, 1f);
                             }
-                            if (child4.localPosition.x < this._end)
+                            if (slot.localPosition.x < this._end)
                             {
-                                child4.localPosition += new Vector3(this._start - this._end, 0f, 0f);
+                                slot.localPosition += new Vector3(this._start - this._end, 0f, 0f);
                             }
                         }
                     }
@@ -839,16 +839,16 @@ public class VSChestPanel : MonoBehaviour
                     {
                         for (int l = 0; l < this.randomGridNode.childCount; l++)
                         {
-                            Transform child5 = this.randomGridNode.GetChild(l);
-                            float x5 = child5.localPosition.x;
-                            child5.localPosition -= new Vector3(Time.unscaledDeltaTime * this._curSpeed, 0f, 0f);
-                            if (x5 > this._middle && child5.localPosition.x < this._middle)
+                            Transform slot = this.randomGridNode.GetChild(l);
+                            float previousX = slot.localPosition.x;
+                            slot.localPosition -= new Vector3(Time.unscaledDeltaTime * this._curSpeed, 0f, 0f);
+                            if (previousX > this._middle && slot.localPosition.x < this._middle)
                             {
                                 VSAudioPlayer.PlayOneShot(VSAudio.UIChestRoll, 1f);
                             }
-                            if (child5.localPosition.x < this._end)
+                            if (slot.localPosition.x < this._end)
                             {
-                                child5.localPosition += new Vector3(this._start - this._end, 0f, 0f);
+                                slot.localPosition += new Vector3(this._start - this._end, 0f, 0f);
                             }
                         }
                     }
@@ -866,27 +866,27 @@ public class VSChestPanel : MonoBehaviour
         {
             for (int m = 0; m < this.randomGridNode.childCount; m++)
             {
-                Transform child6 = this.randomGridNode.GetChild(m);
-                float num6 = 1f;
+                Transform slot = this.randomGridNode.GetChild(m);
+                float scale = 1f;
                 // The slot within half a slot of centre is drawn at 1.5× scale. The focus colour
                 // below uses a narrower window on the left side (a quarter slot), so the incoming
                 // neighbour is not tinted early.
-                if (child6.localPosition.x - this._middle < this._space * 0.5f && child6.localPosition.x - this._middle > -this._space * 0.5f)
+                if (slot.localPosition.x - this._middle < this._space * 0.5f && slot.localPosition.x - this._middle > -this._space * 0.5f)
                 {
-                    num6 = 1.5f;
+                    scale = 1.5f;
                 }
                 else
                 {
-                    num6 = 1f;
+                    scale = 1f;
                 }
-                child6.localScale = new Vector3(num6, num6, 1f);
-                if (child6.localPosition.x - this._middle < this._space * 0.5f && child6.localPosition.x - this._middle > -this._space * 0.25f)
+                slot.localScale = new Vector3(scale, scale, 1f);
+                if (slot.localPosition.x - this._middle < this._space * 0.5f && slot.localPosition.x - this._middle > -this._space * 0.25f)
                 {
-                    child6.GetComponent<VSChestItem>().SetFocusColor(true);
+                    slot.GetComponent<VSChestItem>().SetFocusColor(true);
                 }
                 else
                 {
-                    child6.GetComponent<VSChestItem>().SetFocusColor(false);
+                    slot.GetComponent<VSChestItem>().SetFocusColor(false);
                 }
             }
         }
@@ -926,25 +926,25 @@ public class VSChestPanel : MonoBehaviour
         for (int i = 0; i < this.randomGridNode.childCount; i++)
         {
             Transform child = this.randomGridNode.GetChild(i);
-            Vector3 v = child.localPosition;
-            v.x += offset;
-            if (v.x < this._end)
+            Vector3 position = child.localPosition;
+            position.x += offset;
+            if (position.x < this._end)
             {
-                v.x += this._start - this._end;
+                position.x += this._start - this._end;
             }
-            if (v.x > this._start)
+            if (position.x > this._start)
             {
-                v.x -= this._start - this._end;
+                position.x -= this._start - this._end;
             }
-            child.localPosition = v;
+            child.localPosition = position;
         }
         // The strip starts already in the slowing phase at 1700. It travels one wrap plus two
         // slots at an average speed of 1000. With a wrap of 1710 and a slot of 190, that is 2090 /
         // 1000, about 2.1 s, so the winner reaches the centre as the speed nears 300.
         this._curSpeed = (this._speed = 1700f);
-        float f = (this._curSpeed + 300f) / 2f;
-        float dis = this._start - this._end + this._space * 2f;
-        this._time = (this._timer = dis / f);
+        float averageSpeed = (this._curSpeed + 300f) / 2f;
+        float travelDistance = this._start - this._end + this._space * 2f;
+        this._time = (this._timer = travelDistance / averageSpeed);
         this._state = 1;
         this._startRound = true;
         yield break;
@@ -1025,30 +1025,30 @@ public class VSChestPanel : MonoBehaviour
     /// </summary>
     public void GetReward_10(int index)
     {
-        VSChestItem component = this.panelAgain_10.GetChild(index).GetComponent<VSChestItem>();
+        VSChestItem rewardItem = this.panelAgain_10.GetChild(index).GetComponent<VSChestItem>();
         // rewardType codes as handled here: 0 is money, 1 is blueprint, 2 is fuel, 3 is part, 4 is
         // custom unit. Any other value grants nothing.
-        if (component.rewardType == 1)
+        if (rewardItem.rewardType == 1)
         {
-            VSWorldData.reserach.Add(component.blueprintName, component.count);
+            VSWorldData.reserach.Add(rewardItem.blueprintName, rewardItem.count);
         }
-        else if (component.rewardType == 3)
+        else if (rewardItem.rewardType == 3)
         {
-            WorldData.partWarehouse.AddPart(component.partData, false);
+            WorldData.partWarehouse.AddPart(rewardItem.partData, false);
         }
-        else if (component.rewardType == 4)
+        else if (rewardItem.rewardType == 4)
         {
-            CustomUnitTemplateDefine.CreateUnit(component.customUnitName);
+            CustomUnitTemplateDefine.CreateUnit(rewardItem.customUnitName);
         }
-        else if (component.rewardType == 0)
+        else if (rewardItem.rewardType == 0)
         {
-            VSWorldData.account.AddMoney(component.count);
+            VSWorldData.account.AddMoney(rewardItem.count);
         }
-        else if (component.rewardType == 2)
+        else if (rewardItem.rewardType == 2)
         {
             // Fuel is added and then capped at maxFuel. For example, 9 + 2 with a max of 10
             // becomes 10, and the excess is lost.
-            VSWorldData.info.fuel += (long)component.count;
+            VSWorldData.info.fuel += (long)rewardItem.count;
             if (VSWorldData.info.fuel > VSWorldData.info.maxFuel)
             {
                 VSWorldData.info.fuel = VSWorldData.info.maxFuel;
@@ -1061,28 +1061,28 @@ public class VSChestPanel : MonoBehaviour
     /// </summary>
     public void GetReward()
     {
-        VSChestItem component = this.randomGridNode.GetChild(this._rewardItemIdx).GetComponent<VSChestItem>();
-        if (component.rewardType == 1)
+        VSChestItem rewardItem = this.randomGridNode.GetChild(this._rewardItemIdx).GetComponent<VSChestItem>();
+        if (rewardItem.rewardType == 1)
         {
-            VSWorldData.reserach.Add(component.blueprintName, component.count);
+            VSWorldData.reserach.Add(rewardItem.blueprintName, rewardItem.count);
             VSWorldData.reserach.Save();
         }
-        else if (component.rewardType == 3)
+        else if (rewardItem.rewardType == 3)
         {
-            WorldData.partWarehouse.AddPart(component.partData, true);
+            WorldData.partWarehouse.AddPart(rewardItem.partData, true);
         }
-        else if (component.rewardType == 4)
+        else if (rewardItem.rewardType == 4)
         {
-            CustomUnitTemplateDefine.CreateUnit(component.customUnitName);
+            CustomUnitTemplateDefine.CreateUnit(rewardItem.customUnitName);
         }
-        else if (component.rewardType == 0)
+        else if (rewardItem.rewardType == 0)
         {
-            VSWorldData.account.AddMoney(component.count);
+            VSWorldData.account.AddMoney(rewardItem.count);
             VSWorldData.account.Save();
         }
-        else if (component.rewardType == 2)
+        else if (rewardItem.rewardType == 2)
         {
-            VSWorldData.info.fuel += (long)component.count;
+            VSWorldData.info.fuel += (long)rewardItem.count;
             if (VSWorldData.info.fuel > VSWorldData.info.maxFuel)
             {
                 VSWorldData.info.fuel = VSWorldData.info.maxFuel;
@@ -1097,11 +1097,11 @@ public class VSChestPanel : MonoBehaviour
     }
     public void ShowReward()
     {
-        VSChestItem component = this.randomGridNode.GetChild(this._rewardItemIdx).GetComponent<VSChestItem>();
+        VSChestItem rewardItem = this.randomGridNode.GetChild(this._rewardItemIdx).GetComponent<VSChestItem>();
         this.buttonOK.gameObject.SetActive(true);
         // The prize text is taken from the winning item and shown in that item's colour.
-        this.desc.text = component.GetStr();
-        this.desc.color = component.itemColor;
+        this.desc.text = rewardItem.GetStr();
+        this.desc.color = rewardItem.itemColor;
         this.arrow1.gameObject.SetActive(false);
         this.arrow2.gameObject.SetActive(false);
         VSAudioPlayer.PlayOneShot(VSAudio.UIChestOpen, 1f);
