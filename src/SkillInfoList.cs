@@ -43,17 +43,17 @@ public class SkillInfo
 	/// </summary>
 	public string ToInfoText(bool showName = true)
 	{
-		string text;
+		string scriptName;
 
-		XmlElement element = null;
-		XmlElement xmlElement2 = null;
-		XmlElement xmlElement3 = null;
-		XmlElement xmlElement4 = null;
-		SkillDefine.GetSkillInfo(this.name, out element, out xmlElement2, out xmlElement3, out xmlElement4, out text);
+		XmlElement skillNode = null;
+		XmlElement skillBaseAttrNode = null;
+		XmlElement skillLevelUpAddNode = null;
+		XmlElement skillStarUpAddNode = null;
+		SkillDefine.GetSkillInfo(this.name, out skillNode, out skillBaseAttrNode, out skillLevelUpAddNode, out skillStarUpAddNode, out scriptName);
 		
 		// Dictionary.Add throws on a duplicate key, so an XML attribute named like one of the s_
 		// keys below would fail.
-		Dictionary<string, string> arg = new Dictionary<string, string>();
+		Dictionary<string, string> descArgs = new Dictionary<string, string>();
 		if (this.part.part != null && this.part.part.partType == PartType.SimpleUnit)
         {
 			Unit unit = this.part.part.GetComponent<Unit>();
@@ -69,7 +69,7 @@ public class SkillInfo
 				{
 					value = $"{VSGlobalBattle.GetGreedMoney(part.level)}%(<color=#00ff00ff>{CibaLocalization.Get("Tech")}+{VSGlobalBattle.greedTechMoneyAdd}%</color>)";
 				}
-                arg.Add("s_greedMoney", value);
+                descArgs.Add("s_greedMoney", value);
 
                 if (VSGlobalBattle.greedTechProbAdd == 0) {
 					value = $"{VSGlobalBattle.GetGreedProb(true)}%";
@@ -78,29 +78,29 @@ public class SkillInfo
 				{
 					value = $"{VSGlobalBattle.GetGreedProb(true)}%(<color=#00ff00ff>{CibaLocalization.Get("Tech")}+{VSGlobalBattle.greedTechProbAdd}%</color>)";
 				}
-                arg.Add("s_greedProb", value);
+                descArgs.Add("s_greedProb", value);
                 
             }
             if (weapon && weapon.attackInfo.aoeRadius > 0)
             {
-                arg.Add("s_aoeRadius", weapon.attackInfo.aoeRadius.ToString());
+                descArgs.Add("s_aoeRadius", weapon.attackInfo.aoeRadius.ToString());
             }
             if (weapon && weapon.attackInfo.defencePenetration > 0)
             {
-                arg.Add("s_defencePenetration", weapon.attackInfo.defencePenetration.ToString());
+                descArgs.Add("s_defencePenetration", weapon.attackInfo.defencePenetration.ToString());
             }
             // Unit is used without a null check, so a SimpleUnit part is expected to carry a Unit
             // component.
             if (unit.dodge > 0)
             {
-                string text2 = this.F2((float)unit.dodge) + "%" + ((unit.mainInfo.dodgeAdd > 0f) ? string.Format("<color=#00ff00ff>(+{0}%)</color>", this.F2(unit.mainInfo.dodgeAdd)) : string.Empty);
-                arg.Add("s_dodgeProb", text2);
+                string dodgeText = this.F2(unit.dodge) + "%" + ((unit.mainInfo.dodgeAdd > 0f) ? string.Format("<color=#00ff00ff>(+{0}%)</color>", this.F2(unit.mainInfo.dodgeAdd)) : string.Empty);
+                descArgs.Add("s_dodgeProb", dodgeText);
             }
         }
 		
-		// xmlElement2 holds base values; xmlElement3 is added per level above 1 and xmlElement4
-		// per star.
-		foreach (XmlAttribute attr in xmlElement2.Attributes)
+		// skillBaseAttrNode holds base values; skillLevelUpAddNode is added per level above 1 and
+		// skillStarUpAddNode per star.
+		foreach (XmlAttribute attr in skillBaseAttrNode.Attributes)
 		{
 			// type_ attributes only say how to format their sibling attribute, so they are not
 			// shown themselves.
@@ -112,102 +112,102 @@ public class SkillInfo
 			if (attr.Name == "cooldown")
 			{
 				// Base 10, per-level 0.5, per-star 1, level 3, star 2: 10 - 0.5*2 - 1*2 = 7.
-				float num = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture) - VSUtils.ReadAttrFloat(xmlElement3, "cooldown", 0f) * (this.level - 1) - VSUtils.ReadAttrFloat(xmlElement4, "cooldown", 0f) * (float)this.star;
+				float cooldown = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture) - VSUtils.ReadAttrFloat(skillLevelUpAddNode, "cooldown", 0f) * (this.level - 1) - VSUtils.ReadAttrFloat(skillStarUpAddNode, "cooldown", 0f) * (float)this.star;
 
 				// A 20 percent character reduction on 7 removes 1.4; the floor of 0.2 is applied
 				// after the reduction.
-				float cdReduce = this.cdReducePercentChar / 100 * num;
-				float num2 = Mathf.Max(0.2f, num - cdReduce);
+				float cdReduce = this.cdReducePercentChar / 100 * cooldown;
+				float finalCooldown = Mathf.Max(0.2f, cooldown - cdReduce);
 				
-				string text3 = this.F2(num2) + ((cdReduce > 0) ? string.Format("<color=#00ff00ff>({0})</color>", F2(cdReduce)) : string.Empty);
-				arg.Add(attr.Name, text3);
+				string cooldownText = this.F2(finalCooldown) + ((cdReduce > 0) ? string.Format("<color=#00ff00ff>({0})</color>", F2(cdReduce)) : string.Empty);
+				descArgs.Add(attr.Name, cooldownText);
 			}
 			else if (attr.Value != string.Empty && System.Text.RegularExpressions.Regex.IsMatch(attr.Value, "^[+-]?\\d*[.]?\\d*$"))
 			{
-				float num3 = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
-				float num4 = VSUtils.ReadAttrFloat(xmlElement3, attr.Name, 0f);
-				float num5 = VSUtils.ReadAttrFloat(xmlElement4, attr.Name, 0f);
-				num3 += (float)(this.level - 1) * num4 + (float)this.star * num5;
+				float attrValue = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
+				float levelUpAdd = VSUtils.ReadAttrFloat(skillLevelUpAddNode, attr.Name, 0f);
+				float starUpAdd = VSUtils.ReadAttrFloat(skillStarUpAddNode, attr.Name, 0f);
+				attrValue += (float)(this.level - 1) * levelUpAdd + (float)this.star * starUpAdd;
 				
 				// levelAdd and levelCharAdd are already inside level, so these only split off the
 				// bonus share for display and are not added on top.
-				float num3Add = this.levelAdd * num4;
-				float resCharAdd = this.levelCharAdd * num4;
-				float resOutgrowth = num3;
+				float resItemAdd = this.levelAdd * levelUpAdd;
+				float resCharAdd = this.levelCharAdd * levelUpAdd;
+				float resOutgrowth = attrValue;
 				
 				// The character trait gain is computed from the value with level bonuses, so it
 				// scales with them.
-				float num6 = this.attrCharGain == null ? 0f : this.attrCharGain.GetAttrGain(attr.Name, resOutgrowth);
+				float charGain = this.attrCharGain == null ? 0f : this.attrCharGain.GetAttrGain(attr.Name, resOutgrowth);
 
-				float num7 = resOutgrowth + num6;
+				float finalValue = resOutgrowth + charGain;
 				
-				string text4 = VSUtils.ReadAttrStr(xmlElement2, "type_" + attr.Name, string.Empty);
+				string valueType = VSUtils.ReadAttrStr(skillBaseAttrNode, "type_" + attr.Name, string.Empty);
                 
 
 
                 // A missing type_ attribute means Float; any type other than Float or Int adds no
                 // key, leaving that placeholder unfilled.
-                if (text4 == string.Empty || text4 == "Float")
+                if (valueType == string.Empty || valueType == "Float")
                 {
-                    string text3 = this.F2(num7) + this.BaseChar(num3Add, resCharAdd + num6);
-                    arg.Add(attr.Name, text3);
+                    string floatText = this.F2(finalValue) + this.BaseChar(resItemAdd, resCharAdd + charGain);
+                    descArgs.Add(attr.Name, floatText);
 
 				}
-                else if (text4 == "Int")
+                else if (valueType == "Int")
                 {
-                    string text5 = this.F(num7) + SkillInfo.BaseChar((int)num3Add, (int)resCharAdd + (int)num6);
-                    arg.Add(attr.Name, text5);
+                    string intText = this.F(finalValue) + SkillInfo.BaseChar((int)resItemAdd, (int)resCharAdd + (int)charGain);
+                    descArgs.Add(attr.Name, intText);
 				}
 			}
 			else
 			{
-				arg.Add(attr.Name, attr.Value);
+				descArgs.Add(attr.Name, attr.Value);
 			}
 		}
 		
 		
-		string text6 = string.Empty;
+		string infoText = string.Empty;
 		if (showName) {
-			text6 = text6 + this.ToNameText() + "\n";
+			infoText = infoText + this.ToNameText() + "\n";
 		}
-		text6 += CibaLocalization.Format(2, "SkillDesc", this.name, arg);
+		infoText += CibaLocalization.Format(2, "SkillDesc", this.name, descArgs);
 
-		return text6;
+		return infoText;
 	}
 
 	public string ToCDText(bool showLabel)
 	{
-		string str;
+		string scriptName;
 
-		XmlElement element = null;
-		XmlElement xmlElement2 = null;
-		XmlElement xmlElement3 = null;
-		XmlElement xmlElement4 = null;
-		SkillDefine.GetSkillInfo(this.name, out element, out xmlElement2, out xmlElement3, out xmlElement4, out str);
+		XmlElement skillNode = null;
+		XmlElement skillBaseAttrNode = null;
+		XmlElement skillLevelUpAddNode = null;
+		XmlElement skillStarUpAddNode = null;
+		SkillDefine.GetSkillInfo(this.name, out skillNode, out skillBaseAttrNode, out skillLevelUpAddNode, out skillStarUpAddNode, out scriptName);
 		
 		// Unlike ToInfoText, the 0.2 floor comes before the percent cut, so the result can drop
 		// below 0.2.
-		float num = VSUtils.ReadAttrFloat(xmlElement2, "cooldown", 0f) - VSUtils.ReadAttrFloat(xmlElement3, "cooldown", 0f) * (float)(this.level - 1) - VSUtils.ReadAttrFloat(xmlElement4, "cooldown", 0f) * (float)this.star;
-		num = Mathf.Max(0.2f, num);
+		float cooldown = VSUtils.ReadAttrFloat(skillBaseAttrNode, "cooldown", 0f) - VSUtils.ReadAttrFloat(skillLevelUpAddNode, "cooldown", 0f) * (float)(this.level - 1) - VSUtils.ReadAttrFloat(skillStarUpAddNode, "cooldown", 0f) * (float)this.star;
+		cooldown = Mathf.Max(0.2f, cooldown);
 
 		// 20 percent: 7 * (100 - 20) / 100 = 5.6.
-		num *= (100 - this.cdReducePercentChar) / 100;
+		cooldown *= (100 - this.cdReducePercentChar) / 100;
 		
 		if (showLabel)
 		{
-			return CibaLocalization.GetCore("Attribute", "Cooldown") + " " + this.F2(num);
+			return CibaLocalization.GetCore("Attribute", "Cooldown") + " " + this.F2(cooldown);
 		}
-		return this.F2(num);
+		return this.F2(cooldown);
 	}
 
 	public string ToNameText()
 	{
-		string text = string.Empty;
-		text += "<color=#ffff00ff>";
-		text = text + CibaLocalization.GetCore("Skill", this.name) + ((this.levelAdd > 0) ? "+" + this.levelAdd + " " : " ");
-		text = text + CibaLocalization.Get("Level") + this.level.ToString() + SkillInfo.BaseChar(this.levelAdd, this.levelCharAdd);
-		text += "</color>";
-		return text;
+		string nameText = string.Empty;
+		nameText += "<color=#ffff00ff>";
+		nameText = nameText + CibaLocalization.GetCore("Skill", this.name) + ((this.levelAdd > 0) ? "+" + this.levelAdd + " " : " ");
+		nameText = nameText + CibaLocalization.Get("Level") + this.level.ToString() + SkillInfo.BaseChar(this.levelAdd, this.levelCharAdd);
+		nameText += "</color>";
+		return nameText;
 	}
 
 	private string F(float v)
@@ -298,9 +298,9 @@ public class SkillInfoList
 	/// </summary>
 	public void LoadXml(XmlElement skillsNode, Part part)
 	{
-		foreach (XmlElement xmlElement in skillsNode.ChildNodes)
+		foreach (XmlElement skillNode in skillsNode.ChildNodes)
 		{
-			SkillInfo item = new SkillInfo(xmlElement.Name, part, CibaXmlUtils.ReadAttrInt(xmlElement, "levelAdd", 0), CibaXmlUtils.ReadAttrInt(xmlElement, "starAdd", 0));
+			SkillInfo item = new SkillInfo(skillNode.Name, part, CibaXmlUtils.ReadAttrInt(skillNode, "levelAdd", 0), CibaXmlUtils.ReadAttrInt(skillNode, "starAdd", 0));
 			this.skillInfos.Add(item);
 		}
 	}
