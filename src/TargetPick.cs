@@ -96,78 +96,78 @@ public struct TargetPick
 	/// </summary>
 	public static TargetPick From(ref RaycastHit2D hit)
 	{
-		TargetPick result1 = new TargetPick();
+		TargetPick result = new TargetPick();
 		if (hit.collider.tag == "Shield")
 		{
-			Shield component = hit.collider.GetComponent<Shield>();
-			result1.shield = component;
-			result1.point = hit.point;
-			result1.normal = hit.normal;
-			result1.ownUnit = result1.shield.unit;
-			result1.Check();
-			return result1;
+			Shield hitShield = hit.collider.GetComponent<Shield>();
+			result.shield = hitShield;
+			result.point = hit.point;
+			result.normal = hit.normal;
+			result.ownUnit = result.shield.unit;
+			result.Check();
+			return result;
 		}
 		if (hit.collider.tag == "Unit")
 		{
-			Unit component2 = hit.collider.GetComponent<Unit>();
-			result1.unit = component2;
-			result1.point = hit.point;
-			result1.normal = hit.normal;
-			result1.ownUnit = component2;
-			result1.Check();
-			return result1;
+			Unit hitUnit = hit.collider.GetComponent<Unit>();
+			result.unit = hitUnit;
+			result.point = hit.point;
+			result.normal = hit.normal;
+			result.ownUnit = hitUnit;
+			result.Check();
+			return result;
 		}
 		if (hit.collider.tag == "Part")
 		{
-			Part component3 = hit.collider.GetComponent<Part>();
-			result1.part = component3;
-			result1.point = hit.point;
-			result1.normal = hit.normal;
-			result1.ownUnit = component3.unit;
-			result1.Check();
-			return result1;
+			Part hitPart = hit.collider.GetComponent<Part>();
+			result.part = hitPart;
+			result.point = hit.point;
+			result.normal = hit.normal;
+			result.ownUnit = hitPart.unit;
+			result.Check();
+			return result;
 		}
-		result1.ownUnit = null;
-		return result1;
+		result.ownUnit = null;
+		return result;
 	}
 
 	public static TargetPick From(Collision2D coll)
 	{
-		TargetPick result1 = new TargetPick();
+		TargetPick result = new TargetPick();
 		if (coll.collider.tag == "Shield")
 		{
-			Shield component = coll.collider.GetComponent<Shield>();
-			result1.shield = component;
+			Shield hitShield = coll.collider.GetComponent<Shield>();
+			result.shield = hitShield;
 			// Uses only the first contact point, so the collision must report at least one
 			// contact.
-			result1.point = coll.contacts[0].point;
-			result1.normal = coll.contacts[0].normal;
-			result1.ownUnit = result1.shield.unit;
-			result1.Check();
-			return result1;
+			result.point = coll.contacts[0].point;
+			result.normal = coll.contacts[0].normal;
+			result.ownUnit = result.shield.unit;
+			result.Check();
+			return result;
 		}
 		if (coll.collider.tag == "Unit")
 		{
-			Unit component2 = coll.collider.GetComponent<Unit>();
-			result1.unit = component2;
-			result1.point = coll.contacts[0].point;
-			result1.normal = coll.contacts[0].normal;
-			result1.ownUnit = component2;
-			result1.Check();
-			return result1;
+			Unit hitUnit = coll.collider.GetComponent<Unit>();
+			result.unit = hitUnit;
+			result.point = coll.contacts[0].point;
+			result.normal = coll.contacts[0].normal;
+			result.ownUnit = hitUnit;
+			result.Check();
+			return result;
 		}
 		if (coll.collider.tag == "Part")
 		{
-			Part component3 = coll.collider.GetComponent<Part>();
-			result1.part = component3;
-			result1.point = coll.contacts[0].point;
-			result1.normal = coll.contacts[0].normal;
-			result1.ownUnit = component3.unit;
-			result1.Check();
-			return result1;
+			Part hitPart = coll.collider.GetComponent<Part>();
+			result.part = hitPart;
+			result.point = coll.contacts[0].point;
+			result.normal = coll.contacts[0].normal;
+			result.ownUnit = hitPart.unit;
+			result.Check();
+			return result;
 		}
-		result1.ownUnit = null;
-		return result1;
+		result.ownUnit = null;
+		return result;
 	}
 
     /// <summary>
@@ -176,48 +176,48 @@ public struct TargetPick
     /// </summary>
     public static TargetPick IsTarget(Unit target, ref RaycastHit2D hit)
     {
-        TargetPick result1 = new TargetPick();
+        TargetPick result = new TargetPick();
         if (hit.collider.tag == "Shield")
         {
-            Shield component = hit.collider.GetComponent<Shield>();
-            if (target.shield != component)
+            Shield hitShield = hit.collider.GetComponent<Shield>();
+            if (target.shield != hitShield)
             {
                 return none;
             }
-            result1.shield = component;
-            result1.point = hit.point;
-            result1.normal = hit.normal;
-            result1.ownUnit = result1.shield.unit;
-            result1.Check();
-            return result1;
+            result.shield = hitShield;
+            result.point = hit.point;
+            result.normal = hit.normal;
+            result.ownUnit = result.shield.unit;
+            result.Check();
+            return result;
         }
         if (hit.collider.tag == "Unit")
         {
-            Unit component2 = hit.collider.GetComponent<Unit>();
-            if (component2 != target)
+            Unit hitUnit = hit.collider.GetComponent<Unit>();
+            if (hitUnit != target)
             {
                 return none;
             }
-            result1.unit = component2;
-            result1.point = hit.point;
-            result1.normal = hit.normal;
-            result1.ownUnit = component2;
-            result1.Check();
-            return result1;
+            result.unit = hitUnit;
+            result.point = hit.point;
+            result.normal = hit.normal;
+            result.ownUnit = hitUnit;
+            result.Check();
+            return result;
         }
         if (hit.collider.tag == "Part")
         {
-            Part component3 = hit.collider.GetComponent<Part>();
-            if (component3.unit != target)
+            Part hitPart = hit.collider.GetComponent<Part>();
+            if (hitPart.unit != target)
             {
                 return none;
             }
-            result1.part = component3;
-            result1.point = hit.point;
-            result1.normal = hit.normal;
-            result1.ownUnit = component3.unit;
-            result1.Check();
-            return result1;
+            result.part = hitPart;
+            result.point = hit.point;
+            result.normal = hit.normal;
+            result.ownUnit = hitPart.unit;
+            result.Check();
+            return result;
         }
         return none;
     }
@@ -227,34 +227,34 @@ public struct TargetPick
 	/// </summary>
 	public static TargetPick IsTarget_OnlyMain(Unit target, ref RaycastHit2D hit)
 	{
-		TargetPick result1 = new TargetPick();
+		TargetPick result = new TargetPick();
 		if (hit.collider.tag == "Unit")
 		{
-			Unit component = hit.collider.GetComponent<Unit>();
-			if (component != target)
+			Unit hitUnit = hit.collider.GetComponent<Unit>();
+			if (hitUnit != target)
 			{
 				return none;
 			}
-			result1.unit = component;
-			result1.point = hit.point;
-			result1.normal = hit.normal;
-			result1.ownUnit = component;
-			result1.Check();
-			return result1;
+			result.unit = hitUnit;
+			result.point = hit.point;
+			result.normal = hit.normal;
+			result.ownUnit = hitUnit;
+			result.Check();
+			return result;
 		}
 		if (hit.collider.tag == "Part")
 		{
-			Part component2 = hit.collider.GetComponent<Part>();
-			if (component2.unit != target || component2.partType != PartType.SimpleUnit)
+			Part hitPart = hit.collider.GetComponent<Part>();
+			if (hitPart.unit != target || hitPart.partType != PartType.SimpleUnit)
 			{
 				return none;
 			}
-			result1.part = component2;
-			result1.point = hit.point;
-			result1.normal = hit.normal;
-			result1.ownUnit = component2.unit;
-			result1.Check();
-			return result1;
+			result.part = hitPart;
+			result.point = hit.point;
+			result.normal = hit.normal;
+			result.ownUnit = hitPart.unit;
+			result.Check();
+			return result;
 		}
 		return none;
 	}
@@ -263,11 +263,11 @@ public struct TargetPick
 	{
 		// Takes the first hit in ray order that belongs to target, so its shield can block hits on
 		// the hull.
-		RaycastHit2D[] array = Physics2D.RaycastAll(fromPos, dir, length, LayerManager.GetLayer(target).unitMask);
+		RaycastHit2D[] rayHits = Physics2D.RaycastAll(fromPos, dir, length, LayerManager.GetLayer(target).unitMask);
 		TargetPick targetPick = none;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < rayHits.Length; i++)
 		{
-			targetPick = TargetPick.IsTarget(target, ref array[i]);
+			targetPick = TargetPick.IsTarget(target, ref rayHits[i]);
 			if (targetPick)
 			{
 				break;
