@@ -148,57 +148,57 @@ public class AttackInfo
 
 	private float _GetDamage_Normal()
 	{
-		float num = attack;
-		float num2 = 200f;
+		float baseDamage = attack;
+		float penetrationBase = 200f;
 		// Defence penetration raises the expected value by pen/200. Example: pen 100 gives 1.5
 		// times.
-		float num3 = (num2 + defencePenetration) / num2;
-		num *= num3;
-		float num4 = num * (100f + critAttackAddPercent) / 100f;
+		float penetrationScale = (penetrationBase + defencePenetration) / penetrationBase;
+		baseDamage *= penetrationScale;
+		float critDamage = baseDamage * (100f + critAttackAddPercent) / 100f;
 		// This is the expected value with crits, the base plus crit chance times the crit damage.
 		// It is not a single hit.
-		return num + num4 * critProb / 100f;
+		return baseDamage + critDamage * critProb / 100f;
 	}
 
 	private float _GetDamage_DPC()
 	{
 		// DPC damage is attack per dsc seconds over the duration. Example: attack 10, dsc 0.5 and
 		// duration 3 give 60 before penetration and crit.
-		float num = (float)attack / dsc * duration;
-		float num2 = 200f;
-		float num3 = (num2 + defencePenetration) / num2;
-		num *= num3;
-		float num4 = num * (100f + critAttackAddPercent) / 100f;
-		return num + num4 * critProb / 100f;
+		float baseDamage = (float)attack / dsc * duration;
+		float penetrationBase = 200f;
+		float penetrationScale = (penetrationBase + defencePenetration) / penetrationBase;
+		baseDamage *= penetrationScale;
+		float critDamage = baseDamage * (100f + critAttackAddPercent) / 100f;
+		return baseDamage + critDamage * critProb / 100f;
 	}
 
 	private float _GetDPS_Normal()
 	{
-		float num = fireRate * (float)attack;
-		float num2 = 200f;
-		float num3 = (num2 + defencePenetration) / num2;
-		num *= num3;
-		float num4 = num * (100f + critAttackAddPercent) / 100f;
-		return num + num4 * critProb / 100f;
+		float baseDps = fireRate * (float)attack;
+		float penetrationBase = 200f;
+		float penetrationScale = (penetrationBase + defencePenetration) / penetrationBase;
+		baseDps *= penetrationScale;
+		float critDps = baseDps * (100f + critAttackAddPercent) / 100f;
+		return baseDps + critDps * critProb / 100f;
 	}
 
 	private float _GetDPS_DPC()
 	{
-		float num = (float)attack / dsc;
+		float baseDps = (float)attack / dsc;
 		// The share of uptime is duration over duration plus cooldown. Example: 3 over 3 + 7 gives
 		// 0.3.
-		num *= duration / (duration + cooldown);
-		float num2 = 200f;
-		float num3 = (num2 + defencePenetration) / num2;
-		num *= num3;
-		float num4 = num * (100f + critAttackAddPercent) / 100f;
-		return num + num4 * critProb / 100f;
+		baseDps *= duration / (duration + cooldown);
+		float penetrationBase = 200f;
+		float penetrationScale = (penetrationBase + defencePenetration) / penetrationBase;
+		baseDps *= penetrationScale;
+		float critDps = baseDps * (100f + critAttackAddPercent) / 100f;
+		return baseDps + critDps * critProb / 100f;
 	}
 
 	public AttackInfo Copy()
 	{
-		AttackInfo obj = (AttackInfo)MemberwiseClone();
-		return obj;
+		AttackInfo copy = (AttackInfo)MemberwiseClone();
+		return copy;
 	}
 
 	public void Load(Part part)
@@ -226,12 +226,12 @@ public class AttackInfo
 		XmlElement levelUpAdd = SimpleUnitDefine.GetLevelUpAdd(doc, PartType.Weapon);
 		XmlElement weaponInfo = SimpleUnitDefine.GetWeaponInfo(doc);
 		_LoadInfo(weaponInfo);
-		Part component = unit.GetComponent<Part>();
+		Part part = unit.GetComponent<Part>();
 		antiList.LoadBase(damageType);
-		antiList.LoadCharSimpleUnit(component, damageType);
+		antiList.LoadCharSimpleUnit(part, damageType);
 		antiList.Apply();
-		_LoadBase(baseAttrInfo, levelUpAdd, starUpAdd, component.level, component.star);
-		_LoadChar(component);
+		_LoadBase(baseAttrInfo, levelUpAdd, starUpAdd, part.level, part.star);
+		_LoadChar(part);
 		_Apply();
 	}
 
@@ -408,10 +408,10 @@ public class AttackInfo
 
 	public static int CalcCritAttack(int baseAttack, float critAttackAddPercent)
 	{
-		float num = 100f + critAttackAddPercent;
+		float critBonusPercent = 100f + critAttackAddPercent;
 		// A critical hit adds (100 + add%) on top of the base attack. Example: attack 100 with add
 		// 50 gives 100 * 2.5 = 250, not 150.
-		return (int)((float)baseAttack * (1f + num * 0.01f));
+		return (int)((float)baseAttack * (1f + critBonusPercent * 0.01f));
 	}
 
 	public static bool IsAttackBack(Vector3 attackDir, Unit dstUnit)
@@ -442,26 +442,26 @@ public class AttackInfo
 
 	public static int DamageOnDefence(int damageInput, AttackInfo info, int defence, DefenceType type, ResistanceList resistanceList)
 	{
-		float num = info.antiList[(int)type];
-		float num2 = 100f + num;
-		num2 *= 0.01f;
-		float num3 = resistanceList[info.damageType];
+		float antiPercent = info.antiList[(int)type];
+		float antiScale = 100f + antiPercent;
+		antiScale *= 0.01f;
+		float resist = resistanceList[info.damageType];
 		// Resist is scaled down by a divisor built from defence. Example: defence 50, anti 0 gives
 		// 150 - 25 = 125, so resist 25 leaves 1 - 0.2 = 0.8 of the damage.
-		float num4 = 1f - num3 / (150f - 50f * (float)defence / (float)(defence + 50) + num * 0.1f);
-		float num5 = info.attack;
+		float resistScale = 1f - resist / (150f - 50f * (float)defence / (float)(defence + 50) + antiPercent * 0.1f);
+		float attackValue = info.attack;
 		// Penetration is a percent that cuts defence. It is capped at 100 in _Apply, so effective
 		// defence only goes negative if penetration is negative, and the clamp keeps the attack
 		// ratio from rising above 1.
-		float num6 = (100f - info.defencePenetration) * 0.01f * (float)defence;
-		if (num6 < 0f)
+		float effectiveDefence = (100f - info.defencePenetration) * 0.01f * (float)defence;
+		if (effectiveDefence < 0f)
 		{
-			num6 = 0f;
+			effectiveDefence = 0f;
 		}
 		// Damage is multiplied by attack / (attack + effective defence). Example: attack 100
 		// against effective defence 100 passes half, and any fraction is rounded up, so a hit that
 		// gets through deals at least 1.
-		return (int)Mathf.Ceil(num2 * num4 * (float)damageInput * (num5 / (num5 + num6)));
+		return (int)Mathf.Ceil(antiScale * resistScale * (float)damageInput * (attackValue / (attackValue + effectiveDefence)));
 	}
 
 	public static int DamageOnArmor(int damageInput, AttackInfo info, int curArmorHp, int maxArmorHp, int armor, ResistanceList resistanceList, out int armorConsume)
@@ -473,46 +473,46 @@ public class AttackInfo
 		}
 		// Slot 7 of antiList holds the bonus against armour. Armour uses this fixed slot, not one
 		// chosen by a DefenceType.
-		float num = info.antiList[7];
-		float num2 = 100f + num;
-		num2 *= 0.01f;
-		float num3 = resistanceList[info.damageType];
-		float num4 = 1f - num3 / (150f - 50f * (float)armor / (float)(armor + 50) + num * 0.1f);
-		int num5 = info.attack;
-		float num6 = (100f - info.armorPenetration) * 0.01f * (float)armor;
-		float num7 = (float)damageInput * num4 * num2;
+		float antiPercent = info.antiList[7];
+		float antiScale = 100f + antiPercent;
+		antiScale *= 0.01f;
+		float resist = resistanceList[info.damageType];
+		float resistScale = 1f - resist / (150f - 50f * (float)armor / (float)(armor + 50) + antiPercent * 0.1f);
+		int attackValue = info.attack;
+		float effectiveArmor = (100f - info.armorPenetration) * 0.01f * (float)armor;
+		float scaledDamage = (float)damageInput * resistScale * antiScale;
 		// The block scales with the armour's remaining health, from 0.5 times effective armour
 		// when its health is empty to 1.0 times when it is full. Example: half health gives 0.75
 		// of effective armour.
-		float num8 = ((float)curArmorHp / (float)maxArmorHp * 0.5f + 0.5f) * num6;
+		float armorBlock = ((float)curArmorHp / (float)maxArmorHp * 0.5f + 0.5f) * effectiveArmor;
 		armorConsume = 0;
 		int result = 0;
 		// If the scaled damage does not get past the block, nothing goes through and no armour is
 		// used up. The caller gets 0.
-		if (num7 > num8)
+		if (scaledDamage > armorBlock)
 		{
 			// The damage that passes is the fraction above the block, times attack / (attack +
 			// block). Example: damage 100 against a block of 50 keeps 50% before the attack ratio
 			// is applied.
-			result = Mathf.CeilToInt((float)damageInput * ((num7 - num8) / num7) * (float)num5 / ((float)num5 + num8));
+			result = Mathf.CeilToInt((float)damageInput * ((scaledDamage - armorBlock) / scaledDamage) * (float)attackValue / ((float)attackValue + armorBlock));
 			// Armour used up is the damage after the attack ratio, raised by armorDestroy percent.
 			// A part with no trait source sets armorDestroy to 0 in _LoadChar, while a field that
 			// is never loaded keeps its default of 1.
-			armorConsume = (int)(num7 * (float)num5 / ((float)num5 + num6) * (1f + info.armorDestroy * 0.01f));
+			armorConsume = (int)(scaledDamage * (float)attackValue / ((float)attackValue + effectiveArmor) * (1f + info.armorDestroy * 0.01f));
 		}
 		return result;
 	}
 
 	public int GetCritAttack()
 	{
-		float num = 100f + critAttackAddPercent;
-		return (int)((float)attack * (1f + num * 0.01f));
+		float critBonusPercent = 100f + critAttackAddPercent;
+		return (int)((float)attack * (1f + critBonusPercent * 0.01f));
 	}
 
 	public int GetCritAttackFromBack()
 	{
-		float num = 100f + critAttackAddPercent + backHitCritAttackAddPercent;
-		return (int)((float)attack * (1f + num * 0.01f));
+		float critBonusPercent = 100f + critAttackAddPercent + backHitCritAttackAddPercent;
+		return (int)((float)attack * (1f + critBonusPercent * 0.01f));
 	}
 
 	public int GetAttackDamage(ref TargetPick pick, bool isBack, out bool crit)
@@ -528,12 +528,12 @@ public class AttackInfo
 		if (critUnitKeys != null && critUnitKeys.Length > 0)
 		{
 			Unit ownUnit = pick.GetOwnUnit();
-			string[] array = critUnitKeys;
-			foreach (string value in array)
+			string[] keys = critUnitKeys;
+			foreach (string key in keys)
 			{
 				// This is a substring match on the unit name, so a short key can match many units.
 				// It needs GetOwnUnit to return a unit whenever critUnitKeys is set.
-				if (ownUnit.unitName.Contains(value))
+				if (ownUnit.unitName.Contains(key))
 				{
 					int critAttackFromBack = GetCritAttackFromBack();
 					crit = true;
@@ -581,19 +581,19 @@ public class AttackInfo
 			Greed(fromUnit, pick.point);
 		}
 		bool crit;
-		int num2;
-		int num = 0;
+		int hitDamage;
+		int shieldLeftover = 0;
 		if (pick.shield != null && pick.shield.IsWork())
 		{
-			num2 = GetAttackDamage(ref pick, false, out crit);
-			num = pick.shield.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+			hitDamage = GetAttackDamage(ref pick, false, out crit);
+			shieldLeftover = pick.shield.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 			if (hitEffectName != null)
 			{
 				EffectManager.CreateHitEffect(hitEffectName, fromFaction, pick.point, pick.GetOwnUnit().tempEffectNode);
 			}
 			// A shield that returns zero or less has taken the whole hit. Any value above zero is
 			// the leftover that goes through to armour and the body below.
-			if (num <= 0)
+			if (shieldLeftover <= 0)
 			{
 				return;
 			}
@@ -604,26 +604,26 @@ public class AttackInfo
 		}
 		if (pick.unit != null)
 		{
-			bool flag = false;
+			bool isBack = false;
 			// Leftover damage from a shield is never a critical hit, and the crit is not rolled a
 			// second time.
-			if (num > 0)
+			if (shieldLeftover > 0)
 			{
-				num2 = num;
+				hitDamage = shieldLeftover;
 				crit = false;
 			}
 			else
 			{
-				num2 = GetAttackDamage(ref pick, flag, out crit);
+				hitDamage = GetAttackDamage(ref pick, isBack, out crit);
 			}
 			Armor armor = (pick.unit as SimpleUnit).armor;
 			if (armor != null)
 			{
-				num2 = armor.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+				hitDamage = armor.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 			}
-			if (num2 > 0)
+			if (hitDamage > 0)
 			{
-				pick.unit.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+				pick.unit.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 			}
 			if (hitEffectName != null)
 			{
@@ -633,47 +633,47 @@ public class AttackInfo
 		else if (pick.part != null && pick.part.unit != null && pick.part.unit.isValid)
 		{
 			AssembleUnit unit = pick.part.unit;
-			bool flag2 = false;
-			if (num > 0)
+			bool isBack = false;
+			if (shieldLeftover > 0)
 			{
-				num2 = num;
+				hitDamage = shieldLeftover;
 				crit = false;
 			}
 			else
 			{
-				num2 = GetAttackDamage(ref pick, flag2, out crit);
+				hitDamage = GetAttackDamage(ref pick, isBack, out crit);
 			}
 			Vector3 up = unit.up;
-			Vector3 v = attackFromPos - unit.position;
+			Vector3 toAttacker = attackFromPos - unit.position;
 			// The angle of the attacker from the unit's up vector picks the armour side. From 0 to
 			// -120 is left, from 0 up to 120 is right, and anything else is back. At exactly 0 the
 			// left side wins.
-			float num3 = CibaDir2D.Angle(v, up);
-			if (num3 <= 0f && num3 >= -120f)
+			float attackAngle = CibaDir2D.Angle(toAttacker, up);
+			if (attackAngle <= 0f && attackAngle >= -120f)
 			{
 				if (unit.armorLeft != null && unit.armorLeft.IsWork())
 				{
-					num2 = unit.armorLeft.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+					hitDamage = unit.armorLeft.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 				}
 			}
-			else if (num3 >= 0f && num3 < 120f)
+			else if (attackAngle >= 0f && attackAngle < 120f)
 			{
 				if (unit.armorRight != null && unit.armorRight.IsWork())
 				{
-					num2 = unit.armorRight.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+					hitDamage = unit.armorRight.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 				}
 			}
 			else if (unit.armorBack != null && unit.armorBack.IsWork())
 			{
-				num2 = unit.armorBack.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+				hitDamage = unit.armorBack.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 			}
-			if (num2 > 0)
+			if (hitDamage > 0)
 			{
-				pick.ownUnit.TakeDamage(num2, this, crit, pick.point, fromUnit, damageSource);
+				pick.ownUnit.TakeDamage(hitDamage, this, crit, pick.point, fromUnit, damageSource);
 			}
 			// When the shield has already shown the hit effect, it is not shown again for the
 			// leftover.
-			if (hitEffectName != null && num <= 0)
+			if (hitEffectName != null && shieldLeftover <= 0)
 			{
 				EffectManager.CreateHitEffect(hitEffectName, fromFaction, pick.point, pick.ownUnit.tempEffectNode);
 			}
@@ -723,8 +723,8 @@ public class AttackInfo
 	public string ToCoolRateText()
 	{
 		// If duration and cooldown are both 0, this divides 0 by 0 and the text shows NaN.
-		float num = duration / (duration + cooldown) * 100f;
-		return Const.AttributeText("CoolRate", num.ToString("f0") + "%");
+		float coolRatePercent = duration / (duration + cooldown) * 100f;
+		return Const.AttributeText("CoolRate", coolRatePercent.ToString("f0") + "%");
 	}
 
 	public string ToFireDistanceText()
@@ -750,22 +750,22 @@ public class AttackInfo
 
 	public void ToInfoText(Weapon weapon, PartInfoText pi, bool showFireDistance = true)
 	{
-		string text = CibaLocalization.Get("DamageType", "Name");
+		string damageTypeText = CibaLocalization.Get("DamageType", "Name");
 		if (damageType == DamageType.Normal)
 		{
-			text = text + " " + CibaLocalization.Get("DamageType", damageType.ToString());
+			damageTypeText = damageTypeText + " " + CibaLocalization.Get("DamageType", damageType.ToString());
 		}
 		// Bits 13 down to 1 are listed from the highest. The Normal name is shown only when
 		// damageType is exactly Normal.
-		for (int num = 13; num >= 1; num--)
+		for (int bit = 13; bit >= 1; bit--)
 		{
-			DamageType damageType = (DamageType)(1 << num);
+			DamageType damageType = (DamageType)(1 << bit);
 			if ((this.damageType & damageType) != 0)
 			{
-				text = text + " " + CibaLocalization.Get("DamageType", damageType.ToString());
+				damageTypeText = damageTypeText + " " + CibaLocalization.Get("DamageType", damageType.ToString());
 			}
 		}
-		pi.Add(text);
+		pi.Add(damageTypeText);
 		for (int i = 0; i < antiList.Length; i++)
 		{
 			pi.Add(antiList.ToInfoText(i));
