@@ -16,10 +16,10 @@ public class SlotRangeShow : MonoBehaviour
 
 	public void Init(Slot slot)
 	{
-		MeshFilter component = base.gameObject.GetComponent<MeshFilter>();
-		MeshRenderer component2 = base.gameObject.GetComponent<MeshRenderer>();
-		component2.sortingLayerName = "UnderUnit";
-		component2.sortingOrder = 1;
+		MeshFilter meshFilter = base.gameObject.GetComponent<MeshFilter>();
+		MeshRenderer meshRenderer = base.gameObject.GetComponent<MeshRenderer>();
+		meshRenderer.sortingLayerName = "UnderUnit";
+		meshRenderer.sortingOrder = 1;
 		// Per-instance material copy, so fading one arc does not change the others.
 		this.m_Mat = new Material(base.GetComponent<MeshRenderer>().material);
 		Mesh mesh = base.GetComponent<MeshFilter>().mesh;
@@ -27,27 +27,27 @@ public class SlotRangeShow : MonoBehaviour
 		this._slot = slot;
 		// One segment per 1.5 degrees; a 90 degree range gives 60 triangles and 62 vertices
 		// (centre plus 61 rim points).
-		int num = (int)(slot.range / 1.5f);
-		float num2 = slot.range / (float)num;
-		Vector3[] array = new Vector3[num + 2];
-		array[0] = Vector3.zero;
-		float num3 = this.length;
+		int segmentCount = (int)(slot.range / 1.5f);
+		float segmentAngle = slot.range / (float)segmentCount;
+		Vector3[] vertices = new Vector3[segmentCount + 2];
+		vertices[0] = Vector3.zero;
+		float radius = this.length;
 		// The arc is centred on rotate, running from rotate - range/2 to rotate + range/2.
-		float num4 = slot.rotate - slot.range / 2f;
-		for (int i = 1; i < num + 2; i++)
+		float startAngle = slot.rotate - slot.range / 2f;
+		for (int i = 1; i < segmentCount + 2; i++)
 		{
-			array[i] = CibaDir2D.AngleToDir(num4 + (float)(i - 1) * num2) * num3;
+			vertices[i] = CibaDir2D.AngleToDir(startAngle + (float)(i - 1) * segmentAngle) * radius;
 		}
-		int[] array2 = new int[num * 3];
-		for (int j = 0; j < num; j++)
+		int[] triangles = new int[segmentCount * 3];
+		for (int j = 0; j < segmentCount; j++)
 		{
 			// Every triangle fans out from the centre vertex 0.
-			array2[j * 3] = 0;
-			array2[j * 3 + 1] = j + 2;
-			array2[j * 3 + 2] = j + 1;
+			triangles[j * 3] = 0;
+			triangles[j * 3 + 1] = j + 2;
+			triangles[j * 3 + 2] = j + 1;
 		}
-		mesh.vertices = array;
-		mesh.triangles = array2;
+		mesh.vertices = vertices;
+		mesh.triangles = triangles;
 		mesh.RecalculateBounds();
 		base.GetComponent<Renderer>().enabled = false;
 	}
