@@ -68,10 +68,10 @@ public class Shield : MonoBehaviour
             Debug.LogError("Load Skill/Shield fail: " + shieldPath);
             return null;
         }
-        GameObject obj = Instantiate(shieldObj);
-        obj.name = "Shield";
-        Shield s = obj.GetComponent<Shield>();
-        return s;
+        GameObject shieldInstance = Instantiate(shieldObj);
+        shieldInstance.name = "Shield";
+        Shield shield = shieldInstance.GetComponent<Shield>();
+        return shield;
     }
 
     Collider2D      _shieldCollider = null;
@@ -196,32 +196,32 @@ public class Shield : MonoBehaviour
         if (!Common.isInBattle)
             return;
         _shieldCollider = GetComponent<Collider2D>();
-        Color c = Common.factions[unit.faction].mainColor;
+        Color factionColor = Common.factions[unit.faction].mainColor;
         // Shields with a radius over 250 draw their effects at 66% alpha.
         _shieldBigSize = shieldRadiusX > 250;
-        GameObject obj = Instantiate(onEffectProto) as GameObject;
-        obj.transform.SetParent(transform);
-        obj.transform.localScale = Vector3.one * 2.35f;
-        obj.transform.localPosition = new Vector3(0, 0, -0.1f);
-        obj.transform.localEulerAngles = Vector3.zero;
-        m_EffectOn = obj.GetComponent<ShieldOnEffect>();
+        GameObject onEffectObj = Instantiate(onEffectProto);
+        onEffectObj.transform.SetParent(transform);
+        onEffectObj.transform.localScale = Vector3.one * 2.35f;
+        onEffectObj.transform.localPosition = new Vector3(0, 0, -0.1f);
+        onEffectObj.transform.localEulerAngles = Vector3.zero;
+        m_EffectOn = onEffectObj.GetComponent<ShieldOnEffect>();
         m_EffectOn.alphaScale = _shieldBigSize ? 0.66f : 1;
-        m_EffectOn.SetColor(c);
+        m_EffectOn.SetColor(factionColor);
         Effect.SetOrder(unit, m_EffectOn.gameObject, 30);
         // Keeps a pool of three shine effects so that overlapping hits can each play one;
         // _FindShine reuses the one closest to finishing.
         for (int i = 0; i < 3; i++)
         {
-            GameObject obj2 = Instantiate(shineEffectProto) as GameObject;
-            obj2.transform.SetParent(m_EffectOn.transform);
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = new Vector3(0, 0, -0.01f);
-            obj2.transform.localEulerAngles = new Vector3(0, 0, -30);
-            ShieldShineEffect shine = obj2.GetComponent<ShieldShineEffect>();
+            GameObject shineObj = Instantiate(shineEffectProto);
+            shineObj.transform.SetParent(m_EffectOn.transform);
+            shineObj.transform.localScale = Vector3.one;
+            shineObj.transform.localPosition = new Vector3(0, 0, -0.01f);
+            shineObj.transform.localEulerAngles = new Vector3(0, 0, -30);
+            ShieldShineEffect shine = shineObj.GetComponent<ShieldShineEffect>();
             m_EffectShine.Add(shine);
             shine.alphaScale = _shieldBigSize ? 0.66f : 1;
-            shine.SetColor(c);
-            Effect.SetOrder(unit, obj2, 30);
+            shine.SetColor(factionColor);
+            Effect.SetOrder(unit, shineObj, 30);
         }
 
         curHp = hp;
@@ -253,10 +253,10 @@ public class Shield : MonoBehaviour
         m_RTimer = RECOVERY_CYCLE;
         if (unit.dodge > 0)
         {
-            float factor = unit.dodge;
-            factor *= DodgeProbScale.Get(info.damageType);
+            float dodgeProb = unit.dodge;
+            dodgeProb *= DodgeProbScale.Get(info.damageType);
             // A dodge value of 100 or more, after scaling by damage type, always dodges.
-            if (factor >= 99.999f || Random.Range(0, 100f) < factor)
+            if (dodgeProb >= 99.999f || Random.Range(0, 100f) < dodgeProb)
             {
                 BattleTextPopManager.DrawGoodState(CibaLocalization.GetScene("Dodge"), unit.faction, attackPos, false);
                 return 0;
@@ -279,12 +279,12 @@ public class Shield : MonoBehaviour
                 curHp -= lastDamage;
             }
             Vector3 dir = attackPos - unit.transform.position;
-            float angleFlag = CibaDir2D.DirToAngle(dir);
-            angleFlag = Mathf.Repeat(angleFlag, 360);
+            float hitAngle = CibaDir2D.DirToAngle(dir);
+            hitAngle = Mathf.Repeat(hitAngle, 360);
             // Snaps the hit direction to the nearest 60 degrees for the shine effect. For example,
             // 95 degrees becomes 120.
-            angleFlag = Mathf.RoundToInt(angleFlag / 60) * 60;
-            m_EffectShine[_FindShine()].Play(angleFlag);
+            hitAngle = Mathf.RoundToInt(hitAngle / 60) * 60;
+            m_EffectShine[_FindShine()].Play(hitAngle);
         }
         return overed;
     }
@@ -295,13 +295,13 @@ public class Shield : MonoBehaviour
     private int _FindShine()
     {
         int focus = -1;
-        float lt = 9999;
+        float minLeftTime = 9999;
         for (int i = 0; i < m_EffectShine.Count; ++i)
         {
-            if (m_EffectShine[i].playLeftTime < lt)
+            if (m_EffectShine[i].playLeftTime < minLeftTime)
             {
                 focus = i;
-                lt = m_EffectShine[i].playLeftTime;
+                minLeftTime = m_EffectShine[i].playLeftTime;
             }
             if (!m_EffectShine[i].inPlay)
                 return i;
@@ -391,8 +391,8 @@ public class Shield : MonoBehaviour
         m_RTimer = RECOVERY_CYCLE;
         _shieldCollider.enabled = false;
         m_EffectOn.gameObject.SetActive(false);
-        Color c = Common.factions[unit.faction].mainColor;
-        EffectManager.CreateEffect("ShieldExplode", unit.unitSize.ToString(), c, unit.style, unit.position, 1.0f);
+        Color factionColor = Common.factions[unit.faction].mainColor;
+        EffectManager.CreateEffect("ShieldExplode", unit.unitSize.ToString(), factionColor, unit.style, unit.position, 1.0f);
     }
     
 }
