@@ -40,19 +40,19 @@ public static class BattleTextPopManager
 		}
 	}
 
-	public static void Draw(string text, Color color, Vector3 pos, bool flag)
+	public static void Draw(string text, Color color, Vector3 pos, bool stayLong)
 	{
-		textDraw.Show(text, flag ? textTimeLong : textTime, pos, color.r, color.g, color.b);
+		textDraw.Show(text, stayLong ? textTimeLong : textTime, pos, color.r, color.g, color.b);
 	}
 
-	public static void DrawGoodState(string text, int faction, Vector3 pos, bool flag = false)
+	public static void DrawGoodState(string text, int faction, Vector3 pos, bool stayLong = false)
 	{
-		Draw(text, Color.green, pos, flag);
+		Draw(text, Color.green, pos, stayLong);
 	}
 
-	public static void DrawBadState(string text, int faction, Vector3 pos, bool flag = false)
+	public static void DrawBadState(string text, int faction, Vector3 pos, bool stayLong = false)
 	{
-		Draw(text, Color.red, pos, flag);
+		Draw(text, Color.red, pos, stayLong);
 	}
 
 	public static void DrawAddHp(int hp, int faction, Vector3 pos, bool crit)
