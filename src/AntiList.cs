@@ -132,7 +132,7 @@ public class AntiList
     {
     	int i = VSWorldData.tech.GetTech (VSTechType.CommonAntiDamageAdd);
 		VSTech tech = VSTechDefine.Get(VSTechType.CommonAntiDamageAdd);
-		float num = tech.value * i;
+		float antiAdd = tech.value * i;
 		for(int k=1;k<=4;k++)
 		{
 			if ((damageType & (DamageType)(1 << k))!=0)
@@ -140,7 +140,7 @@ public class AntiList
 				// This relies on the four CharType values from 1701 being consecutive and in the
 				// same order as bits 1 to 4.
 				CharType weaponAntiTypes = (CharType)(1701+(k-1));
-				Characteristic characteristic = new Characteristic(TechCharProvider.inst, weaponAntiTypes, num, CharScope.Global, TechCharProvider.Remark(), null, null);
+				Characteristic characteristic = new Characteristic(TechCharProvider.inst, weaponAntiTypes, antiAdd, CharScope.Global, TechCharProvider.Remark(), null, null);
                 part.charList.Add(characteristic);
 			}
 		}

@@ -64,7 +64,7 @@ public class SkillList
 	{
 		foreach (SkillInfo skillInfo in skillInfos.skillInfos)
 		{
-			bool flag = false;
+			bool keepExisting = false;
 			// Walks backwards so RemoveAt does not skip the next element.
 			for (int i = this.skills.Count - 1; i >= 0; i--)
 			{
@@ -76,12 +76,12 @@ public class SkillList
 					}
 					else
 					{
-						flag = true;
+						keepExisting = true;
 						break;
 					}
 				}
 			}
-			if (!flag)
+			if (!keepExisting)
 			{
 				Skill skill = SkillFactory.Create(skillInfo.name, skillInfo.level, skillInfo.star, u, p, skillInfo.cdReducePercentChar, skillInfo.attrCharGain);
 				// The factory may return null for unknown names; those are skipped.

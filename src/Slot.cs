@@ -88,8 +88,8 @@ public class Slot : MonoBehaviour
 
 	public bool PluginTest(Part p)
 	{
-		Extend component = p.GetComponent<Extend>();
-		Weapon component2 = p.GetComponent<Weapon>();
+		Extend extend = p.GetComponent<Extend>();
+		Weapon weapon = p.GetComponent<Weapon>();
 
 			return false;
 	}

@@ -217,11 +217,11 @@ public abstract class Unit : MonoBehaviour
 
     protected void ShowText(string text)
     {
-        var component = this.GetComponent<TextDraw>();
-        if (component == null) {
-            component = this.gameObject.AddComponent<TextDraw>();
+        var textDraw = this.GetComponent<TextDraw>();
+        if (textDraw == null) {
+            textDraw = this.gameObject.AddComponent<TextDraw>();
         }
-        component.Show(text, 0.8f, this.transform.position, 0f, 1f, 0f);
+        textDraw.Show(text, 0.8f, this.transform.position, 0f, 1f, 0f);
     }
     public abstract void Recalc();
 
