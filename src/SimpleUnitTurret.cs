@@ -31,20 +31,7 @@ public class SimpleUnitTurret : SimpleUnit {
     }
 
     public override void OnKillAssist(Unit unitKilled) {
-        if (playerId == 0) {
-            int tech = VSWorldData.tech.GetTech(VSTechType.CommonTurretGetSkillPoint);
-            if (tech > 0 && unitKilled != null) {
-                skillPoinGetCounter -= VSUnitConfigDefine.Get(unitKilled.unitName).buildPoint;
-                if (skillPoinGetCounter <= 0) {
-                    skillPoinGetCounter = Random.Range(3, 6);
-                    var building = VS2BattleMain.instance.player0Building;
-                    building.skillPoint++;
-
-                    string strFormat = CibaLocalization.FormatScene("ItemSkillPoint", 1);
-                    BattleTextPopManager.Draw(strFormat, Color.white, unitKilled.transform.position, true);
-                }
-            }
-        }
+        OnKillEnemy(unitKilled);
     }
 
     /// <summary>

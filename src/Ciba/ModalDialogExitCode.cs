@@ -1,7 +1,6 @@
 /// <summary>
 /// How a modal dialog was left. The dialogs' confirming buttons all leave with the same value, whichever of its
 /// names the caller registers (Ok, OK, Okay, Yes, YES, Good, Close, Confirm). Esc is the back key.
-/// No shares the value of the Yes/No message box's No button.
 /// </summary>
 public enum ModalDialogExitCode
 {
@@ -19,5 +18,4 @@ public enum ModalDialogExitCode
 
     MsgBoxYesNo_Yes = 3,
     MsgBoxYesNo_No = 4,
-    No = MsgBoxYesNo_No,
 }
