@@ -82,7 +82,7 @@ public class CustomUnitData
     public string GetNickName(int id)
     {
         XmlDocument doc = GetUnitDoc(id);
-        string selectStr = "/Unit/Info";
+        string selectStr = "/Unit/Data";
         XmlElement root = (XmlElement)doc.SelectSingleNode(selectStr);
         string s = VSUtils.ReadAttrStr(root, "nickName", string.Empty);
 

@@ -275,6 +275,7 @@ public class ProgressionTests
 			p.Wait(1);
 			// The Human_Mini custom unit is made for a new player, its parts in the warehouse.
 			Assert.Equal("Human_Mini", VSWorldData.customUnit.GetUnitName(VSWorldData.customUnit.unitIdList[0]));
+			Assert.Equal("Mini", VSWorldData.customUnit.GetNickName(VSWorldData.customUnit.unitIdList[0]));
 			parts = VSWorldData.partWarehouse.parts.Count;
 			Assert.NotEqual(0, parts);
 			VSWorldData.account.money = 100000;
