@@ -101,7 +101,7 @@ class MEBossMini : MissionEvent
 
         // Checked every frame, so this can start several GameOver coroutines before isGameStop
         // becomes true.
-        if (VS2BattleMain.instance.bossKillMission && deadCount >= GetBossCount() && ! VS2BattleMain.instance.isGameStop)
+        if (VS2BattleMain.instance.bossKillMission && maxWave > 0 && deadCount >= GetBossCount() && ! VS2BattleMain.instance.isGameStop)
         {
             VS2BattleMain.instance.StartCoroutine(GameOver());
         }

@@ -22,8 +22,9 @@ public class BattleTests
 		return System.Enum.GetValues(typeof(PartFragmentType)).Cast<PartFragmentType>().Where(t => t != PartFragmentType.__Count).Sum(t => VSWorldData.partFragment.Get(t));
 	}
 
-	// A mission from the fleet screen of a save past the tutorial, its quest box answered.
-	static Play StartMission(int missionId = 1)
+	// A mission from the fleet screen of a save past the tutorial, its quest box answered, the mission's
+	// data changed first when a change is given.
+	static Play StartMission(int missionId = 1, System.Action<VSMissionData.Mission> change = null)
 	{
 		VSSetting.tutorialBattle = false;
 		VSSetting.isEndlessMode = false;
@@ -31,6 +32,8 @@ public class BattleTests
 		// The battle's waves and fights draw on Random: a fixed seed plays the same battle every run.
 		Random.InitState(1);
 		p.Wait(1);
+		if (change != null)
+			change(VSMissionDefine.missionData.Get(missionId));
 		VSSetting.missionSelect = missionId;
 		p.Do("VSFleetMain.OnClickStart").Wait(3);
 		Assert.Equal("VSBattle", p.Scene);
@@ -234,6 +237,15 @@ public class BattleTests
 				p.Do("VS2BattlePlayUI.OnClickUnit 0", "VS2BattlePlayUI.OnClickChannel " + (i % 3)).Wait(2);
 			Assert.False(Battle.isGameStop);
 			Assert.Contains(UnitManager.GetUnits(1), u => u.GetComponent<VSUnitAI_Boss>() != null);
+			p.NoErrors();
+		}
+
+		// Endless boss waves (maxWave 0) set no number of bosses to kill, so they win nothing.
+		using (Play p = StartMission(10, m => { m.eventList = "MEBossMini,Alien_Boss1a,1,no,60,60,0"; m.quest.quest3 = QuestType.EnemyBossKill; }))
+		{
+			Assert.True(Battle.bossKillMission);
+			p.Wait(10);
+			Assert.False(Battle.isGameStop);
 			p.NoErrors();
 		}
 	}
