@@ -4,8 +4,8 @@ using UnityEngine;
 
 
 /// <summary>
-/// Mission event that escorts friendly merchants across the field; the mission is won once more
-/// than 15 arrive.
+/// Mission event that escorts friendly merchants across the field; the mission is won once 15
+/// arrive.
 /// </summary>
 class MEMyMerchant : MissionEvent
 {
@@ -39,9 +39,7 @@ class MEMyMerchant : MissionEvent
     {
         VS2BattleMain.instance.eventTurretShieldUnlock = true;
 
-        // Strictly greater, so the 16th arrival wins while the remaining count shown below reaches
-        // 0 at 15.
-        if (passCount > 15 && !VS2BattleMain.instance.isGameStop)
+        if (passCount >= 15 && !VS2BattleMain.instance.isGameStop)
         {
             VS2BattleMain.instance.GameWin();
         }
