@@ -80,9 +80,9 @@ class MEStone : MissionEvent
 
         var vunit = (VSUnitAI_Stone)vmain.CreateUnitOther(1, "StonePlayer", _mission.level, _mission.star, typeof(VSUnitAI_Stone));
 
-        // Both points are worked out but never passed to the unit.
         Vector3 _pos1 = new Vector3(VSConst.battleVSmoveChannelPosX[0] * 1.55f, genPosY, 0) + offset;
         Vector3 _pos2 = new Vector3(VSConst.battleVSmoveChannelPosX[2] * 1.55f, genPosY + offset.y, 0);
+        vunit.SetStone(_pos1, _pos2);
     }
 
 }

@@ -1,36 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// AI of a drifting stone of the stone mission event: it crosses the middle of the field from the
-/// left lane's side to the right lane's side, hitting nothing on purpose, and is freed at the far
-/// side. Units in its way must shoot it down.
+/// AI of a drifting stone of the stone mission event: it crosses the field on the line the event
+/// gives it, hitting nothing on purpose, and is freed at the far end. Units in its way must shoot
+/// it down.
 /// </summary>
 public class VSUnitAI_Stone : VSUnitAI
 {
-    /// <summary>
-    /// The stones start and end this far out beyond the outer lanes.
-    /// </summary>
-    const float laneFactor = 1.55f;
     const float arriveDistance = 20f;
 
     Vector3 _to;
 
-    public override void Init(SimpleUnitBase enemyBase, int player, int chl)
+    public void SetStone(Vector3 from, Vector3 to)
     {
-        base.Init(enemyBase, player, chl);
-        _Start();
-    }
-
-    public override void Reinit(SimpleUnitBase enemyBase, int player, int chl)
-    {
-        base.Reinit(enemyBase, player, chl);
-        _Start();
-    }
-
-    void _Start()
-    {
-        Vector3 from = new Vector3(VSConst.battleVSmoveChannelPosX[0] * laneFactor, 0, 0);
-        _to = new Vector3(VSConst.battleVSmoveChannelPosX[2] * laneFactor, 0, 0);
+        _to = to;
         unit.ResetPosition(from, (_to - from).normalized);
     }
 
