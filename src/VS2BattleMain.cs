@@ -1065,8 +1065,8 @@ internal class VS2BattleMain : MonoBehaviour
 			bool turretshieldunlocked = true;
 			baseHulls[0].LockTurretShield(false);
 
-			// The enemy turret shield stays locked until a boss has come in or an event has set
-			// eventTurretShieldUnlock.
+			// The enemy turrets lose their shield too, unless a boss has come in or an event has set
+			// eventTurretShieldUnlock: then it stays on (locked, invincible), and so does the base.
 			if( bossCounter == 0 && eventTurretShieldUnlock == false ) {
 				turretshieldunlocked = false;
 			}
